@@ -1,0 +1,31 @@
+using UnityEngine;
+
+/// <summary>
+/// Popup showing one message and running an optional callback once when closed.
+/// </summary>
+public class MessagePopup : MonoBehaviour {
+	
+	public delegate void OkCallBack();
+	
+	public OkCallBack okCallback;
+	
+	public void OnMessage(string msg)
+	{
+		gameObject.SetActive(true);
+		
+		transform.FindChild("Message").GetComponent<UILabel>().text = msg;
+	}
+	
+	public void CloseMessage()
+	{
+		// The callback is cleared after it runs, so each assignment fires at most once.
+		if( okCallback != null )
+		{
+			okCallback.Invoke();
+			
+			okCallback = null;
+		}
+		
+		gameObject.SetActive(false);
+	}
+}
