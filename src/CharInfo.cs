@@ -15,14 +15,15 @@ public class CharInfo {
 		Clear();
 	}
 
+	// Each row: up to five skill foods of a character, as _Food_Type dish numbers (food{NN} icons, GetHelpTime).
 	static int[,] CharacterSkills = new int[,] {
-	    {(int)_Food_Type.kTomato, 19,0,0,0},
-	    {(int)_Food_Type.kTomato, (int)_Food_Type.kOnion, 19,0,0},
-	    {(int)_Food_Type.kTomato, (int)_Food_Type.kFlour, (int)_Food_Type.kEgg, (int)_Food_Type.kOil,0},
-	    {(int)_Food_Type.kTomato, (int)_Food_Type.kLettuce, (int)_Food_Type.kGreenOnion, (int)_Food_Type.kCabbage,0},
-	    {(int)_Food_Type.kCocoa, (int)_Food_Type.kCocoa_Flour, 24, (int)_Food_Type.kChocolate, (int)_Food_Type.kCocoa_Crunch},
-	    {(int)_Food_Type.kTomato, (int)_Food_Type.kAppleMango, 18,0,0},
-        {24, (int)_Food_Type.kChocolate_Crunch, 18, (int)_Food_Type.kAppleMango, (int)_Food_Type.kCocoa_Crunch}
+	    {(int)_Food_Type.PPOKI, 19,0,0,0},
+	    {(int)_Food_Type.PPOKI, (int)_Food_Type.FISH_CAKE, 19,0,0},
+	    {(int)_Food_Type.PPOKI, (int)_Food_Type.FRY_COM_1, (int)_Food_Type.FRY_COM_2, (int)_Food_Type.FRY_COM_3,0},
+	    {(int)_Food_Type.PPOKI, (int)_Food_Type.NOODLE_COM_1, (int)_Food_Type.NOODLE_COM_2, (int)_Food_Type.NOODLE_COM_3,0},
+	    {(int)_Food_Type.HOTDOG_COM, (int)_Food_Type.SKEWER_COM, 24, (int)_Food_Type.RICE, (int)_Food_Type.ICECREAM},
+	    {(int)_Food_Type.PPOKI, (int)_Food_Type.FRUIT_COM_1, 18,0,0},
+        {24, (int)_Food_Type.FRUIT_COM_2, 18, (int)_Food_Type.FRUIT_COM_1, (int)_Food_Type.ICECREAM}
 
 	};
 

@@ -1,34 +1,4 @@
 /// <summary>
-/// One loading-screen tip; type is a key name that may be empty, desc is the text shown to the
-/// player.
-/// </summary>
-public struct stLoadingTipData {
-	public string desc;
-	public string type;
-	
-	/// <summary>
-	/// minScore, endScore and maxScore are stored as given; no check keeps them ordered, and
-	/// several rows have endScore above maxScore or minScore above endScore.
-	/// </summary>
-	public int minScore;
-	public int endScore;
-	public int maxScore;
-	
-	/// <summary>
-	/// Argument order is type, min, end, max, desc, which differs from the field order above.
-	/// </summary>
-	public stLoadingTipData( string type_, int min, int end, int max, string desc_)
-	{
-		type = type_;
-		minScore = min;
-		endScore = end;
-		maxScore = max;
-		desc = desc_;		
-	}
-}
-
-
-/// <summary>
 /// Static table of all loading tips, read by index through data.
 /// </summary>
 class LoadingTipData {
