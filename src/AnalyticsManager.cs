@@ -44,4 +44,9 @@ public class AnalyticsManager : Singleton<AnalyticsManager>
     {
         Tapjoy.TrackEvent(category, name, value);
     }
+
+    public void TrackEvent(string category, string name, params object[] values)
+    {
+        TrackEvent(category, name, (int)values[0]);
+    }
 }

@@ -54,7 +54,7 @@ public class BasePopup : MonoBehaviour
 		}
 	}
 
-	protected void Show(float duration, float delay)
+	protected void Show(float duration, float delay = 0f)
 	{
 		this.panel_.transform.localPosition = this.pos_ + new Vector3(0f, 720f, 0f);
 		Hashtable hashtable = new Hashtable();

@@ -17,7 +17,7 @@ public static class CTF
 		Application.LoadLevelAsync(s);
 	}
 
-	public static string ToCommaString(int number)
+	public static string ToCommaString(this int number)
 	{
 		// The format uses the current culture: 1234567 gives "1,234,567" in en-US.
 		return string.Format("{0:n0}", number);

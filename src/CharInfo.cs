@@ -51,7 +51,11 @@ public class CharInfo {
     public enum Status {
         kNotUsable = 0,
         kBorrow = 1,
-        kBuy = 2
+        kBuy = 2,
+        // Names the popups read for a character that is not usable: not bought yet, or its rent ran out.
+        kCanBuy = kNotUsable,
+        kExpired = kNotUsable,
+        kOutOfDate = kNotUsable
     }
 
     public Status status {

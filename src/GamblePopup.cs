@@ -304,7 +304,7 @@ public class GamblePopup : BasePopup
 
 	IEnumerator PlaySound_()
 	{
-		SoundData.ID sound_id = (gamble_type == GambleType.kGambleCash) ? SoundData.ID.kSoundGambleCash : SoundData.ID.kSoundGamblePoint;
+		SoundData.ID sound_id = (gamble_type == GambleType.kGambleCash) ? SoundData.ID.kRouletteCash : SoundData.ID.kRoulettePoint;
 		Singleton<SoundManager>.Instance.PlaySound(sound_id, true);
 		// Fast loop runs for 1.5 s of the 3 s spin, then the slow sound plays for the rest.
 		yield return new WaitForSeconds(1.5f);

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using CodeStage.AntiCheat.ObscuredTypes;
 using SimpleJSON;
-using CielaSpike;
 
 public class FBLeaderboardScoreData
 {
@@ -204,7 +203,7 @@ public class GameManager : Singleton<GameManager> {
 		}
 	}
 
-	public static void SetStageString(GameObject go, int stage, bool show_stage, bool show_sector)
+	public static void SetStageString(GameObject go, int stage, bool show_stage = true, bool show_sector = true)
 	{
 		if (show_stage && show_sector) {
 			SetLabel(go, string.Format("Stage {0} (Store #{1})", stage + 1, stage / 15 + 1));
@@ -234,7 +233,7 @@ public class GameManager : Singleton<GameManager> {
 	{
 		get
 		{
-			if (stageType == CookingTaskForce.StageType.Normal) {
+			if (stageType == CookingTaskForce.StageType.kNormal) {
 				return "Stage " + (game_stage + 1).ToString();
 			}
 			return string.Empty;

@@ -170,7 +170,7 @@ public class InfiniteListPopulator : MonoBehaviour {
 	}	
 	
 	//스크롤뷰 갱신
-	public void InitTableView(ArrayList inDataList, int inStartIndex) {
+	public void InitTableView(ArrayList inDataList, int inStartIndex = 0) {
 		InitTableViewImp(inDataList, inStartIndex);
 	}
 	

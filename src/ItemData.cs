@@ -67,7 +67,9 @@ public class ItemData
 		kItemGold50,
 		ServiceFoodCooldown,
 		RankingScore1,
-		RankingScore2
+		RankingScore2,
+		// Has no row in data: no item of any list is it.
+		Mystery
 	}
 
 	/// <summary>

@@ -73,7 +73,7 @@ public class LoadingScene : MonoBehaviour {
 	{
 		int stage;
 
-		if (Singleton<GameManager>.Instance.stageType == _Stage_Type.NORMAL_GAME) {
+		if (Singleton<GameManager>.Instance.stageType == CookingTaskForce.StageType.kNormal) {
 			stage = Singleton<GameManager>.Instance.game_stage + 1; 
 		} else {
 			stage = Singleton<UserManager>.Instance.stage_progress + 1; 

@@ -993,7 +993,7 @@ public class MenuScene : MonoBehaviour
         ui_fade_.Play(value);
     }
 
-	public void Popup(PopupIndex index, bool ani)
+	public void Popup(PopupIndex index, bool ani = false)
 	{
         int idx = (int)index;
         list_[idx].SetActive(true);

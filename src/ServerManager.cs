@@ -306,7 +306,7 @@ public class ServerManager : Singleton<ServerManager>
 		MenuScene.loading.SetActive (true);
 		string url = GameManager.Instance.kServerUrl + 
 			string.Format ("/users/{0}/gambles/{1}", UserManager.Instance.uid, 
-				gambleType == GambleType.SoftCurrency ? "cash" : "point");
+				gambleType == GambleType.kGambleCash ? "cash" : "point");
 		// This is a GET because the body is null, while PostGamble's POST targets the same URL.
 		WWW www = new WWW (url, null, UserManager.Instance.MakeHeaders ());
 		yield return www;
@@ -333,7 +333,7 @@ public class ServerManager : Singleton<ServerManager>
 	{
 		MenuScene.loading.SetActive (true);
 		string url = GameManager.Instance.kServerUrl + 
-			string.Format ("/users/{0}/gambles/{1}", UserManager.Instance.uid, gambleType == GambleType.SoftCurrency ? "cash" : "point");
+			string.Format ("/users/{0}/gambles/{1}", UserManager.Instance.uid, gambleType == GambleType.kGambleCash ? "cash" : "point");
 
 		// A one-element array is already zero, so it is the same body as new byte[]{ 0 } used
 		// elsewhere.
@@ -374,7 +374,7 @@ public class ServerManager : Singleton<ServerManager>
 		}
 	}
 
-	public void RequestCoupon (string value, CommonComplete complete, CommonError error)
+	public void RequestCoupon (string value, CommonComplete complete, CommonError error = null)
 	{
 		StartCoroutine (RequestCoupon_ (value, complete, error));
 		retry = () => {

@@ -35,7 +35,7 @@ public class TimeLimitReadyPopup : BasePopup {
 			int item_id = kv.Key;
 			stItemData data = ItemData.data[item_id];
 			bool favorite = UserManager.Instance.IsFavoriteItem(item_id);
-			if (item_id == (int)ItemData.ID.FreshSauce) {
+			if (item_id == (int)ItemData.ID.kItem10) {
 				CharInfo sub = UserManager.Instance.GetEquipCharacter(2);
 				if (sub == null || sub.status == 0) {
 					favorite = false;

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using KakaoGameFriends;
+using static KakaoGameFriends;
 using SimpleJSON;
 
 /// <summary>

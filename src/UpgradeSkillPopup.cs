@@ -71,7 +71,7 @@ public class UpgradeSkillPopup : BasePopup {
 	/// </summary>
 	private void SetLables(){
 		CharInfo char_info = Singleton<UserManager>.Instance.characters[charId];
-		byte level = char_info.skill_levels[skillIndex];
+		byte level = (byte)char_info.skill_levels[skillIndex];
 		
 		if(level >= char_info.max_skill_level){
 			labelMagicCapsule_.text = string.Empty;
@@ -140,7 +140,7 @@ public class UpgradeSkillPopup : BasePopup {
 		// Costs are taken from the level before the response is parsed, so analytics records what
 		// this upgrade actually cost and not the next level's price.
 		CharInfo char_info = Singleton<UserManager>.Instance.characters[charId];
-		byte level = char_info.skill_levels[skillIndex];
+		byte level = (byte)char_info.skill_levels[skillIndex];
 		int cost_gold = Constants.kSkillUpgradeCosts[level];
 		int cost_magic_capsule = level + 1;
 		

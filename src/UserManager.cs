@@ -424,12 +424,12 @@ public class UserManager : Singleton<UserManager> {
 
             // If no character is equipped in slot AURORA, every character except the first has its
             // equip cleared and the first takes that slot.
-            if (GetEquipCharacter((int)CHAR.AURORA) == null)
+            if (GetEquipCharacter(1) == null)
             {
-                characters[0].equip = (int)CHAR.AURORA;
+                characters[0].equip = 1;
                 for (int i = 1; i < CharacterData.Count; ++i)
                 {
-                    characters[i].equip = (int)CHAR.NONE;
+                    characters[i].equip = 0;
                 }
             }
 

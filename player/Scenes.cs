@@ -1,0 +1,43 @@
+// The scenes as the code names them: which root objects each has and which of the game's behaviours sit on which named
+// objects. Everything else is looked up, and the engine stand-in makes it blank.
+using System;
+using UnityEngine;
+
+public static class Scenes
+{
+	public static void Register()
+	{
+		Engine.RegisterScene("SplashScene", () => Place<SplashScene>(new GameObject("Splash")));
+		Engine.RegisterScene("LoadingScene", () => Place<LoadingScene>(new GameObject("Loading")));
+		Engine.RegisterScene("MenuScene", BuildMenu);
+	}
+
+	static void BuildMenu()
+	{
+		GameObject menu = new GameObject("Menu");
+		menu.tag = "GameController";
+		new GameObject("_Loading");
+		Place<MenuScene>(menu);
+		Place<ScrollMap>(menu, "MapScrollView");
+		Place<Tutorial>(menu, "Popup/TutorialPanel");
+		foreach (MenuScene.PopupIndex index in Enum.GetValues(typeof(MenuScene.PopupIndex))) {
+			string name = index.ToString().Substring("kPopup".Length) + "Popup";
+			Type type = typeof(MenuScene).Assembly.GetType(name);
+			if (type != null)
+				Place(type, menu, "Popup/" + name);
+		}
+		Place<GamblePopup>(menu, "Popup/GambleCashPopup").gamble_type = GambleType.kGambleCash;
+		Place<GamblePopup>(menu, "Popup/GamblePointPopup").gamble_type = GambleType.kGamblePoint;
+	}
+
+	static T Place<T>(GameObject root, string path = null) where T : Component
+	{
+		return (T)Place(typeof(T), root, path);
+	}
+
+	static Component Place(Type type, GameObject root, string path)
+	{
+		GameObject go = path == null ? root : root.transform.Find(path).gameObject;
+		return go.AddComponent(type);
+	}
+}
