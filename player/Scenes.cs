@@ -8,6 +8,7 @@ public static class Scenes
 	public static void Register()
 	{
 		Engine.RegisterScene("SplashScene", () => Place<SplashScene>(new GameObject("Splash")));
+		Engine.RegisterScene("StartScene", () => Place<StartScene>(new GameObject("Start")));
 		Engine.RegisterScene("LoadingScene", () => Place<LoadingScene>(new GameObject("Loading")));
 		Engine.RegisterScene("MenuScene", BuildMenu);
 	}

@@ -733,7 +733,7 @@ public class UserManager : Singleton<UserManager> {
     {
         if (scoreType == ScoreIds.kRanking)
         {
-            Singleton<UserManager>.Instance.SetStageScore((int)ScoreIds.kRanking, value);
+            Singleton<UserManager>.Instance.SetStageScore(CookingTaskForce.CTFStage.kRankingStageId, value);
         }
 
         // Until the score fetch has set faceBookScore away from -1, nothing is posted.

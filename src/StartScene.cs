@@ -1,0 +1,103 @@
+using UnityEngine;
+using SimpleJSON;
+
+/// <summary>
+/// Start screen: fetches the config, loads the stage index, signs in through Kakao and the server, then loads
+/// MenuScene. A failed step shows its error; Retry repeats it through the managers' retry.
+/// </summary>
+public class StartScene : MonoBehaviour {
+	const int kStatusWithdrawn = -20;
+
+	UILabel message_;
+	GameObject retry_;
+	bool welcome_back_;
+
+	void Awake() {
+		message_ = transform.FindChild("Message").GetComponent<UILabel>();
+		retry_ = transform.FindChild("Retry").gameObject;
+		retry_.SetActive(false);
+	}
+
+	void Start() {
+		Singleton<GameConfigManager>.Instance.FetchConfig(OnFetchConfig);
+	}
+
+	void OnFetchConfig(bool success, string result) {
+		// Without a reply the manager fetches again by itself, so the start goes on.
+		Singleton<GameConfigManager>.Instance.OnFetchConfigComplete(success, result);
+		CookingTaskForce.CTFStage.LoadStageIndex();
+		Singleton<KakaoManager>.Instance.Login(OnLogin, OnKakaoError);
+	}
+
+	void OnLogin() {
+		Singleton<KakaoManager>.Instance.LocalUser(OnLocalUser, OnKakaoError);
+	}
+
+	void OnLocalUser() {
+		UserManager.Instance.userId = KakaoLocalUser.Instance.userid;
+		UserManager.Instance.userName = KakaoLocalUser.Instance.nickname;
+		UserManager.Instance.access_token = KakaoLocalUser.Instance.accessToken;
+		Singleton<KakaoManager>.Instance.Friends(OnFriends, OnKakaoError);
+	}
+
+	void OnFriends() {
+		Singleton<KakaoManager>.Instance.loadGameFriends(OnGameFriends, OnKakaoError);
+	}
+
+	void OnGameFriends() {
+		Singleton<ServerManager>.Instance.Login(welcome_back_, OnServerLogin, OnServerError);
+	}
+
+	void OnServerLogin(WWW www) {
+		JSONNode root = JSON.Parse(www.text);
+		if (root["status"].AsInt == kStatusWithdrawn) {
+			// The user had left: Retry signs in again with join=1.
+			welcome_back_ = true;
+			ShowError(GameManager.GetString(StringData.ID.kStringWelcomeBack));
+			return;
+		}
+		UserManager.Instance.ParsingUserData(root);
+		// SetId copies the uid and the access token into CTFNetwork, so it comes after both are known.
+		UserManager.Instance.SetId(root["uid"].Value);
+
+		GameManager.Instance.attendace_event_item = GiftOrNull(root["attendance_event_item"]);
+		GameManager.Instance.login_event_item = GiftOrNull(root["login_event_item"]);
+		for (int i = 0; i < root["stage_rewards"].Count; ++i) {
+			GameManager.Instance.stageRewards[root["stage_rewards"][i]["stage_id"].AsInt] = new GiftItem(root["stage_rewards"][i]["item"]);
+		}
+		GameManager.Instance.isShowTimeSpecialPopup = root["special_store"].AsBool;
+
+		CTF.LoadScene("MenuScene");
+	}
+
+	static GiftItem GiftOrNull(JSONNode node) {
+		return node == null ? null : new GiftItem(node);
+	}
+
+	void OnKakaoError(string status, string message) {
+		ShowError(message);
+	}
+
+	void OnServerError() {
+		ShowError(GameManager.GetString(StringData.ID.kStringErrorNetwork));
+	}
+
+	void ShowError(string message) {
+		message_.text = message;
+		retry_.SetActive(true);
+	}
+
+	/// <summary>
+	/// Repeats the step that failed: the wrappers keep it as their retry.
+	/// </summary>
+	public void ButtonRetry() {
+		retry_.SetActive(false);
+		message_.text = string.Empty;
+		if (welcome_back_) {
+			OnGameFriends();
+			return;
+		}
+		Singleton<KakaoManager>.Instance.Retry();
+		Singleton<ServerManager>.Instance.Retry();
+	}
+}
