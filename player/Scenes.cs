@@ -29,6 +29,24 @@ public static class Scenes
 		}
 		Place<GamblePopup>(menu, "Popup/GambleCashPopup").gamble_type = GambleType.kGambleCash;
 		Place<GamblePopup>(menu, "Popup/GamblePointPopup").gamble_type = GambleType.kGamblePoint;
+		// Issue #8 (shops, gamble, characters, free gift, attendance, special store, top bar): the status bar, the shop
+		// grids' slots, the attendance grid's cells; the tutorial overlay starts hidden.
+		Place<UserInterface>(menu, "UserInterface");
+		menu.transform.Find("Popup/TutorialPanel").gameObject.SetActive(false);	// shown by Tutorial.StartTutorial
+		for (int i = 0; i < 6; i++) {
+			Place<CashShopSlot>(menu, "Popup/DiamondPopup/Panel/ScrollView/Grid/Slot" + i);
+			Place<CashShopSlot>(menu, "Popup/GoldPopup/Panel/ScrollView/Grid/Slot" + i);
+			Place<ShopSlot>(menu, "Popup/HeartPopup/Panel/ScrollView/Grid/Slot" + i);
+		}
+		CharactersPopup characters = menu.transform.Find("Popup/CharactersPopup").GetComponent<CharactersPopup>();
+		GameObject prefabs = new GameObject("CharacterPrefabs");	// the characters' art (prefabs), never shown itself
+		prefabs.SetActive(false);
+		for (int i = 0; i < CharacterData.Count; i++) {
+			characters.CharacterPrefabs[i] = new GameObject("Character" + i);
+			characters.CharacterPrefabs[i].transform.parent = prefabs.transform;
+		}
+		for (int i = 0; i < 30; i++)
+			menu.transform.Find("Popup/AttendancePopup/Panel/Grid/Day" + i);
 	}
 
 	static T Place<T>(GameObject root, string path = null) where T : Component
