@@ -1053,8 +1053,7 @@ public class MenuScene : MonoBehaviour
         message_box.transform.localPosition = new Vector3(0.0f, 720.0f, 0.0f);
 		message_box.SetActive(true);
 		message_box.transform.FindChild("Message").GetComponent<UILabel>().text = msg;
-		// This overload assigns cb to the OK button inside confirm_box, not inside message_box.
-		UIEventListener.Get(confirm_box.transform.FindChild("OK").gameObject).onClick = cb;
+		UIEventListener.Get(message_box.transform.FindChild("OK").gameObject).onClick = cb;
 		Hashtable ht = new Hashtable(5);
 		ht["position"] = new Vector3(0.0f, 0.0f, 0.0f);
 		ht["islocal"] = true;

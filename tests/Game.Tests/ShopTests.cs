@@ -78,6 +78,28 @@ public class ShopTests
 	}
 
 	[Fact]
+	public void AServerErrorOnAPaidDiamondPurchaseShowsABoxWhoseOkQuits()
+	{
+		SignIn();
+		menu.ButtonCash();
+		Opened<DiamondPopup>(MenuScene.PopupIndex.kPopupDiamond);
+		string hosts = Environment.GetEnvironmentVariable("UNITY_HOSTS");
+		Environment.SetEnvironmentVariable("UNITY_HOSTS", "config-server.example=127.0.0.1:1");
+		try {
+			GoogleIAB.AnswerPaidForTest(new GooglePurchase { productId = "dia_1100", originalJson = "{}", signature = "x" });
+			Until(() => Message != null);
+		} finally {
+			Environment.SetEnvironmentVariable("UNITY_HOSTS", hosts);
+		}
+		Assert.Equal(Str(StringData.ID.kStringErrorBuyCash), Message);
+		Engine.QuitRequested = false;
+		GameObject ok = menu.message_box.transform.FindChild("OK").gameObject;
+		UIEventListener.Get(ok).onClick(ok);
+		Assert.True(Engine.QuitRequested);
+		Engine.QuitRequested = false;
+	}
+
+	[Fact]
 	public void GoldIsBoughtWithDiamondsAndShortDiamondsSwitchToTheDiamondShop()
 	{
 		SignIn();
@@ -150,14 +172,12 @@ public class ShopTests
 		SignIn(u => u.point = 150);
 		Gamble(GambleType.kGamblePoint, 0);
 		Until(() => Popup(MenuScene.PopupIndex.kPopupGambleResult).activeSelf);
-		Assert.Equal(50 + (Tables.PointGamble[0].type == "point" ? Tables.PointGamble[0].value : 0), Play.ServerUser.point);
+		Assert.Equal(50, UserManager.Instance.point);
 		Popup(MenuScene.PopupIndex.kPopupGambleResult).GetComponent<GambleResultPopup>().ButtonClose();
 		Until(() => !Popup(MenuScene.PopupIndex.kPopupGambleResult).activeSelf);
-		if (UserManager.Instance.point < 100) {
-			Popup(MenuScene.PopupIndex.kPopupGamblePoint).GetComponent<GamblePopup>().ButtonGamble();
-			Until(() => Message != null);
-			Assert.Equal(Str(StringData.ID.kStringNotEnoughPoint), Message);
-		}
+		Popup(MenuScene.PopupIndex.kPopupGamblePoint).GetComponent<GamblePopup>().ButtonGamble();
+		Assert.Equal(Str(StringData.ID.kStringNotEnoughPoint), Message);
+		Assert.Equal(50, Play.ServerUser.point);
 	}
 
 	[Fact]
