@@ -134,6 +134,14 @@ public class ShopTests
 		Assert.Equal(Str(StringData.ID.kStringNotEnoughPoint), Message);
 		Assert.False(menu.confirm_box.activeSelf);
 		Assert.Equal(50, Play.ServerUser.point);
+
+		// a bundle with a decoration is refused in its slot once owned
+		CloseMessage();
+		Slot(MenuScene.PopupIndex.kPopupHeart, 5).SendMessage("OnClick");
+		Confirm();
+		Until(() => UserManager.Instance.decorations[0]);
+		Slot(MenuScene.PopupIndex.kPopupHeart, 5).SendMessage("OnClick");
+		Assert.Equal(Str(StringData.ID.kStringOwnItem), Message);
 	}
 
 	static void Gamble(GambleType type, int slot)
