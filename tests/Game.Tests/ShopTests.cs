@@ -172,6 +172,8 @@ public class ShopTests
 		Goods won = Tables.CashGamble[3];
 		Assert.Equal(new GiftItem(SimpleJSON.JSONNode.Parse(won.ToJson().ToJsonString())).ToLabelString(), result.transform.FindChild("Panel/Label").GetComponent<UILabel>().text);
 		Assert.Equal(450, UserManager.Instance.diamond);
+		float z = Popup(MenuScene.PopupIndex.kPopupGambleCash).transform.FindChild("Panel/GambleBoard").localEulerAngles.z;
+		Assert.Equal(3, (int)(((z % 360) + 360) % 360 / 45));
 	}
 
 	[Fact]
