@@ -11,6 +11,7 @@ public static class Scenes
 		Engine.RegisterScene("StartScene", () => Place<StartScene>(new GameObject("Start")));
 		Engine.RegisterScene("LoadingScene", () => Place<LoadingScene>(new GameObject("Loading")));
 		Engine.RegisterScene("MenuScene", BuildMenu);
+		Engine.RegisterScene("GameScene", BuildGame, 22);
 	}
 
 	static void BuildMenu()
@@ -29,6 +30,31 @@ public static class Scenes
 		}
 		Place<GamblePopup>(menu, "Popup/GambleCashPopup").gamble_type = GambleType.kGambleCash;
 		Place<GamblePopup>(menu, "Popup/GamblePointPopup").gamble_type = GambleType.kGamblePoint;
+	}
+
+	static void BuildGame()
+	{
+		GameObject game = new GameObject("Game");
+		new GameObject("_Loading");
+		SpriteManager sm = Place<SpriteManager>(game);
+		sm.GuestPrefabs = null;
+		sm.CharacterPrefabs = null;
+		Place<load_stage>(game);
+		Place<Tween_Color>(game);
+		Place<UIRoot>(game, "Ui");
+		sm.gameUI = Place<GameUserInterface>(game, "Ui/gameUI");
+		Place<PopUpPauseScript>(game, "Ui/Pause");
+		Place<PopUpContinueScript>(game, "Ui/GameContinue");
+		Place<PopUpMissionNotiScript>(game, "Ui/MissionNoti");
+		Place<PopUpMissionFailedScript>(game, "Ui/MissionFailed");
+		PopUpMissionSuccessScript success = Place<PopUpMissionSuccessScript>(game, "Ui/MissionSuccess");
+		Place<RankingChangeScript>(game, "Ui/RankingChange");
+		Place<RankingResultScript>(game, "Ui/RankingResult");
+		Place<NetworkRetryPopup>(game, "Ui/NetworkRetryPopup");
+		success.m_oGacha = Place<PopUpGachaScript>(game, "Ui/Gacha").gameObject;
+		success.review_popup = Place<ReviewPopup>(game, "Ui/ReviewPopup").gameObject;
+		foreach (string popup in new[] { "Pause", "GameContinue", "MissionNoti", "MissionFailed", "MissionSuccess", "RankingChange", "RankingResult", "NetworkRetryPopup", "Gacha", "ReviewPopup" })
+			game.transform.Find("Ui/" + popup).gameObject.SetActive(false);
 	}
 
 	static T Place<T>(GameObject root, string path = null) where T : Component

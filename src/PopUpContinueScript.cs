@@ -107,11 +107,9 @@ public class PopUpContinueScript : MonoBehaviour {
       
       CookingTaskForce.StageType stageType = Singleton<GameManager>.Instance.stageType;
       
-      // Only ranking and event stages are tracked; spend is logged as a negative amount.
+      // Only ranking stages are tracked; spend is logged as a negative amount.
       if (stageType == CookingTaskForce.StageType.kRanking) {
         Singleton<AnalyticsManager>.Instance.TrackEvent("Economy","Cash", "Spend", "Ranking Continue", -Singleton<GameConfigManager>.Instance.gameContinueCost);
-      } else if (stageType == CookingTaskForce.StageType.kEvent) {
-        Singleton<AnalyticsManager>.Instance.TrackEvent("Economy","Cash", "Spend", "Stage Continue", -Singleton<GameConfigManager>.Instance.gameContinueCost);
       }
         
       gameObject.SetActive(false);

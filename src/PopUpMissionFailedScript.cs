@@ -13,12 +13,6 @@ public class PopUpMissionFailedScript : MonoBehaviour {
   }
   
   void Start () {
-    //stage name
-    CookingTaskForce.StageType stageType = Singleton<GameManager>.Instance.stageType;
-    if (stageType == CookingTaskForce.StageType.kEvent) {
-      transform.FindChild("Stage").GetComponent<UILabel>().text = Singleton<GameManager>.Instance.stageName;
-    }
-    
     //mission failed type
     UISprite missionFailedText = transform.FindChild("FailedText").GetComponent<UISprite>();
     missionFailedText.spriteName = GameManager.GetMissionFailed(Singleton<GameManager>.Instance.mission_failed_type);
@@ -26,8 +20,8 @@ public class PopUpMissionFailedScript : MonoBehaviour {
     
     //tip
     tipIndex = 0;
-    // With the hidden character in normal status, tip 1 is always shown.
-    if (Singleton<UserManager>.Instance.characters[(int)CookingTaskForce.CharacterType.hidden].status == CookingTaskForce.CharacterStatus.kNormal) {
+    // While the last character is not usable yet, tip 1 is always shown.
+    if (Singleton<UserManager>.Instance.characters[CharacterData.Count - 1].status == CharInfo.Status.kNotUsable) {
       tipIndex = 1;
     }
     else {

@@ -118,7 +118,7 @@ public class PopUpPauseScript : MonoBehaviour
 	void StageClear(int star) {
 		spriteManager_.enabled = true;
 		CookingTaskForce.StageType type = Singleton<GameManager>.Instance.stageType;
-		if (type == CookingTaskForce.StageType.kMission) {
+		if (type == CookingTaskForce.StageType.kNormal) {
 			int index = Singleton<GameManager>.Instance.game_stage;
 			CookingTaskForce.CTFStage.StageIndex stage_index
 				= CookingTaskForce.CTFStage.kStageIndex[index];

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Leak;
-using Leak.Platform;
 using CookingTaskForce;
 
 public partial class SpriteManager : MonoBehaviour

@@ -124,18 +124,17 @@ public partial class SpriteManager : MonoBehaviour
 		}
 		gameUI.AddScore(score);
 		
-		// For a negative delta, the popup text is always "-3000" at the server position, whatever
-		// the actual amount was.
+		// A negative delta pops its amount at the server position.
 		if(score < 0)
 		{
 			GameObject go = Instantiate(text_message) as GameObject;
-			go.GetComponent<HP_Text_control>().printf(combo_bonus, Serve_Sprite.pos.x, Serve_Sprite.pos.y, -1, (-3000).ToString());
+			go.GetComponent<HP_Text_control>().printf(combo_bonus, Serve_Sprite.pos.x, Serve_Sprite.pos.y, -1, score.ToString());
 		}
 	}
 
 	private void UpdateMissionTimer()
 	{
-		if(stageData.mission != (int)StageMission.kTimeLimit)
+		if(stageData.mission != (int)MissionType.MISSION_TIME)
 		{
 			return;
 		}
@@ -260,7 +259,7 @@ public partial class SpriteManager : MonoBehaviour
 			return true;
 		}
 		
-		if(stageData.mission == (int)StageMission.kTimeLimit)
+		if(stageData.mission == (int)MissionType.MISSION_TIME)
 		{
 			if(timeOverFlag == true)
 			{
@@ -932,7 +931,7 @@ public partial class SpriteManager : MonoBehaviour
 			StartCoroutine(PlayDjEffect(3.0f));
 		} else {
 			missionSecond += 62;
-			if(stageData.mission == (int)StageMission.kTimeLimit)
+			if(stageData.mission == (int)MissionType.MISSION_TIME)
 			{
 				PlayEffectAdditionalTime();
 			}

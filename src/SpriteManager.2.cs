@@ -1,5 +1,4 @@
 using UnityEngine;
-using CielaSpike;
 
 public partial class SpriteManager : MonoBehaviour {
 
@@ -155,7 +154,7 @@ bool NextGuest(int level){
 			Guest_Sprite[newIndex[i]].tutor = stageData.guests[guestArrayIndex].GetTutorType();
 			if(Guest_Sprite[newIndex[i]].tutor == CookingTaskForce.TutorType.TUTOR_END){
 				hideTutorialArrow();
-			}else if(stageData.tutorial && Guest_Sprite[newIndex[i]].tutor != CookingTaskForce.TutorType.TUTOR_NORMAL){
+			}else if(stageData.tutorial && Guest_Sprite[newIndex[i]].tutor != CookingTaskForce.TutorType.NONE){
 				tutorialOn = true;
 			}
 			if(i == 1){

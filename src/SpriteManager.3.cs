@@ -3,58 +3,6 @@ using System;
 using CookingTaskForce;
 
 public partial class SpriteManager : MonoBehaviour {
-  /// <summary>
-  /// Holds the waiter's state: the food and sauce in each hand, the current and goal positions, and
-  /// the smell and clean counters.
-  /// </summary>
-  private class Serve_Class {
-    public _Food_Type[] food = new _Food_Type[MAX_HANDS];
-    public Vector3 pos = new Vector3();
-    public Vector3 newPos = new Vector3();
-    public float speed;
-    public float dist;
-    public int clean_noodle_num;
-    public int clean_soup_num;
-    public float noodle_smell;
-    public float soup_smell;
-    public bool moveToTile;
-    public bool holdIt;
-    public float holdStartTime;
-
-    public bool[] magicSauce = new bool[MAX_HANDS];
-    public GameObject[] gameObjectFood = new GameObject[MAX_HANDS];
-  };
-
-  /// <summary>
-  /// Holds per-seat data: tap bounds, the serve point, the guest slot, and the sprites for the
-  /// table, chair, check mark and trash.
-  /// </summary>
-  private class Table_Class {
-    public bool exist;
-    public bool empty;
-    public CookingTaskForce.ColorType color;
-    public int sameColorTimes;
-    public GameObject check;
-
-    public GameObject chair;
-    public GameObject tableColor;
-
-    public float sx, sy, width, height;
-    public float center_x, center_y;
-    public float serve_x, serve_y;
-
-    public int guestObjectIndex;
-    public float enter_x, enter_y;
-    public float sit_x, sit_y;
-    public float leave_x, leave_y;
-
-    public float finalHealthPoint;
-
-    public bool trashEmpty;
-
-    public GameObject trashSprite;
-  };
-
   /* === Make Table Position according to Stage === */
   private void SetTableColor(int index, CookingTaskForce.ColorType color) {
     // The smell colour switches both sprites to dirty clips and shows the chair's "dirty" child.
@@ -184,7 +132,7 @@ public partial class SpriteManager : MonoBehaviour {
         // buffer must expect exactly this table. Outside the tutorial, the stage must not be a
         // tutorial stage. Any other tap is skipped, and the loop goes on to test the remaining
         // tables.
-        if( tutorialOn && arrowSpriteShow && tutorialTouchBufferStatus[tutorialIndex] == (_Tutor_Buffer_Status)_Food_Status.NO && tutorialTouchBuffer[tutorialIndex] == _Cell_Type.TABLE+ i || !tutorialOn && !stageData.tutorial ) {
+        if( tutorialOn && arrowSpriteShow && tutorialTouchBufferStatus[tutorialIndex] == _Tutor_Buffer_Status.NONE && tutorialTouchBuffer[tutorialIndex] == _Cell_Type.TABLE_1+ i || !tutorialOn && !stageData.tutorial ) {
           hideTutorialArrow();
         } else {
           continue;
@@ -214,7 +162,7 @@ public partial class SpriteManager : MonoBehaviour {
   private bool TouchObject(float sx, float sy) {
     for( int i=0 ; i<MAX_TOUCH_OBJECT ; i++ ) {
       if( Touch_Object[i].exist && sx >= Touch_Object[i].sx && sx <= Touch_Object[i].sx + Touch_Object[i].width && sy >= Touch_Object[i].sy && sy <= Touch_Object[i].sy + Touch_Object[i].height ) {
-        if( tutorialOn && arrowSpriteShow && tutorialTouchBufferStatus[tutorialIndex] == (_Tutor_Buffer_Status)_Object_Type.NO && tutorialTouchBuffer[tutorialIndex] == (_Cell_Type)(i) || !tutorialOn && !stageData.tutorial ) {
+        if( tutorialOn && arrowSpriteShow && tutorialTouchBufferStatus[tutorialIndex] == _Tutor_Buffer_Status.NONE && tutorialTouchBuffer[tutorialIndex] == (_Cell_Type)(i) || !tutorialOn && !stageData.tutorial ) {
           hideTutorialArrow();
         } else {
           continue;
@@ -737,7 +685,7 @@ public partial class SpriteManager : MonoBehaviour {
     if( isInLine ) { 
       for( int i=0 ; i<MAX_GUEST ; i++ ) {
         if( Guest_Sprite[i].exist ) {
-          if( Guest_Sprite[i].state == _Guest_Act_Type.WAITING ) {
+          if( Guest_Sprite[i].state == CookingTaskForce.CTFGuest.States.IN_LINE ) {
             Guest_Sprite[i].AddHealth(energyUp, true);
             MakeIncreaseEnergyEffect(Guest_Sprite[i]);
           }

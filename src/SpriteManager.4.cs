@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using CielaSpike;
 using CodeStage.AntiCheat.ObscuredTypes;
 
 public partial class SpriteManager : MonoBehaviour
@@ -171,7 +170,7 @@ public partial class SpriteManager : MonoBehaviour
 			// Any make_freesia guest who is eating can start a heal, and the shared cooldown stops
 			// two such guests from stacking in the same second. For example, with two eaters, only
 			// the first one reached in the loop fires, and then the cooldown goes back to 1.0.
-			if(targetSprite.make_freesia && targetSprite.state == CookingTaskForce.CTFGuest.States.EAT) {
+			if(targetSprite.make_freesia && targetSprite.state == CookingTaskForce.CTFGuest.States.EATING_MEAL) {
 				if(CookingTaskForce.CTFGuest.freesiaCooldown <= 0f) {
 					FreesiaGuests();
 					CookingTaskForce.CTFGuest.freesiaCooldown = 1.0f;
@@ -214,7 +213,7 @@ public partial class SpriteManager : MonoBehaviour
 			
 			if(guest.exist == false) continue;
 			
-			if(!guest.make_freesia && guest.state == CookingTaskForce.CTFGuest.States.EAT) {
+			if(!guest.make_freesia && guest.state == CookingTaskForce.CTFGuest.States.EATING_MEAL) {
 				guest.AddHealth(3, true);
 				MakeIncreaseEnergyEffect(guest);
 			}
@@ -271,7 +270,7 @@ public partial class SpriteManager : MonoBehaviour
     {
         bool existBoosterItem = false;
         if (addBlenderUpgrade > 0) {
-            MakeBoosterEffect(Touch_Object[(int)_Cell_Type.BINGSU_MAKER]);
+            MakeBoosterEffect(Touch_Object[(int)_Cell_Type.CENTER_FOOD_BINGSU]);
             existBoosterItem = true;
         }
         if (addFastMagicSause > 0 || addOneTimeMagicSauce > 0) {
@@ -328,7 +327,7 @@ public partial class SpriteManager : MonoBehaviour
         addServiceFoodHelp = characterInfo.service_food;
         addGuestEnergyHelp = characterInfo.enery_up_chance;
         addGuestEnergyFreezeHelp = characterInfo.enery_freeze_chance;
-        for (int i = 0; i < (int)BasicSkill.kCountBasicSkill; ++i) {
+        for (int i = 0; i < Constants.kMaxSkill; ++i) {
             Serve_Sprite.foodHelp[i] = (int)characterInfo.skill_levels[i];
         }
         if (Serve_Sprite.gameObject) {
@@ -424,11 +423,11 @@ public partial class SpriteManager : MonoBehaviour
         Serve_Sprite.food[FIRST_HAND] = _Food_Type.NONE_FOOD;
         Serve_Sprite.food[SECOND_HAND] = _Food_Type.NONE_FOOD;
         if (Singleton<GameManager>.Instance.friend_char_info != null) {
-            for (int i = 0; i < (int)BasicSkill.kCountBasicSkill; ++i) {
+            for (int i = 0; i < Constants.kMaxSkill; ++i) {
                 Serve_Sprite.friendsFoodHelp[i] = (int)Singleton<GameManager>.Instance.friend_char_info.skill_levels[i];
             }
         } else {
-            for (int i = 0; i < (int)BasicSkill.kCountBasicSkill; ++i) {
+            for (int i = 0; i < Constants.kMaxSkill; ++i) {
                 Serve_Sprite.friendsFoodHelp[i] = 0;
             }
         }

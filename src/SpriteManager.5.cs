@@ -1,5 +1,4 @@
 using UnityEngine;
-using Mini;
 
 public partial class SpriteManager : MonoBehaviour
 {
@@ -207,7 +206,7 @@ public partial class SpriteManager : MonoBehaviour
             }
 
             if (!isDish ||
-                (Singleton<GameManager>.Instance.stageType == StageType.INFINITE) &&
+                (Singleton<GameManager>.Instance.stageType == CookingTaskForce.StageType.kRanking) &&
                 (Singleton<GameManager>.Instance.game_stage >= 40 || Singleton<GameManager>.Instance.game_stage == 80))
                 return;
         }
@@ -250,12 +249,12 @@ public partial class SpriteManager : MonoBehaviour
     {
         Vector3 pos;
         // Cell values up to 13 are treated as plates: they map to a Table index by subtracting
-        // PLATE_0, and every other value indexes Touch_Object directly. A plate step built as
-        // PLATE_0 + i lands back on Table[i] here.
+        // TABLE_1, and every other value indexes Touch_Object directly. A plate step built as
+        // TABLE_1 + i lands back on Table[i] here.
         if ((int)tutorialTouchBuffer[tutorialIndex] <= 13)
         {
-            pos.x = Table[(int)tutorialTouchBuffer[tutorialIndex] - (int)(_Cell_Type.PLATE_0)].center_x;
-            pos.y = Table[(int)tutorialTouchBuffer[tutorialIndex] - (int)(_Cell_Type.PLATE_0)].center_y;
+            pos.x = Table[(int)tutorialTouchBuffer[tutorialIndex] - (int)(_Cell_Type.TABLE_1)].center_x;
+            pos.y = Table[(int)tutorialTouchBuffer[tutorialIndex] - (int)(_Cell_Type.TABLE_1)].center_y;
             pos.z = -5;
         }
         else
@@ -323,7 +322,7 @@ public partial class SpriteManager : MonoBehaviour
                     // through clearing that table first.
                     Guest_Sprite[Table[i].guestObjectIndex].eatingStartTime = currentTime - Guest_Sprite[Table[i].guestObjectIndex].eatingTime;
 
-                    tutorialTouchBuffer[tutorialMaxIndex] = (_Cell_Type)((int)_Cell_Type.PLATE_0 + i);
+                    tutorialTouchBuffer[tutorialMaxIndex] = (_Cell_Type)((int)_Cell_Type.TABLE_1 + i);
                     tutorialTouchBufferStatus[tutorialMaxIndex] = _Tutor_Buffer_Status.NONE;
                     tutorialMaxIndex++;
 
@@ -332,7 +331,7 @@ public partial class SpriteManager : MonoBehaviour
                     // once, however many tables need it.
                     if (Food_Sprite[(int)Guest_Sprite[Table[i].guestObjectIndex].orderFood].haveDish)
                     {
-                        tutorialTouchBuffer[tutorialMaxIndex] = (_Cell_Type)((int)_Cell_Type.PLATE_0 + i);
+                        tutorialTouchBuffer[tutorialMaxIndex] = (_Cell_Type)((int)_Cell_Type.TABLE_1 + i);
                         tutorialTouchBufferStatus[tutorialMaxIndex] = _Tutor_Buffer_Status.NONE;
                         tutorialMaxIndex++;
                         isTrash = true;
@@ -593,7 +592,7 @@ public partial class SpriteManager : MonoBehaviour
             MakeTutorialGuide("magic");
         }
 
-        tutorialTouchBuffer[tutorialMaxIndex] = (_Cell_Type)((int)_Cell_Type.PLATE_0 + table_index);
+        tutorialTouchBuffer[tutorialMaxIndex] = (_Cell_Type)((int)_Cell_Type.TABLE_1 + table_index);
         tutorialTouchBufferStatus[tutorialMaxIndex] = _Tutor_Buffer_Status.NONE;
         tutorialMaxIndex++;
 
@@ -603,7 +602,7 @@ public partial class SpriteManager : MonoBehaviour
             type == CookingTaskForce.TutorType.TUTOR_ALL ||
             type == CookingTaskForce.TutorType.TUTOR_RESET)
         {
-            tutorialTouchBuffer[tutorialMaxIndex] = (_Cell_Type)((int)_Cell_Type.PLATE_0 + table_index);
+            tutorialTouchBuffer[tutorialMaxIndex] = (_Cell_Type)((int)_Cell_Type.TABLE_1 + table_index);
             tutorialTouchBufferStatus[tutorialMaxIndex] = _Tutor_Buffer_Status.AFTER_EATING;
             tutorialMaxIndex++;
 
@@ -612,7 +611,7 @@ public partial class SpriteManager : MonoBehaviour
             // FRY_COM_1 is true and FRUIT_COM_1 is false.
             if (Food_Sprite[(int)food].haveDish)
             {
-                tutorialTouchBuffer[tutorialMaxIndex] = (_Cell_Type)((int)_Cell_Type.PLATE_0 + table_index);
+                tutorialTouchBuffer[tutorialMaxIndex] = (_Cell_Type)((int)_Cell_Type.TABLE_1 + table_index);
                 tutorialTouchBufferStatus[tutorialMaxIndex] = _Tutor_Buffer_Status.NONE;
                 tutorialMaxIndex++;
 

@@ -1,9 +1,6 @@
 using UnityEngine;
 using System;
-using Cyber;
 using CookingTaskForce;
-using Supersonic.MiniJSON;
-using IFacebook;
 
 public partial class SpriteManager : MonoBehaviour {
     /// <summary>
@@ -153,7 +150,7 @@ public partial class SpriteManager : MonoBehaviour {
         SoundManager.MusicIds id;
         // Stage mode alternates between two music tracks on each play by flipping lastPlayMusic
         // between 0 and 1; ranking and time-limit rounds always use the ranking track.
-        if (Singleton<GameManager>.Instance.stageType == StageType.kStage) {
+        if (Singleton<GameManager>.Instance.stageType == StageType.kNormal) {
             Singleton<UserManager>.Instance.lastPlayStage = Singleton<GameManager>.Instance.game_stage;
             if (Singleton<UserManager>.Instance.lastPlayMusic == 0) {
                 Singleton<UserManager>.Instance.lastPlayMusic = 1;
@@ -438,7 +435,7 @@ public partial class SpriteManager : MonoBehaviour {
         InitVariable();
         // Stage mode waits for the mission notice before play begins; other modes start right away
         // and show the booster effects at once.
-        if (Singleton<GameManager>.Instance.stageType == StageType.kStage) {
+        if (Singleton<GameManager>.Instance.stageType == StageType.kNormal) {
             readyToStartMission = false;
             StartMissionNoti();
             Singleton<SoundManager>.Instance.PlaySound(SoundData.ID.kVoiceCheckMission, false);
@@ -467,7 +464,7 @@ public partial class SpriteManager : MonoBehaviour {
 
         gameUI.Init(50);
         gameUI.SetScore((int)Singleton<GameManager>.Instance.score);
-        if (Singleton<GameManager>.Instance.stageType == StageType.kStage) {
+        if (Singleton<GameManager>.Instance.stageType == StageType.kNormal) {
             int stage = Singleton<GameManager>.Instance.game_stage;
             // Star goals are indexed directly by stage number, so kStageIndex needs an entry for
             // every playable stage.

@@ -1,7 +1,5 @@
-using RalvoLin;
 using UnityEngine;
 using CookingTaskForce;
-using SPAdvertise;
 
 public partial class SpriteManager : MonoBehaviour
 {
@@ -36,7 +34,7 @@ public partial class SpriteManager : MonoBehaviour
                 {
                     // The arrow for the next step is shown only if that step is waiting for a
                     // touch. Other buffer states keep the arrow hidden.
-                    if (tutorialTouchBufferStatus[tutorialIndex] == _Tutor_Buffer_Status.READY)
+                    if (tutorialTouchBufferStatus[tutorialIndex] == _Tutor_Buffer_Status.NONE)
                     {
                         showTutorialArrow();
                     }
@@ -129,19 +127,19 @@ public partial class SpriteManager : MonoBehaviour
                                 // Random.Range with int arguments excludes the upper bound. The +1
                                 // makes the last named voice id reachable, which assumes each
                                 // group's ids are contiguous in SoundData.ID.
-                                voice = Random.Range((int)SoundData.ID.kSoundThank_1, (int)SoundData.ID.kSoundThank_3 + 1);
+                                voice = Random.Range((int)SoundData.ID.kVoiceChar0Thanks, (int)SoundData.ID.kVoiceChar0Thanks_End + 1);
                                 break;
                             case 1:
-                                voice = Random.Range((int)SoundData.ID.kSoundPeculiar_1, (int)SoundData.ID.kSoundPeculiar_4 + 1);
+                                voice = Random.Range((int)SoundData.ID.kVoiceChar1Thanks, (int)SoundData.ID.kVoiceChar1Thanks_End + 1);
                                 break;
                             case 2:
-                                voice = Random.Range((int)SoundData.ID.kSoundLook_1, (int)SoundData.ID.kSoundLook_4 + 1);
+                                voice = Random.Range((int)SoundData.ID.kVoiceChar2Thanks, (int)SoundData.ID.kVoiceChar2Thanks_End + 1);
                                 break;
                             case 3:
-                                voice = Random.Range((int)SoundData.ID.kSoundViolence_1, (int)SoundData.ID.kSoundViolence_3 + 1);
+                                voice = Random.Range((int)SoundData.ID.kVoiceChar3Thanks, (int)SoundData.ID.kVoiceChar3Thanks_End + 1);
                                 break;
                             case 4:
-                                voice = Random.Range((int)SoundData.ID.kSoundSubculture_1, (int)SoundData.ID.kSoundSubculture_5 + 1);
+                                voice = Random.Range((int)SoundData.ID.kVoiceChar4Thanks, (int)SoundData.ID.kVoiceChar4Thanks_End + 1);
                                 break;
                         }
                         Singleton<SoundManager>.Instance.PlayServeSound((SoundData.ID)voice);
@@ -341,7 +339,7 @@ public partial class SpriteManager : MonoBehaviour
                                 // is read, to stay in bounds. "on_2_ok" marks that this guest
                                 // still has another dish to order.
                                 if ((Guest_Sprite[Table[target_index].guestObjectIndex].orderFoodIndex < CookingTaskForce.CTFStage.kMaxGuestFood) &&
-                                    (Guest_Sprite[Table[target_index].guestObjectIndex].orderFoodArray[Guest_Sprite[Table[target_index].guestObjectIndex].orderFoodIndex] != CookingTaskForce.Food.Type.NONE))
+                                    (Guest_Sprite[Table[target_index].guestObjectIndex].orderFoodArray[Guest_Sprite[Table[target_index].guestObjectIndex].orderFoodIndex] != _Food_Type.NONE_FOOD))
                                 {
                                     Guest_Sprite[Table[target_index].guestObjectIndex].gameObjectSpeechBubble.GetComponent<Anim_Item>().SetClipOnceAndDestroy("on_2_ok");
                                 }
@@ -453,7 +451,7 @@ public partial class SpriteManager : MonoBehaviour
                                 GameObject obj;
                                 obj = (GameObject)Instantiate(food_effect, target, Quaternion.identity);
                                 obj.GetComponent<Anim_Item>().SetClipOnceAndDestroy("magic_sauce_use_effect");
-                                Singleton<SoundManager>.Instance.PlayChefSound(SoundId.SHE_MAGIC);
+                                Singleton<SoundManager>.Instance.PlayChefSound(SoundId.SHE_MAGIC, true);
                             }
                             touchHandled = true;
                         }

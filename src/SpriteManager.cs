@@ -33,10 +33,10 @@ public partial class SpriteManager : MonoBehaviour
     #region Game State
 
     static int MAX_GUEST = 17;
-    static int MAX_CELL_POS = (int)_Cell_Type.MAX;
+    static int MAX_CELL_POS = (int)_Cell_Type.MAX_CELL_TYPE;
     static int MAX_SEAT = 6;
     static int MAX_TABLE = 6;
-    static int MAX_TOUCH_OBJECT = (int)_Cell_Type.MAX;
+    static int MAX_TOUCH_OBJECT = (int)_Cell_Type.MAX_CELL_TYPE;
     static int MAX_FOOD = 38;
     static float ENERGY_UP = 10.0f;
     static float FREEZE_TIME = 10.0f;
@@ -439,7 +439,7 @@ public partial class SpriteManager : MonoBehaviour
 		_Cell_Type index;
         int chairs = stageData.chairs.Count;
 
-		for (index = _Cell_Type.IN_LINE_1  ; index < _Cell_Type.MAX ; index++)
+		for (index = _Cell_Type.IN_LINE_1  ; index < _Cell_Type.MAX_CELL_TYPE ; index++)
         {
             int tempIndex = (int)index;
 

@@ -9,7 +9,7 @@ public class load_stage : MonoBehaviour {
 		/// 0 and an unknown name gives -1.
 		/// </summary>
 		public int GetFoodType( string str ){
-			for( int i = 0; i < (int)_Food_Type.FOOD_NONE; ++i){
+			for( int i = 0; i < (int)_Food_Type.MAX_FOOD_TYPE; ++i){
 				_Food_Type TempFoodType = (_Food_Type)i;
 				if( str == string.Empty){
 					return 0;
