@@ -9,7 +9,7 @@ public static class Scenes
 	{
 		Engine.RegisterScene("SplashScene", () => Place<SplashScene>(new GameObject("Splash")));
 		Engine.RegisterScene("StartScene", () => Place<StartScene>(new GameObject("Start")));
-		Engine.RegisterScene("LoadingScene", () => Place<LoadingScene>(new GameObject("Loading")));
+		Engine.RegisterScene("LoadingScene", BuildLoading);
 		Engine.RegisterScene("MenuScene", BuildMenu);
 		Engine.RegisterScene("GameScene", BuildGame, 22);
 	}
@@ -30,6 +30,14 @@ public static class Scenes
 		}
 		Place<GamblePopup>(menu, "Popup/GambleCashPopup").gamble_type = GambleType.kGambleCash;
 		Place<GamblePopup>(menu, "Popup/GamblePointPopup").gamble_type = GambleType.kGamblePoint;
+	}
+
+	static void BuildLoading()
+	{
+		LoadingScene loading = Place<LoadingScene>(new GameObject("Loading"));
+		TweenAlpha fade = Place<TweenAlpha>(loading.gameObject, "FadePanel/Screen");
+		fade.enabled = false;
+		fade.AddOnFinished(loading.UpdateState);
 	}
 
 	static void BuildGame()
