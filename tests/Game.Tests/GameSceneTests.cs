@@ -25,16 +25,51 @@ public class GameSceneTests
 		Engine.LoadScene("LoadingScene");
 	}
 
-	/// <summary>Starts the stage and runs until the game scene is up.</summary>
+	/// <summary>Gives a blank station prefab a 2x2 tap box at (x, y), as its art would, so a touch can land on it.</summary>
+	static void Lay(string prefab, string pos, float x, float y)
+	{
+		Transform station = ((GameObject)Resources.Load(prefab)).transform;
+		station.Find("sp").localPosition = new Vector3(-1, 1, 0);
+		station.Find("ep").localPosition = new Vector3(1, -1, 0);
+		((GameObject)Resources.Load("Store_Pos/store_pos")).transform.Find(pos).position = new Vector3(x, y, 0);
+	}
+
+	/// <summary>Starts the stage and runs until the game scene is up, the PPOKI maker at (20, 10) and the bin at (20, -10).</summary>
 	static SpriteManager EnterGame(int stage)
 	{
 		StartStage(stage);
+		Lay("Food_Data/Ppoki/ppoki_panel", "ppoki_maker_pos", 20, 10);
+		Lay("Store_Data/System/trashbin", "trashbin_pos", 20, -10);
 		Assert.True(Engine.RunUntil(() => Engine.SceneName == "GameScene"));
 		Engine.Step(2);
 		return GameObject.Find("Game").GetComponent<SpriteManager>();
 	}
 
 	static GameObject Popup(string name) => GameObject.Find("Game").transform.Find("Ui/" + name).gameObject;
+
+	/// <summary>A touch through Input at world point (x, y), as the game's camera sees it.</summary>
+	static void Tap(SpriteManager sm, float x, float y)
+	{
+		Vector3 p = Field<Camera>(sm, "m_cCamera").WorldToScreenPoint(new Vector3(x, y, 0));
+		Input.SetMouse(p, true);
+		Engine.Step(1);
+		Input.SetMouse(p, false);
+		Engine.Step(1);
+	}
+
+	static void TapTable(SpriteManager sm, int i)
+	{
+		object table = Field<System.Array>(sm, "Table").GetValue(i);
+		Tap(sm, Field<float>(table, "center_x"), Field<float>(table, "center_y"));
+	}
+
+	static GuestInfo Guest(SpriteManager sm, int i) => Field<GuestInfo[]>(sm, "Guest_Sprite")[i];
+
+	static GuestInfo Seated(SpriteManager sm)
+	{
+		object table = Field<System.Array>(sm, "Table").GetValue(0);
+		return Guest(sm, Field<int>(table, "guestObjectIndex"));
+	}
 
 	static T Field<T>(object o, string name) => (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
 
@@ -51,5 +86,29 @@ public class GameSceneTests
 		Engine.Step(5);
 		Assert.Empty(Engine.Exceptions);
 		Assert.True(Popup("MissionNoti").activeSelf);
+	}
+
+	[Fact]
+	public void NormalStageGuestIsSeatedOrdersIsServedEatsAndPays()
+	{
+		SpriteManager sm = EnterGame(0);
+		Assert.True(Popup("MissionNoti").activeSelf);
+		Assert.False(sm.enabled);
+		Popup("MissionNoti").GetComponent<PopUpMissionNotiScript>().PressOK();
+		Assert.True(sm.enabled);
+		Assert.True(Engine.RunUntil(() => Guest(sm, 0).exist));
+		Assert.True(Engine.RunUntil(() => Seated(sm).state == CookingTaskForce.CTFGuest.States.READY_TO_ORDER, 600));
+		Assert.Equal(_Food_Type.PPOKI, Seated(sm).orderFood);
+		Tap(sm, 20, 10);
+		Assert.True(Engine.RunUntil(() => Field<object>(sm, "Serve_Sprite") is object w && Field<_Food_Type[]>(w, "food")[0] == _Food_Type.PPOKI, 300));
+		TapTable(sm, 0);
+		Assert.True(Engine.RunUntil(() => Seated(sm).state == CookingTaskForce.CTFGuest.States.EATING_MEAL, 300));
+		Assert.True(Engine.RunUntil(() => Seated(sm).state == CookingTaskForce.CTFGuest.States.CHECK_PLEASE, 600));
+		int before = GameManager.Instance.score;
+		TapTable(sm, 0);
+		Assert.True(Engine.RunUntil(() => GameManager.Instance.score > before, 300));
+		Assert.True(Engine.RunUntil(() => sm.gameUI.labelScore.text == CTF.ToCommaString(GameManager.Instance.score)));
+		Assert.True(Engine.RunUntil(() => !Guest(sm, 0).exist && Field<bool>(Field<System.Array>(sm, "Table").GetValue(0), "empty")));
+		Assert.Empty(Engine.Exceptions);
 	}
 }
