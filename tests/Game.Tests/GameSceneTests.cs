@@ -88,27 +88,93 @@ public class GameSceneTests
 		Assert.True(Popup("MissionNoti").activeSelf);
 	}
 
-	[Fact]
-	public void NormalStageGuestIsSeatedOrdersIsServedEatsAndPays()
+	/// <summary>Closes the mission popup, waits for the first guest's order of PPOKI, serves it and waits until it asks to pay.</summary>
+	static void ServeFirstGuest(SpriteManager sm)
 	{
-		SpriteManager sm = EnterGame(0);
-		Assert.True(Popup("MissionNoti").activeSelf);
-		Assert.False(sm.enabled);
 		Popup("MissionNoti").GetComponent<PopUpMissionNotiScript>().PressOK();
 		Assert.True(sm.enabled);
 		Assert.True(Engine.RunUntil(() => Guest(sm, 0).exist));
 		Assert.True(Engine.RunUntil(() => Seated(sm).state == CookingTaskForce.CTFGuest.States.READY_TO_ORDER, 600));
 		Assert.Equal(_Food_Type.PPOKI, Seated(sm).orderFood);
 		Tap(sm, 20, 10);
-		Assert.True(Engine.RunUntil(() => Field<object>(sm, "Serve_Sprite") is object w && Field<_Food_Type[]>(w, "food")[0] == _Food_Type.PPOKI, 300));
+		Assert.True(Engine.RunUntil(() => Hand(sm) == _Food_Type.PPOKI, 300));
 		TapTable(sm, 0);
 		Assert.True(Engine.RunUntil(() => Seated(sm).state == CookingTaskForce.CTFGuest.States.EATING_MEAL, 300));
 		Assert.True(Engine.RunUntil(() => Seated(sm).state == CookingTaskForce.CTFGuest.States.CHECK_PLEASE, 600));
-		int before = GameManager.Instance.score;
+	}
+
+	static _Food_Type Hand(SpriteManager sm) => Field<_Food_Type[]>(Field<object>(sm, "Serve_Sprite"), "food")[0];
+
+	[Fact]
+	public void NormalStageGuestIsSeatedOrdersIsServedEatsAndPays()
+	{
+		SpriteManager sm = EnterGame(0);
+		Assert.True(Popup("MissionNoti").activeSelf);
+		Assert.False(sm.enabled);
+		ServeFirstGuest(sm);
 		TapTable(sm, 0);
-		Assert.True(Engine.RunUntil(() => GameManager.Instance.score > before, 300));
+		Assert.True(Engine.RunUntil(() => GameManager.Instance.score > 0, 300));
 		Assert.True(Engine.RunUntil(() => sm.gameUI.labelScore.text == CTF.ToCommaString(GameManager.Instance.score)));
 		Assert.True(Engine.RunUntil(() => !Guest(sm, 0).exist && Field<bool>(Field<System.Array>(sm, "Table").GetValue(0), "empty")));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void StageWhoseGuestsAreAllServedEndsInSuccessAndTheFinishIsApplied()
+	{
+		SpriteManager sm = EnterGame(0);
+		ServeFirstGuest(sm);
+		TapTable(sm, 0);
+		Assert.True(Engine.RunUntil(() => !Guest(sm, 0).exist));
+		TapTable(sm, 0);
+		Assert.True(Engine.RunUntil(() => Hand(sm) == _Food_Type.TRASH, 300));
+		Tap(sm, 20, -10);
+		Assert.True(Engine.RunUntil(() => Popup("MissionSuccess").activeSelf, 600));
+		int score = GameManager.Instance.score;
+		Assert.True(score >= CookingTaskForce.CTFStage.kStageIndex[0].star1);
+		Assert.Equal(score, Play.ServerUser.stage_scores[0]);
+		Assert.True(GameManager.Instance.isBestScore);
+		Assert.Equal(Play.ServerUser.exp, (int)UserManager.Instance.exp);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	/// <summary>Lets the seated guest's patience run out; the continue popup comes up.</summary>
+	static void MissTheGuest(SpriteManager sm)
+	{
+		Popup("MissionNoti").GetComponent<PopUpMissionNotiScript>().PressOK();
+		Assert.True(Engine.RunUntil(() => Popup("GameContinue").activeSelf, 6000));
+		Assert.Equal(1, Field<int>(sm, "missGuest"));
+		Engine.Step(1);
+	}
+
+	[Fact]
+	public void GuestWhoWaitsTooLongIsMissedAndTheStageFails()
+	{
+		SpriteManager sm = EnterGame(0);
+		MissTheGuest(sm);
+		Popup("GameContinue").GetComponent<PopUpContinueScript>().PressExit();
+		Assert.True(Engine.RunUntil(() => Popup("MissionFailed").activeSelf));
+		Assert.False(Play.ServerUser.stage_scores.ContainsKey(0));
+		Popup("MissionFailed").GetComponent<PopUpMissionFailedScript>().ButtonClose();
+		Assert.True(Engine.RunUntil(() => Engine.SceneName == "MenuScene"));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void ContinueAfterAMissRevivesThroughTheServerAndRestoresPatience()
+	{
+		SpriteManager sm = EnterGame(0);
+		MissTheGuest(sm);
+		int diamonds = UserManager.Instance.diamond;
+		Popup("GameContinue").GetComponent<PopUpContinueScript>().PressContinue();
+		Assert.True(Engine.RunUntil(() => !Popup("GameContinue").activeSelf));
+		Assert.True(sm.enabled);
+		Assert.Equal(diamonds - GameConfigManager.Instance.gameContinueCost, UserManager.Instance.diamond);
+		Assert.Equal(Play.ServerUser.diamond, UserManager.Instance.diamond);
+		Assert.Equal(0, Field<int>(sm, "missGuest"));
+		Assert.Equal(Seated(sm).max_health, Seated(sm).health);
+		Engine.Step(30);
+		Assert.False(Popup("GameContinue").activeSelf);
 		Assert.Empty(Engine.Exceptions);
 	}
 }
