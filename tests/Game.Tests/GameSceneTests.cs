@@ -6,9 +6,10 @@ using Xunit;
 public class GameSceneTests
 {
 	/// <summary>Signs in, starts the stage through the server as StageReadyPopup does after its start reply, and loads LoadingScene.</summary>
-	static void StartStage(int stage)
+	static void StartStage(int stage, System.Action<User> own = null)
 	{
 		Play.SignIn();
+		own?.Invoke(Play.ServerUser);
 		bool started = false;
 		ServerManager.Instance.StartGameRequest(null, new int[0], stage, www => {
 			SimpleJSON.JSONNode root = SimpleJSON.JSONNode.Parse(www.text);
@@ -35,9 +36,9 @@ public class GameSceneTests
 	}
 
 	/// <summary>Starts the stage and runs until the game scene is up, the PPOKI maker at (20, 10) and the bin at (20, -10).</summary>
-	static SpriteManager EnterGame(int stage)
+	static SpriteManager EnterGame(int stage, System.Action<User> own = null)
 	{
-		StartStage(stage);
+		StartStage(stage, own);
 		Lay("Food_Data/Ppoki/ppoki_panel", "ppoki_maker_pos", 20, 10);
 		Lay("Store_Data/System/trashbin", "trashbin_pos", 20, -10);
 		Assert.True(Engine.RunUntil(() => Engine.SceneName == "GameScene"));
@@ -175,6 +176,59 @@ public class GameSceneTests
 		Assert.Equal(Seated(sm).max_health, Seated(sm).health);
 		Engine.Step(30);
 		Assert.False(Popup("GameContinue").activeSelf);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	static void Press(SpriteManager sm, string button)
+	{
+		Field<GameObject>(sm, button).GetComponent<tk2dButton>().Press();
+	}
+
+	[Fact]
+	public void PauseFreezesTheClockResumeGoesOnAndExitGoesToTheMenu()
+	{
+		SpriteManager sm = EnterGame(0);
+		Popup("MissionNoti").GetComponent<PopUpMissionNotiScript>().PressOK();
+		Engine.Step(10);
+		Press(sm, "pauseButton");
+		Assert.True(Popup("Pause").activeSelf);
+		Assert.False(sm.enabled);
+		float clock = Field<float>(sm, "currentTime");
+		Engine.Step(60);
+		Assert.Equal(clock, Field<float>(sm, "currentTime"));
+		Popup("Pause").GetComponent<PopUpPauseScript>().PressContinue();
+		Engine.Step(10);
+		Assert.True(sm.enabled && !Popup("Pause").activeSelf);
+		Assert.True(Field<float>(sm, "currentTime") > clock);
+		Press(sm, "pauseButton");
+		Engine.Step(1);
+		Popup("Pause").GetComponent<PopUpPauseScript>().PressExit();
+		Assert.True(Engine.RunUntil(() => Engine.SceneName == "MenuScene"));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void AlarmItemIsUsedThroughTheServerAndTheTreeRestoresPatienceOnce()
+	{
+		SpriteManager sm = EnterGame(0, u => { u.items.Add(7); u.decorations.Add(0); });
+		Popup("MissionNoti").GetComponent<PopUpMissionNotiScript>().PressOK();
+		Engine.Step(1);
+		Assert.True(Field<GameObject>(sm, "alarmButton").activeSelf);
+		Press(sm, "alarmButton");
+		Assert.False(Field<GameObject>(sm, "alarmButton").activeSelf);
+		Assert.True(Engine.RunUntil(() => UserManager.Instance.items[7] == 0));
+		Assert.DoesNotContain(7, Play.ServerUser.items);
+
+		Assert.True(Engine.RunUntil(() => Guest(sm, 0).exist));
+		Engine.Step(30);
+		Assert.Equal(CookingTaskForce.CTFGuest.States.IN_LINE, Guest(sm, 0).state);
+		Assert.True(Guest(sm, 0).health < Guest(sm, 0).max_health);
+		Press(sm, "treeButton");
+		Assert.Equal(Guest(sm, 0).max_health, Guest(sm, 0).health);
+		Engine.Step(15);
+		float health = Guest(sm, 0).health;
+		Press(sm, "treeButton");
+		Assert.Equal(health, Guest(sm, 0).health);
 		Assert.Empty(Engine.Exceptions);
 	}
 }
