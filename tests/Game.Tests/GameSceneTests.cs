@@ -231,4 +231,58 @@ public class GameSceneTests
 		Assert.Equal(health, Guest(sm, 0).health);
 		Assert.Empty(Engine.Exceptions);
 	}
+
+	/// <summary>Declines the continue and waits for the ranking result, which comes after the finish reply.</summary>
+	static void ToRankingResult()
+	{
+		Assert.True(Engine.RunUntil(() => Popup("GameContinue").activeSelf, 6000));
+		Engine.Step(1);
+		Popup("GameContinue").GetComponent<PopUpContinueScript>().PressExit();
+		Assert.True(Engine.RunUntil(() => Popup("RankingResult").activeSelf));
+		Engine.Step(5);
+		Assert.Equal(Play.ServerUser.exp, UserManager.Instance.exp);
+		Assert.Equal(Play.ServerUser.gold, UserManager.Instance.gold);
+	}
+
+	[Fact]
+	public void RankingStageHasRandomGuestsAndEndsOnAMissInTheRankingResult()
+	{
+		SpriteManager sm = EnterGame(1000);
+		Assert.False(Popup("MissionNoti").activeSelf);
+		Assert.True(sm.enabled);
+		Assert.NotEmpty(GameManager.Instance.stageData.guests);
+		Assert.True(Engine.RunUntil(() => Guest(sm, 0).exist));
+		Assert.InRange(Guest(sm, 0).guestId, 1, 18);
+		ToRankingResult();
+		Assert.Equal(1, Field<int>(sm, "missGuest"));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void TimeLimitStageEndsWhenTimeRunsOut()
+	{
+		StartStage(2000);
+		GameManager.Instance.stageData.mission_time = 20;
+		Assert.True(Engine.RunUntil(() => Engine.SceneName == "GameScene"));
+		SpriteManager sm = GameObject.Find("Game").GetComponent<SpriteManager>();
+		ToRankingResult();
+		Assert.True(Field<bool>(sm, "timeOverFlag"));
+		Assert.Equal(0, Field<int>(sm, "missGuest"));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void DroppingFoodInTheBinFailsTheDoNotDropMission()
+	{
+		SpriteManager sm = EnterGame(4);
+		Assert.Equal((int)CookingTaskForce.MissionType.MISSION_DONOT_DROP, GameManager.Instance.stageData.mission);
+		Popup("MissionNoti").GetComponent<PopUpMissionNotiScript>().PressOK();
+		Tap(sm, 20, 10);
+		Assert.True(Engine.RunUntil(() => Hand(sm) == _Food_Type.PPOKI, 300));
+		Tap(sm, 20, -10);
+		Assert.True(Engine.RunUntil(() => Popup("MissionFailed").activeSelf, 300));
+		Assert.Equal(_Mission_Failed_Type.DONOT_DROP, GameManager.Instance.mission_failed_type);
+		Assert.False(sm.enabled);
+		Assert.Empty(Engine.Exceptions);
+	}
 }
