@@ -124,18 +124,45 @@ public class GameSceneTests
 	public void StageWhoseGuestsAreAllServedEndsInSuccessAndTheFinishIsApplied()
 	{
 		SpriteManager sm = EnterGame(0);
-		ServeFirstGuest(sm);
-		TapTable(sm, 0);
-		Assert.True(Engine.RunUntil(() => !Guest(sm, 0).exist));
-		TapTable(sm, 0);
-		Assert.True(Engine.RunUntil(() => Hand(sm) == _Food_Type.TRASH, 300));
-		Tap(sm, 20, -10);
+		ClearTheStage(sm);
 		Assert.True(Engine.RunUntil(() => Popup("MissionSuccess").activeSelf, 600));
 		int score = GameManager.Instance.score;
 		Assert.True(score >= CookingTaskForce.CTFStage.kStageIndex[0].star1);
 		Assert.Equal(score, Play.ServerUser.stage_scores[0]);
 		Assert.True(GameManager.Instance.isBestScore);
 		Assert.Equal(Play.ServerUser.exp, (int)UserManager.Instance.exp);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	/// <summary>Serves the stage's one guest, takes its plate and bins it.</summary>
+	static void ClearTheStage(SpriteManager sm)
+	{
+		ServeFirstGuest(sm);
+		TapTable(sm, 0);
+		Assert.True(Engine.RunUntil(() => !Guest(sm, 0).exist));
+		TapTable(sm, 0);
+		Assert.True(Engine.RunUntil(() => Hand(sm) == _Food_Type.TRASH, 300));
+		Tap(sm, 20, -10);
+	}
+
+	[Fact]
+	public void FinishThatFailsOnTheNetworkIsRetriedFromTheRetryPopup()
+	{
+		SpriteManager sm = EnterGame(0);
+		string hosts = System.Environment.GetEnvironmentVariable("UNITY_HOSTS");
+		System.Environment.SetEnvironmentVariable("UNITY_HOSTS", "config-server.example=127.0.0.1:1");
+		try {
+			ClearTheStage(sm);
+			Assert.True(Engine.RunUntil(() => Popup("NetworkRetryPopup").activeSelf, 600));
+		} finally {
+			System.Environment.SetEnvironmentVariable("UNITY_HOSTS", hosts);
+		}
+		Assert.False(Popup("MissionSuccess").activeSelf);
+		Assert.False(Play.ServerUser.stage_scores.ContainsKey(0));
+		Engine.Step(1);
+		Popup("NetworkRetryPopup").GetComponent<NetworkRetryPopup>().ButtonRetry();
+		Assert.True(Engine.RunUntil(() => Popup("MissionSuccess").activeSelf));
+		Assert.Equal((int)GameManager.Instance.score, Play.ServerUser.stage_scores[0]);
 		Assert.Empty(Engine.Exceptions);
 	}
 
@@ -156,7 +183,11 @@ public class GameSceneTests
 		Popup("GameContinue").GetComponent<PopUpContinueScript>().PressExit();
 		Assert.True(Engine.RunUntil(() => Popup("MissionFailed").activeSelf));
 		Assert.False(Play.ServerUser.stage_scores.ContainsKey(0));
-		Popup("MissionFailed").GetComponent<PopUpMissionFailedScript>().ButtonClose();
+		Engine.Step(1);
+		// The last character is not bought yet: the tip offers it, for the menu's characters popup (-2).
+		Assert.Equal("tip_60", Popup("MissionFailed").transform.Find("Tip").GetComponent<UISprite>().spriteName);
+		Popup("MissionFailed").GetComponent<PopUpMissionFailedScript>().ButtonTip();
+		Assert.Equal(-2, GameManager.Instance.nextStage);
 		Assert.True(Engine.RunUntil(() => Engine.SceneName == "MenuScene"));
 		Assert.Empty(Engine.Exceptions);
 	}
