@@ -1,0 +1,319 @@
+using System.Reflection;
+using GameServer;
+using UnityEngine;
+using Xunit;
+
+public class GameSceneTests
+{
+	/// <summary>Signs in, starts the stage through the server as StageReadyPopup does after its start reply, and loads LoadingScene.</summary>
+	static void StartStage(int stage, System.Action<User> own = null)
+	{
+		Play.SignIn();
+		own?.Invoke(Play.ServerUser);
+		bool started = false;
+		ServerManager.Instance.StartGameRequest(null, new int[0], stage, www => {
+			SimpleJSON.JSONNode root = SimpleJSON.JSONNode.Parse(www.text);
+			UserManager.Instance.ParsingUserData(root);
+			Assert.Equal(0, root["status"].AsInt);
+			GameManager.Instance.main_serve = UserManager.Instance.GetEquipCharacter(1).charId;
+			GameManager.Instance.sub_serve = -1;
+			UserManager.Instance.IncreaseTryCount(stage);
+			GameManager.Instance.Init(stage);
+			started = true;
+		}, () => Assert.Fail("start refused"));
+		Assert.True(Engine.RunUntil(() => started));
+		GameManager.Instance.game_random_index = 0;
+		Engine.LoadScene("LoadingScene");
+	}
+
+	/// <summary>Gives a blank station prefab a 2x2 tap box at (x, y), as its art would, so a touch can land on it.</summary>
+	static void Lay(string prefab, string pos, float x, float y)
+	{
+		Transform station = ((GameObject)Resources.Load(prefab)).transform;
+		station.Find("sp").localPosition = new Vector3(-1, 1, 0);
+		station.Find("ep").localPosition = new Vector3(1, -1, 0);
+		((GameObject)Resources.Load("Store_Pos/store_pos")).transform.Find(pos).position = new Vector3(x, y, 0);
+	}
+
+	/// <summary>Starts the stage and runs until the game scene is up, the PPOKI maker at (20, 10) and the bin at (20, -10).</summary>
+	static SpriteManager EnterGame(int stage, System.Action<User> own = null)
+	{
+		StartStage(stage, own);
+		Lay("Food_Data/Ppoki/ppoki_panel", "ppoki_maker_pos", 20, 10);
+		Lay("Store_Data/System/trashbin", "trashbin_pos", 20, -10);
+		Assert.True(Engine.RunUntil(() => Engine.SceneName == "GameScene"));
+		Engine.Step(2);
+		return GameObject.Find("Game").GetComponent<SpriteManager>();
+	}
+
+	static GameObject Popup(string name) => GameObject.Find("Game").transform.Find("Ui/" + name).gameObject;
+
+	/// <summary>A touch through Input at world point (x, y), as the game's camera sees it.</summary>
+	static void Tap(SpriteManager sm, float x, float y)
+	{
+		Vector3 p = Field<Camera>(sm, "m_cCamera").WorldToScreenPoint(new Vector3(x, y, 0));
+		Input.SetMouse(p, true);
+		Engine.Step(1);
+		Input.SetMouse(p, false);
+		Engine.Step(1);
+	}
+
+	static void TapTable(SpriteManager sm, int i)
+	{
+		object table = Field<System.Array>(sm, "Table").GetValue(i);
+		Tap(sm, Field<float>(table, "center_x"), Field<float>(table, "center_y"));
+	}
+
+	static GuestInfo Guest(SpriteManager sm, int i) => Field<GuestInfo[]>(sm, "Guest_Sprite")[i];
+
+	static GuestInfo Seated(SpriteManager sm)
+	{
+		object table = Field<System.Array>(sm, "Table").GetValue(0);
+		return Guest(sm, Field<int>(table, "guestObjectIndex"));
+	}
+
+	static T Field<T>(object o, string name) => (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
+
+	[Fact]
+	public void LoadingScreenShowsATipForTheStageAndGoesToTheGame()
+	{
+		StartStage(0);
+		Engine.Step(2);
+		string tip = GameObject.Find("Loading").transform.Find("Text").GetComponent<UILabel>().text;
+		var tips = (stLoadingTipData[])typeof(SpriteManager).Assembly.GetType("LoadingTipData").GetField("data").GetValue(null);
+		Assert.Contains(tip, System.Array.ConvertAll(tips, d => d.min_stage <= 1 && 1 <= d.max_stage ? d.text : null));
+		Assert.Equal(4, Play.ServerUser.heart);
+		Assert.True(Engine.RunUntil(() => Engine.SceneName == "GameScene"));
+		Engine.Step(5);
+		Assert.Empty(Engine.Exceptions);
+		Assert.True(Popup("MissionNoti").activeSelf);
+	}
+
+	/// <summary>Closes the mission popup, waits for the first guest's order of PPOKI, serves it and waits until it asks to pay.</summary>
+	static void ServeFirstGuest(SpriteManager sm)
+	{
+		Popup("MissionNoti").GetComponent<PopUpMissionNotiScript>().PressOK();
+		Assert.True(sm.enabled);
+		Assert.True(Engine.RunUntil(() => Guest(sm, 0).exist));
+		Assert.True(Engine.RunUntil(() => Seated(sm).state == CookingTaskForce.CTFGuest.States.READY_TO_ORDER, 600));
+		Assert.Equal(_Food_Type.PPOKI, Seated(sm).orderFood);
+		Tap(sm, 20, 10);
+		Assert.True(Engine.RunUntil(() => Hand(sm) == _Food_Type.PPOKI, 300));
+		TapTable(sm, 0);
+		Assert.True(Engine.RunUntil(() => Seated(sm).state == CookingTaskForce.CTFGuest.States.EATING_MEAL, 300));
+		Assert.True(Engine.RunUntil(() => Seated(sm).state == CookingTaskForce.CTFGuest.States.CHECK_PLEASE, 600));
+	}
+
+	static _Food_Type Hand(SpriteManager sm) => Field<_Food_Type[]>(Field<object>(sm, "Serve_Sprite"), "food")[0];
+
+	[Fact]
+	public void NormalStageGuestIsSeatedOrdersIsServedEatsAndPays()
+	{
+		SpriteManager sm = EnterGame(0);
+		Assert.True(Popup("MissionNoti").activeSelf);
+		Assert.False(sm.enabled);
+		ServeFirstGuest(sm);
+		TapTable(sm, 0);
+		Assert.True(Engine.RunUntil(() => GameManager.Instance.score > 0, 300));
+		Assert.True(Engine.RunUntil(() => sm.gameUI.labelScore.text == CTF.ToCommaString(GameManager.Instance.score)));
+		Assert.True(Engine.RunUntil(() => !Guest(sm, 0).exist && Field<bool>(Field<System.Array>(sm, "Table").GetValue(0), "empty")));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void StageWhoseGuestsAreAllServedEndsInSuccessAndTheFinishIsApplied()
+	{
+		SpriteManager sm = EnterGame(0);
+		ClearTheStage(sm);
+		Assert.True(Engine.RunUntil(() => Popup("MissionSuccess").activeSelf, 600));
+		int score = GameManager.Instance.score;
+		Assert.True(score >= CookingTaskForce.CTFStage.kStageIndex[0].star1);
+		Assert.Equal(score, Play.ServerUser.stage_scores[0]);
+		Assert.True(GameManager.Instance.isBestScore);
+		Assert.Equal(Play.ServerUser.exp, (int)UserManager.Instance.exp);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	/// <summary>Serves the stage's one guest, takes its plate and bins it.</summary>
+	static void ClearTheStage(SpriteManager sm)
+	{
+		ServeFirstGuest(sm);
+		TapTable(sm, 0);
+		Assert.True(Engine.RunUntil(() => !Guest(sm, 0).exist));
+		TapTable(sm, 0);
+		Assert.True(Engine.RunUntil(() => Hand(sm) == _Food_Type.TRASH, 300));
+		Tap(sm, 20, -10);
+	}
+
+	[Fact]
+	public void FinishThatFailsOnTheNetworkIsRetriedFromTheRetryPopup()
+	{
+		SpriteManager sm = EnterGame(0);
+		string hosts = System.Environment.GetEnvironmentVariable("UNITY_HOSTS");
+		System.Environment.SetEnvironmentVariable("UNITY_HOSTS", "config-server.example=127.0.0.1:1");
+		try {
+			ClearTheStage(sm);
+			Assert.True(Engine.RunUntil(() => Popup("NetworkRetryPopup").activeSelf, 600));
+		} finally {
+			System.Environment.SetEnvironmentVariable("UNITY_HOSTS", hosts);
+		}
+		Assert.False(Popup("MissionSuccess").activeSelf);
+		Assert.False(Play.ServerUser.stage_scores.ContainsKey(0));
+		Engine.Step(1);
+		Popup("NetworkRetryPopup").GetComponent<NetworkRetryPopup>().ButtonRetry();
+		Assert.True(Engine.RunUntil(() => Popup("MissionSuccess").activeSelf));
+		Assert.Equal((int)GameManager.Instance.score, Play.ServerUser.stage_scores[0]);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	/// <summary>Lets the seated guest's patience run out; the continue popup comes up.</summary>
+	static void MissTheGuest(SpriteManager sm)
+	{
+		Popup("MissionNoti").GetComponent<PopUpMissionNotiScript>().PressOK();
+		Assert.True(Engine.RunUntil(() => Popup("GameContinue").activeSelf, 6000));
+		Assert.Equal(1, Field<int>(sm, "missGuest"));
+		Engine.Step(1);
+	}
+
+	[Fact]
+	public void GuestWhoWaitsTooLongIsMissedAndTheStageFails()
+	{
+		SpriteManager sm = EnterGame(0);
+		MissTheGuest(sm);
+		Popup("GameContinue").GetComponent<PopUpContinueScript>().PressExit();
+		Assert.True(Engine.RunUntil(() => Popup("MissionFailed").activeSelf));
+		Assert.False(Play.ServerUser.stage_scores.ContainsKey(0));
+		Engine.Step(1);
+		// The last character is not bought yet: the tip offers it, for the menu's characters popup (-2).
+		Assert.Equal("tip_60", Popup("MissionFailed").transform.Find("Tip").GetComponent<UISprite>().spriteName);
+		Popup("MissionFailed").GetComponent<PopUpMissionFailedScript>().ButtonTip();
+		Assert.Equal(-2, GameManager.Instance.nextStage);
+		Assert.True(Engine.RunUntil(() => Engine.SceneName == "MenuScene"));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void ContinueAfterAMissRevivesThroughTheServerAndRestoresPatience()
+	{
+		SpriteManager sm = EnterGame(0);
+		MissTheGuest(sm);
+		int diamonds = UserManager.Instance.diamond;
+		Popup("GameContinue").GetComponent<PopUpContinueScript>().PressContinue();
+		Assert.True(Engine.RunUntil(() => !Popup("GameContinue").activeSelf));
+		Assert.True(sm.enabled);
+		Assert.Equal(diamonds - GameConfigManager.Instance.gameContinueCost, UserManager.Instance.diamond);
+		Assert.Equal(Play.ServerUser.diamond, UserManager.Instance.diamond);
+		Assert.Equal(0, Field<int>(sm, "missGuest"));
+		Assert.Equal(Seated(sm).max_health, Seated(sm).health);
+		Engine.Step(30);
+		Assert.False(Popup("GameContinue").activeSelf);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	static void Press(SpriteManager sm, string button)
+	{
+		Field<GameObject>(sm, button).GetComponent<tk2dButton>().Press();
+	}
+
+	[Fact]
+	public void PauseFreezesTheClockResumeGoesOnAndExitGoesToTheMenu()
+	{
+		SpriteManager sm = EnterGame(0);
+		Popup("MissionNoti").GetComponent<PopUpMissionNotiScript>().PressOK();
+		Engine.Step(10);
+		Press(sm, "pauseButton");
+		Assert.True(Popup("Pause").activeSelf);
+		Assert.False(sm.enabled);
+		float clock = Field<float>(sm, "currentTime");
+		Engine.Step(60);
+		Assert.Equal(clock, Field<float>(sm, "currentTime"));
+		Popup("Pause").GetComponent<PopUpPauseScript>().PressContinue();
+		Engine.Step(10);
+		Assert.True(sm.enabled && !Popup("Pause").activeSelf);
+		Assert.True(Field<float>(sm, "currentTime") > clock);
+		Press(sm, "pauseButton");
+		Engine.Step(1);
+		Popup("Pause").GetComponent<PopUpPauseScript>().PressExit();
+		Assert.True(Engine.RunUntil(() => Engine.SceneName == "MenuScene"));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void AlarmItemIsUsedThroughTheServerAndTheTreeRestoresPatienceOnce()
+	{
+		SpriteManager sm = EnterGame(0, u => { u.items.Add(7); u.decorations.Add(0); });
+		Popup("MissionNoti").GetComponent<PopUpMissionNotiScript>().PressOK();
+		Engine.Step(1);
+		Assert.True(Field<GameObject>(sm, "alarmButton").activeSelf);
+		Press(sm, "alarmButton");
+		Assert.False(Field<GameObject>(sm, "alarmButton").activeSelf);
+		Assert.True(Engine.RunUntil(() => UserManager.Instance.items[7] == 0));
+		Assert.DoesNotContain(7, Play.ServerUser.items);
+
+		Assert.True(Engine.RunUntil(() => Guest(sm, 0).exist));
+		Engine.Step(30);
+		Assert.Equal(CookingTaskForce.CTFGuest.States.IN_LINE, Guest(sm, 0).state);
+		Assert.True(Guest(sm, 0).health < Guest(sm, 0).max_health);
+		Press(sm, "treeButton");
+		Assert.Equal(Guest(sm, 0).max_health, Guest(sm, 0).health);
+		Engine.Step(15);
+		float health = Guest(sm, 0).health;
+		Press(sm, "treeButton");
+		Assert.Equal(health, Guest(sm, 0).health);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	/// <summary>Declines the continue and waits for the ranking result, which comes after the finish reply.</summary>
+	static void ToRankingResult()
+	{
+		Assert.True(Engine.RunUntil(() => Popup("GameContinue").activeSelf, 6000));
+		Engine.Step(1);
+		Popup("GameContinue").GetComponent<PopUpContinueScript>().PressExit();
+		Assert.True(Engine.RunUntil(() => Popup("RankingResult").activeSelf));
+		Engine.Step(5);
+		Assert.Equal(Play.ServerUser.exp, UserManager.Instance.exp);
+		Assert.Equal(Play.ServerUser.gold, UserManager.Instance.gold);
+	}
+
+	[Fact]
+	public void RankingStageHasRandomGuestsAndEndsOnAMissInTheRankingResult()
+	{
+		SpriteManager sm = EnterGame(1000);
+		Assert.False(Popup("MissionNoti").activeSelf);
+		Assert.True(sm.enabled);
+		Assert.NotEmpty(GameManager.Instance.stageData.guests);
+		Assert.True(Engine.RunUntil(() => Guest(sm, 0).exist));
+		Assert.InRange(Guest(sm, 0).guestId, 1, 18);
+		ToRankingResult();
+		Assert.Equal(1, Field<int>(sm, "missGuest"));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void TimeLimitStageEndsWhenTimeRunsOut()
+	{
+		StartStage(2000);
+		GameManager.Instance.stageData.mission_time = 20;
+		Assert.True(Engine.RunUntil(() => Engine.SceneName == "GameScene"));
+		SpriteManager sm = GameObject.Find("Game").GetComponent<SpriteManager>();
+		ToRankingResult();
+		Assert.True(Field<bool>(sm, "timeOverFlag"));
+		Assert.Equal(0, Field<int>(sm, "missGuest"));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void DroppingFoodInTheBinFailsTheDoNotDropMission()
+	{
+		SpriteManager sm = EnterGame(4);
+		Assert.Equal((int)CookingTaskForce.MissionType.MISSION_DONOT_DROP, GameManager.Instance.stageData.mission);
+		Popup("MissionNoti").GetComponent<PopUpMissionNotiScript>().PressOK();
+		Tap(sm, 20, 10);
+		Assert.True(Engine.RunUntil(() => Hand(sm) == _Food_Type.PPOKI, 300));
+		Tap(sm, 20, -10);
+		Assert.True(Engine.RunUntil(() => Popup("MissionFailed").activeSelf, 300));
+		Assert.Equal(_Mission_Failed_Type.DONOT_DROP, GameManager.Instance.mission_failed_type);
+		Assert.False(sm.enabled);
+		Assert.Empty(Engine.Exceptions);
+	}
+}
