@@ -29,6 +29,28 @@ public static class Scenes
 		}
 		Place<GamblePopup>(menu, "Popup/GambleCashPopup").gamble_type = GambleType.kGambleCash;
 		Place<GamblePopup>(menu, "Popup/GamblePointPopup").gamble_type = GambleType.kGamblePoint;
+		// Friends, gift box, unlock by friends (#9): the list populators with their row prefabs, the rows' grids; the
+		// tutorial panel is saved hidden (StartTutorial shows it), else no popup takes a tap.
+		menu.transform.Find("Popup/TutorialPanel").gameObject.SetActive(false);
+		Transform friends = menu.transform.Find("Popup/FriendsPopup");
+		Place<InfiniteListPopulator>(menu, "Popup/FriendsPopup/Panel/AppFriends/ScrollView").itemPrefab = Row<AppFriendSlot>(friends, "AppFriendSlot").transform;
+		Place<UITable>(menu, "Popup/FriendsPopup/Panel/AppFriends/ScrollView/Grid");
+		FriendSlot friendSlot = Row<FriendSlot>(friends, "FriendSlot");
+		friendSlot.friend_popup = friends.GetComponent<FriendsPopup>();
+		Place<InfiniteListPopulator>(menu, "Popup/FriendsPopup/Panel/Invite/ScrollView").itemPrefab = friendSlot.transform;
+		Place<UITable>(menu, "Popup/FriendsPopup/Panel/Invite/ScrollView/Grid");
+		menu.transform.Find("Popup/GiftboxPopup").GetComponent<GiftboxPopup>().GiftSlotPrefab = Row<GiftSlot>(menu.transform.Find("Popup/GiftboxPopup"), "GiftSlot").gameObject;
+		Transform unlockFriends = menu.transform.Find("Popup/UnlockStageFriendsPopup");
+		unlockFriends.GetComponent<UnlockStageFriendsPopup>().UnlockStageFriendSlotPrefab = Row<UnlockStageFriendSlot>(unlockFriends, "UnlockStageFriendSlot").gameObject;
+	}
+
+	/// <summary>A row prefab: an inactive object under the popup with the row's behaviour on its root.</summary>
+	static T Row<T>(Transform popup, string name) where T : Component
+	{
+		GameObject row = new GameObject(name);
+		row.SetActive(false);
+		row.transform.parent = popup;
+		return row.AddComponent<T>();
 	}
 
 	static T Place<T>(GameObject root, string path = null) where T : Component
