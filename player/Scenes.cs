@@ -32,24 +32,24 @@ public static class Scenes
 		// Friends, gift box, unlock by friends (#9): the list populators with their row prefabs, the rows' grids; the
 		// tutorial panel is saved hidden (StartTutorial shows it), else no popup takes a tap.
 		menu.transform.Find("Popup/TutorialPanel").gameObject.SetActive(false);
+		Transform prefabs = new GameObject("Prefabs").transform;
+		prefabs.gameObject.SetActive(false);
 		Transform friends = menu.transform.Find("Popup/FriendsPopup");
-		Place<InfiniteListPopulator>(menu, "Popup/FriendsPopup/Panel/AppFriends/ScrollView").itemPrefab = Row<AppFriendSlot>(friends, "AppFriendSlot").transform;
+		Place<InfiniteListPopulator>(menu, "Popup/FriendsPopup/Panel/AppFriends/ScrollView").itemPrefab = Row<AppFriendSlot>(prefabs, "AppFriendSlot").transform;
 		Place<UITable>(menu, "Popup/FriendsPopup/Panel/AppFriends/ScrollView/Grid");
-		FriendSlot friendSlot = Row<FriendSlot>(friends, "FriendSlot");
+		FriendSlot friendSlot = Row<FriendSlot>(prefabs, "FriendSlot");
 		friendSlot.friend_popup = friends.GetComponent<FriendsPopup>();
 		Place<InfiniteListPopulator>(menu, "Popup/FriendsPopup/Panel/Invite/ScrollView").itemPrefab = friendSlot.transform;
 		Place<UITable>(menu, "Popup/FriendsPopup/Panel/Invite/ScrollView/Grid");
-		menu.transform.Find("Popup/GiftboxPopup").GetComponent<GiftboxPopup>().GiftSlotPrefab = Row<GiftSlot>(menu.transform.Find("Popup/GiftboxPopup"), "GiftSlot").gameObject;
-		Transform unlockFriends = menu.transform.Find("Popup/UnlockStageFriendsPopup");
-		unlockFriends.GetComponent<UnlockStageFriendsPopup>().UnlockStageFriendSlotPrefab = Row<UnlockStageFriendSlot>(unlockFriends, "UnlockStageFriendSlot").gameObject;
+		menu.transform.Find("Popup/GiftboxPopup").GetComponent<GiftboxPopup>().GiftSlotPrefab = Row<GiftSlot>(prefabs, "GiftSlot").gameObject;
+		menu.transform.Find("Popup/UnlockStageFriendsPopup").GetComponent<UnlockStageFriendsPopup>().UnlockStageFriendSlotPrefab = Row<UnlockStageFriendSlot>(prefabs, "UnlockStageFriendSlot").gameObject;
 	}
 
-	/// <summary>A row prefab: an inactive object under the popup with the row's behaviour on its root.</summary>
-	static T Row<T>(Transform popup, string name) where T : Component
+	/// <summary>A row prefab: an object with the row's behaviour on its root, kept under the hidden root "Prefabs".</summary>
+	static T Row<T>(Transform prefabs, string name) where T : Component
 	{
 		GameObject row = new GameObject(name);
-		row.SetActive(false);
-		row.transform.parent = popup;
+		row.transform.parent = prefabs;
 		return row.AddComponent<T>();
 	}
 

@@ -91,9 +91,9 @@ public class GiftSlot : MonoBehaviour
         // and its button stays active.
         if (this.gift_.is_coupon)
         {
+            this.menu_scene_.StartPopup(MenuScene.PopupIndex.kPopupTteokbokkiCoupon);
             TteokbokkiCouponPopup component = this.menu_scene_.GetPopupGameObject(MenuScene.PopupIndex.kPopupTteokbokkiCoupon).transform.GetComponent<TteokbokkiCouponPopup>();
             component.SetCouponCode(this.gift_.message, this.gift_.expire);
-            this.menu_scene_.StartPopup(MenuScene.PopupIndex.kPopupTteokbokkiCoupon);
         }
         else
         {
