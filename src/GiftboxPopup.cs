@@ -158,7 +158,7 @@ public class GiftboxPopup : BasePopup
 		{
 			GameObject child = gifts_container_.transform.GetChild(i).gameObject;
 			if (!child.transform.GetComponent<GiftSlot>().IsCoupon())
-				UnityEngine.Object.Destroy(child);
+				UnityEngine.Object.DestroyImmediate(child);
 		}
 
 		Singleton<UserManager>.Instance.gift_count = 0;

@@ -139,6 +139,7 @@ public class ServerManager : Singleton<ServerManager>
 
 		if (string.IsNullOrEmpty (www.error)) {
 			complete (www);
+			retry = null;
 		} else {
 			error ();
 		}

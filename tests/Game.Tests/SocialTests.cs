@@ -112,6 +112,7 @@ public class SocialTests
 		Assert.Equal(0, Play.ServerUser.gift_count);
 		Assert.True(Play.ServerUser.gold > gold);
 		Assert.True(box.GetComponentsInChildren<GiftSlot>().Single().IsCoupon());
+		Assert.Equal(0f, box.GetComponentsInChildren<GiftSlot>().Single().transform.localPosition.y);
 		box.GetComponentsInChildren<GiftSlot>().Single().ButtonGet();
 		Idle();
 		Transform coupon = Popup("TteokbokkiCouponPopup");
@@ -250,5 +251,49 @@ public class SocialTests
 		Assert.True(Engine.RunUntil(() => !Popup("UnlockStageFriendsPopup").gameObject.activeSelf));
 		social.ButtonAsk();
 		Unlocked(stageLock);
+	}
+
+	[Fact]
+	public void AFailedKakaoMessageRecordsNoInvitation()
+	{
+		MenuScene menu = SignIn();
+		FriendsPopup popup = Open<FriendsPopup>(menu, MenuScene.PopupIndex.kPopupFriends);
+		KakaoStandIn.FailNext("-10", "blocked");
+		popup.GetComponentsInChildren<FriendSlot>().First().ButtonInvite();
+		Confirm();
+		Assert.True(Engine.RunUntil(() => Box("MessageBoxBlue").activeSelf));
+		Assert.Equal(GameManager.GetString(StringData.ID.kStringKakaoErrorMessage10), Message());
+		Assert.Empty(Play.ServerUser.send_invitation_friends);
+	}
+
+	[Fact]
+	public void TheStoreUnlockRoutesRefuseWhatTheyCannotDo()
+	{
+		MenuScene menu = SignIn();
+		Play.ServerUser.pcash = 0;
+		menu.ButtonUnlockStage();
+		Idle();
+		Assert.Equal(0, UserManager.Instance.diamond);
+		// The look's reply is not sent again by a later retry.
+		Popup("UnlockStagePopup").GetComponent<UnlockStagePopup>().ButtonClose();
+		Assert.True(Engine.RunUntil(() => !Popup("UnlockStagePopup").gameObject.activeSelf));
+		menu.RetryConfirmBox();
+		Confirm();
+		Idle();
+		Assert.False(Popup("UnlockStagePopup").gameObject.activeSelf);
+		// Paying without the diamonds sends to the diamond shop.
+		Route<UnlockStageOpenPopup>(menu, "ButtonOpen").ButtonOpen();
+		Assert.Equal(GameManager.GetString(StringData.ID.kStringNotEnoughDiamond), Message());
+		CloseMessage(menu);
+		// A self step before the wait is over opens nothing.
+		int stageLock = Play.ServerUser.stage_lock;
+		Play.ServerUser.stage_unlock_self.Add(GameServerHost.UtcNow());
+		UnlockStageSelfPopup self = Route<UnlockStageSelfPopup>(menu, "ButtonSelf");
+		self.ButtonSlot();
+		Idle();
+		Assert.Single(Play.ServerUser.stage_unlock_self);
+		Assert.Equal(stageLock, UserManager.Instance.stage_lock);
+		Assert.True(self.gameObject.activeSelf);
+		Assert.Empty(Engine.Exceptions);
 	}
 }
