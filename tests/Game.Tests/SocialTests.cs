@@ -147,7 +147,7 @@ public class SocialTests
 	}
 
 	[Fact]
-	public void OptionsToggleInPlayerPrefsAndLeavingWipesTheLocalData()
+	public void OptionsToggleInPlayerPrefsAndLogoutAndLeavingWipeTheLocalData()
 	{
 		MenuScene menu = SignIn();
 		OptionPopup options = Open<OptionPopup>(menu, MenuScene.PopupIndex.kPopupOption);
@@ -158,8 +158,14 @@ public class SocialTests
 		foreach (string key in new[] { "music_enabled", "sound_enabled", "vibration_enabled", "high_quality" })
 			Assert.Equal(0, PlayerPrefs.GetInt(key, 1));
 		Assert.Equal("off", options.transform.FindChild("Panel/_Toggles/MusicButton").GetComponent<UISprite>().spriteName);
-		options.ButtonMusic();
-		Assert.Equal(1, PlayerPrefs.GetInt("music_enabled", 0));
+		options.ButtonLogout();
+		Idle();
+		Confirm();
+		Assert.True(Engine.QuitRequested);
+		Assert.False(PlayerPrefs.HasKey("music_enabled"));
+		Engine.QuitRequested = false;
+		MenuScene.loading.SetActive(false);
+		PlayerPrefs.SetInt("music_enabled", 0);
 		options.ButtonLeave();
 		Idle();
 		Confirm();
