@@ -30,24 +30,44 @@ public static class Scenes
 		}
 		Place<GamblePopup>(menu, "Popup/GambleCashPopup").gamble_type = GambleType.kGambleCash;
 		Place<GamblePopup>(menu, "Popup/GamblePointPopup").gamble_type = GambleType.kGamblePoint;
+		// The tutorial panel is saved hidden (StartTutorial shows it), else no popup takes a tap; prefabs sit under a
+		// hidden root.
+		menu.transform.Find("Popup/TutorialPanel").gameObject.SetActive(false);
+		Transform prefabs = new GameObject("Prefabs").transform;
+		prefabs.gameObject.SetActive(false);
 		// Issue #8 (shops, gamble, characters, free gift, attendance, special store, top bar): the status bar, the shop
-		// grids' slots, the attendance grid's cells; the tutorial overlay starts hidden.
+		// grids' slots, the attendance grid's cells, the characters' art.
 		Place<UserInterface>(menu, "UserInterface");
-		menu.transform.Find("Popup/TutorialPanel").gameObject.SetActive(false);	// shown by Tutorial.StartTutorial
 		for (int i = 0; i < 6; i++) {
 			Place<CashShopSlot>(menu, "Popup/DiamondPopup/Panel/ScrollView/Grid/Slot" + i);
 			Place<CashShopSlot>(menu, "Popup/GoldPopup/Panel/ScrollView/Grid/Slot" + i);
 			Place<ShopSlot>(menu, "Popup/HeartPopup/Panel/ScrollView/Grid/Slot" + i);
 		}
 		CharactersPopup characters = menu.transform.Find("Popup/CharactersPopup").GetComponent<CharactersPopup>();
-		GameObject prefabs = new GameObject("CharacterPrefabs");	// the characters' art (prefabs), never shown itself
-		prefabs.SetActive(false);
 		for (int i = 0; i < CharacterData.Count; i++) {
 			characters.CharacterPrefabs[i] = new GameObject("Character" + i);
-			characters.CharacterPrefabs[i].transform.parent = prefabs.transform;
+			characters.CharacterPrefabs[i].transform.parent = prefabs;
 		}
 		for (int i = 0; i < 30; i++)
 			menu.transform.Find("Popup/AttendancePopup/Panel/Grid/Day" + i);
+		// Friends, gift box, unlock by friends (#9): the list populators with their row prefabs, the rows' grids.
+		Transform friends = menu.transform.Find("Popup/FriendsPopup");
+		Place<InfiniteListPopulator>(menu, "Popup/FriendsPopup/Panel/AppFriends/ScrollView").itemPrefab = Row<AppFriendSlot>(prefabs, "AppFriendSlot").transform;
+		Place<UITable>(menu, "Popup/FriendsPopup/Panel/AppFriends/ScrollView/Grid");
+		FriendSlot friendSlot = Row<FriendSlot>(prefabs, "FriendSlot");
+		friendSlot.friend_popup = friends.GetComponent<FriendsPopup>();
+		Place<InfiniteListPopulator>(menu, "Popup/FriendsPopup/Panel/Invite/ScrollView").itemPrefab = friendSlot.transform;
+		Place<UITable>(menu, "Popup/FriendsPopup/Panel/Invite/ScrollView/Grid");
+		menu.transform.Find("Popup/GiftboxPopup").GetComponent<GiftboxPopup>().GiftSlotPrefab = Row<GiftSlot>(prefabs, "GiftSlot").gameObject;
+		menu.transform.Find("Popup/UnlockStageFriendsPopup").GetComponent<UnlockStageFriendsPopup>().UnlockStageFriendSlotPrefab = Row<UnlockStageFriendSlot>(prefabs, "UnlockStageFriendSlot").gameObject;
+	}
+
+	/// <summary>A row prefab: an object with the row's behaviour on its root, kept under the hidden root "Prefabs".</summary>
+	static T Row<T>(Transform prefabs, string name) where T : Component
+	{
+		GameObject row = new GameObject(name);
+		row.transform.parent = prefabs;
+		return row.AddComponent<T>();
 	}
 
 	static void BuildLoading()
