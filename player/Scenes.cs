@@ -29,6 +29,41 @@ public static class Scenes
 		}
 		Place<GamblePopup>(menu, "Popup/GambleCashPopup").gamble_type = GambleType.kGambleCash;
 		Place<GamblePopup>(menu, "Popup/GamblePointPopup").gamble_type = GambleType.kGamblePoint;
+		PlaceMapAndRankingLists(menu);
+	}
+
+	// Issue #10 (map and stage buttons, helper chef list, ranking and time-limit boards and results): the map's
+	// stage-button prefab and scroll hook, the lists' populators with their row prefabs.
+	static void PlaceMapAndRankingLists(GameObject menu)
+	{
+		menu.transform.Find("Popup/TutorialPanel").gameObject.SetActive(false);   // shown by StartTutorial only
+		GameObject prefabs = new GameObject("__Prefabs10");
+		prefabs.SetActive(false);
+		ScrollMap map = menu.transform.Find("MapScrollView").GetComponent<ScrollMap>();
+		map.StageButtonPrefab = Prefab<StageButton>(prefabs, "guest", "stars", "stage_clear_reward").gameObject;
+		for (int i = 0; i < map.ScrollMaps.Length; i++)
+			map.ScrollMaps[i] = map.transform.Find("ScrollMap" + i).gameObject;
+		map.GetComponent<UIPanel>().onClipMove = panel => map.OnScrollValueChange();
+		PlaceList<ChefSlot>(menu, "ChefPopup", prefabs);
+		foreach (string popup in new[] { "RankingBoardPopup", "RankingResultPopup", "TimeLimitBoardPopup", "TimeLimitResultPopup" })
+			PlaceList<RankingFriendSlot>(menu, popup, prefabs);
+	}
+
+	static void PlaceList<T>(GameObject menu, string popup, GameObject prefabs) where T : InfiniteItemBehavior
+	{
+		InfiniteListPopulator list = Place<InfiniteListPopulator>(menu, "Popup/" + popup + "/Panel/ScrollView");
+		T row = Prefab<T>(prefabs);
+		row.listPopulator = list;
+		list.itemPrefab = row.transform;
+	}
+
+	static T Prefab<T>(GameObject prefabs, params string[] children) where T : Component
+	{
+		GameObject go = new GameObject(typeof(T).Name);
+		go.transform.parent = prefabs.transform;
+		foreach (string child in children)
+			new GameObject(child).transform.parent = go.transform;
+		return go.AddComponent<T>();
 	}
 
 	static T Place<T>(GameObject root, string path = null) where T : Component

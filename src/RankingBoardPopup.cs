@@ -139,7 +139,7 @@ public class RankingBoardPopup : BasePopup {
 			var data = new RankingFriendSlot.RankingData(1, 
 			                                             newScore, 
 			                                             UserManager.Instance.userId, 
-			                                             UserManager.Instance.name, 
+			                                             UserManager.Instance.userName, 
 			                                             serve);
 			datas.Add(data);
 			panel_.transform.FindChild("ScrollView").GetComponent<InfiniteListPopulator>().InitTableView(datas, 0);

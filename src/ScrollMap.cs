@@ -134,6 +134,8 @@ public class ScrollMap : MonoBehaviour
 		}
 
 		StartCoroutine(SpawnFlighter());
+
+		OnScrollValueChange();
 	}
 
 	public void Move(int stage)

@@ -108,7 +108,7 @@ public class TimeLimitBoardPopup : BasePopup {
 		int newScore = getScore - (getScore % 1000);
 
 			Debug.Log("SERVE " + serve);
-			RankingFriendSlot.RankingData data = new RankingFriendSlot.RankingData(1, newScore, UserManager.Instance.userId, UserManager.Instance.name, serve);
+			RankingFriendSlot.RankingData data = new RankingFriendSlot.RankingData(1, newScore, UserManager.Instance.userId, UserManager.Instance.userName, serve);
 			datas.Add(data);
 			panel_.transform.FindChild("ScrollView").GetComponent<InfiniteListPopulator>().InitTableView(datas);
 		}

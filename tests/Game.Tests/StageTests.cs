@@ -1,0 +1,167 @@
+using System.Globalization;
+using GameServer;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Issue #10: the map, the helper chef and stage-ready popups, the ranking and time-limit boards and results, the tutorial.</summary>
+public class StageTests
+{
+	/// <summary>Signs in as a user the server already holds, set up by `setup` (today's attendance taken, no gifts waiting).</summary>
+	static MenuScene SignInAs(System.Action<User> setup)
+	{
+		Play.Boot("StartScene");
+		User user = GameServerHost.Users.GetOrCreate(KakaoStandIn.LocalUserId);
+		user.last_day = GameServerHost.UtcNow().ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
+		user.gifts.Clear();
+		setup(user);
+		Assert.True(Engine.RunUntil(() => Engine.SceneName == "MenuScene"), "the menu was not reached");
+		Engine.Step(5);
+		Assert.Empty(Engine.Exceptions);
+		return GameObject.Find("Menu").GetComponent<MenuScene>();
+	}
+
+	static GameObject Popup(string name) => GameObject.Find("Menu").transform.FindChild("Popup/" + name).gameObject;
+
+	static T Open<T>(MenuScene menu, MenuScene.PopupIndex index) where T : BasePopup
+	{
+		menu.StartPopup(index);
+		T popup = menu.GetPopupGameObject(index).GetComponent<T>();
+		Assert.True(Engine.RunUntil(() => Rows<RankingFriendSlot>(popup.name).Length > 0 && popup.IsTouchable()), index + " did not open");
+		return popup;
+	}
+
+	static T[] Rows<T>(string popup) where T : Component =>
+		Popup(popup).transform.FindChild("Panel/ScrollView").GetComponentsInChildren<T>();
+
+	static void Started(int stage)
+	{
+		Assert.True(Engine.RunUntil(() => Engine.LastRequestedScene == "LoadingScene"), "the game did not start");
+		Assert.Equal(stage, GameManager.Instance.game_stage);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void TheMapShowsAButtonForEachStageOpenUpToProgress()
+	{
+		SignInAs(u => { u.stage_scores[0] = 5000; u.stage_scores[1] = 7000; });
+		StageButton[] buttons = GameObject.Find("Menu").transform.FindChild("MapScrollView").GetComponentsInChildren<StageButton>();
+		Assert.Equal(15, buttons.Length);
+		for (int i = 0; i < 15; i++) {
+			StageButton b = System.Array.Find(buttons, x => x.name == i.ToString());
+			Assert.Equal((i + 1).ToString(), b.stage_number.text);
+			Assert.Equal(i < 2 ? "stage_point_clear" : i == 2 ? "stage_point_progress" : "stage_point_lock", b.point.spriteName);
+		}
+	}
+
+	[Fact]
+	public void AStageStartsWithAHelperChefAndBoostersAndSpendsAHeart()
+	{
+		MenuScene menu = SignInAs(u => u.stage_scores[0] = 5000);
+		User user = Play.ServerUser;
+		GameObject.Find("Menu").transform.FindChild("MapScrollView/1").GetComponent<StageButton>().Button();
+		Assert.True(Engine.RunUntil(() => Rows<ChefSlot>("ChefPopup").Length > 0));
+		ChefSlot chef = Rows<ChefSlot>("ChefPopup")[0];
+		chef.OnClick();
+		StageReadyPopup ready = Popup("StageReadyPopup").GetComponent<StageReadyPopup>();
+		Assert.True(Engine.RunUntil(() => ready.gameObject.activeSelf && ready.IsTouchable()), string.Join("\n", Engine.Exceptions));
+		Assert.Equal(1, GameManager.Instance.game_stage);
+		Transform items = Popup("StageReadyPopup").transform.FindChild("Panel/Item");
+		ready.ButtonItem(items.FindChild("Item8").gameObject);   // the security alarm: bought outright
+		GameObject ok = Popup("NotificationPanel/MessageBoxBrown/OK");
+		UIEventListener.Get(ok).onClick(ok);
+		Assert.True(Engine.RunUntil(() => UserManager.Instance.items[7] == 1));
+		menu.ButtonCloseMessageBox();
+		Engine.RunUntil(() => ready.IsTouchable());
+		ready.ButtonItem(items.FindChild("Item0").gameObject);   // the extra tray, bought at the start
+		int gold = user.gold;
+		ready.ButtonStart();
+		Started(1);
+		Assert.Equal(4, user.heart);
+		Assert.Equal(gold - 1000, user.gold);
+		Assert.Equal(1, GameManager.Instance.booster_grandma_space);
+		Assert.Contains(7, user.items);
+	}
+
+	[Fact]
+	public void WithNoHeartsTheStageOpensTheHeartShop()
+	{
+		MenuScene menu = SignInAs(u => { u.stage_scores[0] = 5000; u.heart = 0; u.heart_regen_starts_at = long.MaxValue; });
+		GameObject.Find("Menu").transform.FindChild("MapScrollView/1").GetComponent<StageButton>().Button();
+		Assert.True(Engine.RunUntil(() => Popup("HeartPopup").activeSelf));
+		Assert.False(Popup("ChefPopup").activeSelf);
+	}
+
+	[Fact]
+	public void TheRankingBoardListsTheLeaderboardAndItsReadyPopupStartsStage1000()
+	{
+		MenuScene menu = SignInAs(u => u.stage_scores[0] = 5000);
+		UserManager.Instance.SetScores(123456, ScoreIds.kRanking);
+		RankingBoardPopup board = Open<RankingBoardPopup>(menu, MenuScene.PopupIndex.kPopupRankingBoard);
+		RankingFriendSlot row = Rows<RankingFriendSlot>("RankingBoardPopup")[0];
+		Assert.Equal(KakaoStandIn.LocalNickname, row.transform.FindChild("LabelNickname").GetComponent<UILabel>().text);
+		Assert.Equal("123,000", row.transform.FindChild("LabelScore").GetComponent<UILabel>().text);
+		board.ButtonReady();
+		RankingReadyPopup ready = Popup("RankingReadyPopup").GetComponent<RankingReadyPopup>();
+		Assert.True(Engine.RunUntil(() => ready.gameObject.activeSelf && ready.IsTouchable()));
+		ready.ButtonStart();
+		Started(1000);
+		Assert.Equal(4, Play.ServerUser.heart);
+	}
+
+	[Fact]
+	public void TheTimeLimitBoardListsItsLeaderboardAndItsReadyPopupStartsStage2000()
+	{
+		MenuScene menu = SignInAs(u => u.stage_scores[0] = 5000);
+		TimeLimitBoardPopup board = Open<TimeLimitBoardPopup>(menu, MenuScene.PopupIndex.kPopupTimeLimitBoard);
+		RankingFriendSlot row = Rows<RankingFriendSlot>("TimeLimitBoardPopup")[0];
+		Assert.Equal(KakaoStandIn.LocalNickname, row.transform.FindChild("LabelNickname").GetComponent<UILabel>().text);
+		board.ButtonReady();
+		TimeLimitReadyPopup ready = Popup("TimeLimitReadyPopup").GetComponent<TimeLimitReadyPopup>();
+		Assert.True(Engine.RunUntil(() => ready.gameObject.activeSelf && ready.IsTouchable()));
+		ready.ButtonStart();
+		Started(2000);
+		Assert.Equal(4, Play.ServerUser.heart);
+	}
+
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)]
+	public void TheRankingResultShownOnEnteringTheMenuClaimsItsReward(bool timed)
+	{
+		string key = timed ? "ranking_1" : "DEFAULT";
+		MenuScene menu = SignInAs(u => {
+			u.stage_scores[0] = 5000;
+			if (timed) u.time_ranking_reward = false; else u.ranking_reward = false;
+			KakaoStandIn.SetScore(key, KakaoStandIn.LocalUserId, 0, 999999);
+		});
+		string name = timed ? "TimeLimitResultPopup" : "RankingResultPopup";
+		BasePopup result = Popup(name).GetComponent<BasePopup>();
+		Assert.True(Engine.RunUntil(() => result.gameObject.activeSelf && result.IsTouchable()), string.Join("\n", Engine.Exceptions));
+		int diamonds = Play.ServerUser.diamond, tickets = Play.ServerUser.cash_gamble_ticket;
+		result.ButtonClose();
+		Assert.True(Engine.RunUntil(() => timed ? Play.ServerUser.time_ranking_reward : Play.ServerUser.ranking_reward));
+		Assert.True(Engine.RunUntil(() => Popup("GambleResultPopup").activeSelf && !result.gameObject.activeSelf));
+		Assert.Equal(timed ? tickets + 3 : tickets, Play.ServerUser.cash_gamble_ticket);   // the first place's reward
+		Assert.Equal(timed ? diamonds : diamonds + 100, Play.ServerUser.diamond);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void TheMenuTutorialLeadsANewUserIntoStage0()
+	{
+		Play.SignIn();
+		Tutorial tutorial = GameObject.Find("Menu").transform.FindChild("Popup/TutorialPanel").GetComponent<Tutorial>();
+		Assert.True(tutorial.gameObject.activeSelf);
+		for (int i = 0; i < 3; i++) tutorial.OnClick();
+		tutorial.OnClick();   // TUTOR_1_4: points at the first stage
+		tutorial.OnTargetClick();
+		Assert.True(Engine.RunUntil(() => Popup("ChefPopup").activeSelf && tutorial.gameObject.activeSelf));
+		for (int i = 0; i < 4; i++) tutorial.OnClick();
+		tutorial.OnTargetClick();
+		Assert.True(Engine.RunUntil(() => Popup("StageReadyPopup").activeSelf && tutorial.gameObject.activeSelf));
+		for (int i = 0; i < 2; i++) tutorial.OnClick();
+		tutorial.OnTargetClick();
+		Started(0);
+		Assert.Equal(4, Play.ServerUser.heart);
+	}
+}
