@@ -255,13 +255,13 @@ public class RankingReadyPopup : BasePopup {
 
 		// 하트가 없을시
 		if(Singleton<UserManager>.Instance.heart <= 0) {
-			ButtonClose();
+			OnClose();
 			
 			menuScene_.StartPopup(MenuScene.PopupIndex.kPopupHeart);
 		} else {
 			// 만료된 캐릭터인지 확인
 			if(char_main.status == CharInfo.Status.kExpired) {
-				ButtonClose();
+				OnClose();
 				menuScene_.MessageBox(StringData.ID.kStringCharacterExpired);
 				menuScene_.StartPopup(MenuScene.PopupIndex.kPopupCharacters);
 			} else {

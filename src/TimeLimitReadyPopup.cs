@@ -191,11 +191,11 @@ public class TimeLimitReadyPopup : BasePopup {
 			return;
 		}
 		if (UserManager.Instance.heart <= 0) {
-			ButtonClose();
+			OnClose();
 			menuScene_.StartPopup(MenuScene.PopupIndex.kPopupHeart);
 		}
 		else if (equip.status == 0) {
-			ButtonClose();
+			OnClose();
 			menuScene_.MessageBox(StringData.ID.kStringCharacterExpired);
 			menuScene_.StartPopup(MenuScene.PopupIndex.kPopupCharacters);
 		}

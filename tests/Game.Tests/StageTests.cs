@@ -82,13 +82,52 @@ public class StageTests
 		Assert.Contains(7, user.items);
 	}
 
-	[Fact]
-	public void WithNoHeartsTheStageOpensTheHeartShop()
+	[Theory]
+	[InlineData(MenuScene.PopupIndex.kPopupChef)]
+	[InlineData(MenuScene.PopupIndex.kPopupRankingReady)]
+	[InlineData(MenuScene.PopupIndex.kPopupTimeLimitReady)]
+	public void WithNoHeartsEachStartOpensTheHeartShop(MenuScene.PopupIndex from)
 	{
 		MenuScene menu = SignInAs(u => { u.stage_scores[0] = 5000; u.heart = 0; u.heart_regen_starts_at = long.MaxValue; });
-		GameObject.Find("Menu").transform.FindChild("MapScrollView/1").GetComponent<StageButton>().Button();
-		Assert.True(Engine.RunUntil(() => Popup("HeartPopup").activeSelf));
-		Assert.False(Popup("ChefPopup").activeSelf);
+		StartAndExpect(menu, from, "HeartPopup");
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	/// <summary>Starts from the map's stage 1 (kPopupChef) or a ready popup; expects `shop` to open in the game's place.</summary>
+	static void StartAndExpect(MenuScene menu, MenuScene.PopupIndex from, string shop)
+	{
+		if (from == MenuScene.PopupIndex.kPopupChef) {
+			GameObject.Find("Menu").transform.FindChild("MapScrollView/1").GetComponent<StageButton>().Button();
+		} else {
+			menu.StartPopup(from);
+			BasePopup ready = menu.GetPopupGameObject(from).GetComponent<BasePopup>();
+			Assert.True(Engine.RunUntil(() => ready.IsTouchable()));
+			ready.SendMessage("ButtonStart");
+		}
+		Assert.True(Engine.RunUntil(() => Popup(shop).activeSelf));
+		Engine.Step(60);
+		Assert.True(Popup(shop).activeSelf);
+		Assert.False(GameObject.Find("Menu").transform.FindChild("Camera").GetComponent<UICamera>().enabled, "the menu takes taps under " + shop);
+		Assert.False(menu.GetPopupGameObject(from).activeSelf);
+		Assert.NotEqual("LoadingScene", Engine.LastRequestedScene);
+	}
+
+	[Theory]
+	[InlineData(MenuScene.PopupIndex.kPopupChef)]
+	[InlineData(MenuScene.PopupIndex.kPopupRankingReady)]
+	[InlineData(MenuScene.PopupIndex.kPopupTimeLimitReady)]
+	public void AnExpiredMainChefSendsEachStartToTheCharactersPopup(MenuScene.PopupIndex from)
+	{
+		MenuScene menu = SignInAs(u => {
+			u.stage_scores[0] = 5000;
+			u.characters[0].equip = 0;
+			u.characters[1].level = 3;
+			u.characters[1].equip = 1;
+			u.characters[1].expire = GameServerHost.UtcNow().AddHours(-1);
+		});
+		Assert.Equal(CharInfo.Status.kExpired, UserManager.Instance.GetEquipCharacter(1).status);
+		StartAndExpect(menu, from, "CharactersPopup");
+		Assert.Equal(GameManager.GetString(StringData.ID.kStringCharacterExpired), Popup("NotificationPanel/MessageBoxBlue/Message").GetComponent<UILabel>().text);
 	}
 
 	[Fact]
