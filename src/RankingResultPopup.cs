@@ -120,7 +120,7 @@ public class RankingResultPopup : BasePopup
 		else
         {
             menuScene_.MessageBox(StringData.ID.kStringErrorNetwork);
-			gameObject.SetActive(false);
+			OnClose();
 		}
 	}
 	

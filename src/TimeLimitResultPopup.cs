@@ -108,7 +108,7 @@ public class TimeLimitResultPopup : BasePopup {
 		}
 		else {
 			menuScene_.MessageBox(StringData.ID.kStringErrorNetwork);
-			gameObject.SetActive(false);
+			OnClose();
 		}
 	}
 	

@@ -185,6 +185,26 @@ public class StageTests
 		Assert.Empty(Engine.Exceptions);
 	}
 
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)]
+	public void AResultClaimTheServerNeverAnswersClosesThePopupAndGivesTheMenuBack(bool timed)
+	{
+		SignInAs(u => { u.stage_scores[0] = 5000; if (timed) u.time_ranking_reward = false; else u.ranking_reward = false; });
+		BasePopup result = Popup(timed ? "TimeLimitResultPopup" : "RankingResultPopup").GetComponent<BasePopup>();
+		Assert.True(Engine.RunUntil(() => result.gameObject.activeSelf && result.IsTouchable()));
+		string hosts = System.Environment.GetEnvironmentVariable("UNITY_HOSTS");
+		System.Environment.SetEnvironmentVariable("UNITY_HOSTS", "config-server.example=127.0.0.1:1");
+		try {
+			result.ButtonClose();
+			Assert.True(Engine.RunUntil(() => !result.gameObject.activeSelf));
+		} finally {
+			System.Environment.SetEnvironmentVariable("UNITY_HOSTS", hosts);
+		}
+		Assert.Equal(GameManager.GetString(StringData.ID.kStringErrorNetwork), Popup("NotificationPanel/MessageBoxBlue/Message").GetComponent<UILabel>().text);
+		Assert.True(GameObject.Find("Menu").transform.FindChild("Camera").GetComponent<UICamera>().enabled, "the menu camera stays off");
+	}
+
 	[Fact]
 	public void TheMenuTutorialLeadsANewUserIntoStage0()
 	{
