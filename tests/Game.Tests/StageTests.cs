@@ -50,7 +50,9 @@ public class StageTests
 			StageButton b = System.Array.Find(buttons, x => x.name == i.ToString());
 			Assert.Equal((i + 1).ToString(), b.stage_number.text);
 			Assert.Equal(i < 2 ? "stage_point_clear" : i == 2 ? "stage_point_progress" : "stage_point_lock", b.point.spriteName);
+			Assert.Equal(i == 4 || i == 9 || i == 14, b.stage_clear_reward.activeSelf);   // the server's first-clear rewards
 		}
+		Assert.Equal("magic_capsule", System.Array.Find(buttons, x => x.name == "4").stage_clear_reward.GetComponent<UISprite>().spriteName);
 	}
 
 	[Fact]
