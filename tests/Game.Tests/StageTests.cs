@@ -62,7 +62,8 @@ public class StageTests
 		User user = Play.ServerUser;
 		GameObject.Find("Menu").transform.FindChild("MapScrollView/1").GetComponent<StageButton>().Button();
 		Assert.True(Engine.RunUntil(() => Rows<ChefSlot>("ChefPopup").Length > 0));
-		ChefSlot chef = Rows<ChefSlot>("ChefPopup")[0];
+		ChefSlot chef = Rows<ChefSlot>("ChefPopup")[0];   // friends first, the highest chef first
+		Assert.Equal("Joon", chef.transform.FindChild("LabelNickname").GetComponent<UILabel>().text);
 		chef.OnClick();
 		StageReadyPopup ready = Popup("StageReadyPopup").GetComponent<StageReadyPopup>();
 		Assert.True(Engine.RunUntil(() => ready.gameObject.activeSelf && ready.IsTouchable()), string.Join("\n", Engine.Exceptions));
@@ -82,6 +83,7 @@ public class StageTests
 		Assert.Equal(gold - 1000, user.gold);
 		Assert.Equal(1, GameManager.Instance.booster_grandma_space);
 		Assert.Contains(7, user.items);
+		Assert.Contains("90000012", user.help_game_friends);
 	}
 
 	[Theory]
