@@ -430,6 +430,7 @@ public class RankingReadyPopup : BasePopup {
 	/// at 5; after that it grows by one on every step, so the highlight slows down.
 	/// </summary>
 	void Update() {
+		base.Update();
 		if(showRandomItem == true && randomItem > 0) {
 			frame += 1;
 			if(randomItem > 150) {

@@ -50,6 +50,7 @@ public class StageReadyPopup : BasePopup
 
 	void Update()
 	{
+		base.Update();
 		if(showRandomItem && randomItem > 0)
 		{
 			frame++;

@@ -209,6 +209,24 @@ public class StageTests
 		Assert.True(GameObject.Find("Menu").transform.FindChild("Camera").GetComponent<UICamera>().enabled, "the menu camera stays off");
 	}
 
+	[Theory]
+	[InlineData(MenuScene.PopupIndex.kPopupStageReady)]
+	[InlineData(MenuScene.PopupIndex.kPopupRankingReady)]
+	[InlineData(MenuScene.PopupIndex.kPopupTimeLimitReady)]
+	public void TheBackKeyClosesEachReadyPopup(MenuScene.PopupIndex index)
+	{
+		MenuScene menu = SignInAs(u => u.stage_scores[0] = 5000);
+		GameManager.Instance.game_stage = 1;
+		menu.StartPopup(index);
+		BasePopup ready = menu.GetPopupGameObject(index).GetComponent<BasePopup>();
+		Assert.True(Engine.RunUntil(() => ready.IsTouchable()));
+		Input.SetKey(KeyCode.Escape, true);
+		Engine.Step();
+		Input.SetKey(KeyCode.Escape, false);
+		Assert.True(Engine.RunUntil(() => !ready.gameObject.activeSelf, 60));
+		Assert.True(GameObject.Find("Menu").transform.FindChild("Camera").GetComponent<UICamera>().enabled);
+	}
+
 	[Fact]
 	public void TheMenuTutorialLeadsANewUserIntoStage0()
 	{
