@@ -32,8 +32,9 @@ public static class Scenes
 		PlaceMapAndRankingLists(menu);
 	}
 
-	// Issue #10 (map and stage buttons, helper chef list, ranking and time-limit boards and results): the map's
-	// stage-button prefab and scroll hook, the lists' populators with their row prefabs.
+	// Issue #10 (map and stage buttons, helper chef list, ranking and time-limit boards and results, menu tutorial): the
+	// tutorial panel hidden until started, the map's stage-button prefab, backgrounds and scroll hook, the lists'
+	// populators with their row prefabs.
 	static void PlaceMapAndRankingLists(GameObject menu)
 	{
 		menu.transform.Find("Popup/TutorialPanel").gameObject.SetActive(false);   // shown by StartTutorial only
