@@ -41,10 +41,13 @@ public class StageTests
 	}
 
 	[Fact]
-	public void TheMapShowsAButtonForEachStageOpenUpToProgress()
+	public void TheMapShowsAButtonForEachStageOpenUpToProgressAndBelowTheLock()
 	{
 		SignInAs(u => { u.stage_scores[0] = 5000; u.stage_scores[1] = 7000; });
-		StageButton[] buttons = GameObject.Find("Menu").transform.FindChild("MapScrollView").GetComponentsInChildren<StageButton>();
+		Transform map = GameObject.Find("Menu").transform.FindChild("MapScrollView");
+		Assert.Equal("map", map.FindChild("ScrollMap0").GetComponent<UISprite>().spriteName);   // stage_lock 15: the next segment is shut
+		Assert.Equal("map_gray", map.FindChild("ScrollMap1").GetComponent<UISprite>().spriteName);
+		StageButton[] buttons = map.GetComponentsInChildren<StageButton>();   // (a debug build leaves every button tappable)
 		Assert.Equal(15, buttons.Length);
 		for (int i = 0; i < 15; i++) {
 			StageButton b = System.Array.Find(buttons, x => x.name == i.ToString());
