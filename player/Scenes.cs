@@ -52,22 +52,15 @@ public static class Scenes
 			menu.transform.Find("Popup/AttendancePopup/Panel/Grid/Day" + i);
 		// Friends, gift box, unlock by friends (#9): the list populators with their row prefabs, the rows' grids.
 		Transform friends = menu.transform.Find("Popup/FriendsPopup");
-		Place<InfiniteListPopulator>(menu, "Popup/FriendsPopup/Panel/AppFriends/ScrollView").itemPrefab = Row<AppFriendSlot>(prefabs, "AppFriendSlot").transform;
+		Place<InfiniteListPopulator>(menu, "Popup/FriendsPopup/Panel/AppFriends/ScrollView").itemPrefab = Prefab<AppFriendSlot>(prefabs).transform;
 		Place<UITable>(menu, "Popup/FriendsPopup/Panel/AppFriends/ScrollView/Grid");
-		FriendSlot friendSlot = Row<FriendSlot>(prefabs, "FriendSlot");
+		FriendSlot friendSlot = Prefab<FriendSlot>(prefabs);
 		friendSlot.friend_popup = friends.GetComponent<FriendsPopup>();
 		Place<InfiniteListPopulator>(menu, "Popup/FriendsPopup/Panel/Invite/ScrollView").itemPrefab = friendSlot.transform;
 		Place<UITable>(menu, "Popup/FriendsPopup/Panel/Invite/ScrollView/Grid");
-		menu.transform.Find("Popup/GiftboxPopup").GetComponent<GiftboxPopup>().GiftSlotPrefab = Row<GiftSlot>(prefabs, "GiftSlot").gameObject;
-		menu.transform.Find("Popup/UnlockStageFriendsPopup").GetComponent<UnlockStageFriendsPopup>().UnlockStageFriendSlotPrefab = Row<UnlockStageFriendSlot>(prefabs, "UnlockStageFriendSlot").gameObject;
-	}
-
-	/// <summary>A row prefab: an object with the row's behaviour on its root, kept under the hidden root "Prefabs".</summary>
-	static T Row<T>(Transform prefabs, string name) where T : Component
-	{
-		GameObject row = new GameObject(name);
-		row.transform.parent = prefabs;
-		return row.AddComponent<T>();
+		menu.transform.Find("Popup/GiftboxPopup").GetComponent<GiftboxPopup>().GiftSlotPrefab = Prefab<GiftSlot>(prefabs).gameObject;
+		menu.transform.Find("Popup/UnlockStageFriendsPopup").GetComponent<UnlockStageFriendsPopup>().UnlockStageFriendSlotPrefab = Prefab<UnlockStageFriendSlot>(prefabs).gameObject;
+		PlaceMapAndRankingLists(menu, prefabs);
 	}
 
 	static void BuildLoading()
@@ -101,6 +94,38 @@ public static class Scenes
 		success.review_popup = Place<ReviewPopup>(game, "Ui/ReviewPopup").gameObject;
 		foreach (string popup in new[] { "Pause", "GameContinue", "MissionNoti", "MissionFailed", "MissionSuccess", "RankingChange", "RankingResult", "NetworkRetryPopup", "Gacha", "ReviewPopup" })
 			game.transform.Find("Ui/" + popup).gameObject.SetActive(false);
+	}
+
+	// Issue #10 (map and stage buttons, helper chef list, ranking and time-limit boards and results, menu tutorial): the
+	// map's stage-button prefab, backgrounds and scroll hook, the lists' populators with their row prefabs.
+	static void PlaceMapAndRankingLists(GameObject menu, Transform prefabs)
+	{
+		ScrollMap map = menu.transform.Find("MapScrollView").GetComponent<ScrollMap>();
+		map.StageButtonPrefab = Prefab<StageButton>(prefabs, "guest", "stars", "stage_clear_reward").gameObject;
+		for (int i = 0; i < map.ScrollMaps.Length; i++)
+			map.ScrollMaps[i] = map.transform.Find("ScrollMap" + i).gameObject;
+		map.GetComponent<UIPanel>().onClipMove = panel => map.OnScrollValueChange();
+		PlaceList<ChefSlot>(menu, "ChefPopup", prefabs);
+		foreach (string popup in new[] { "RankingBoardPopup", "RankingResultPopup", "TimeLimitBoardPopup", "TimeLimitResultPopup" })
+			PlaceList<RankingFriendSlot>(menu, popup, prefabs);
+	}
+
+	static void PlaceList<T>(GameObject menu, string popup, Transform prefabs) where T : InfiniteItemBehavior
+	{
+		InfiniteListPopulator list = Place<InfiniteListPopulator>(menu, "Popup/" + popup + "/Panel/ScrollView");
+		T row = Prefab<T>(prefabs);
+		row.listPopulator = list;
+		list.itemPrefab = row.transform;
+	}
+
+	/// <summary>A row prefab: an object with the row's behaviour on its root, kept under the hidden root "Prefabs".</summary>
+	static T Prefab<T>(Transform prefabs, params string[] children) where T : Component
+	{
+		GameObject go = new GameObject(typeof(T).Name);
+		go.transform.parent = prefabs;
+		foreach (string child in children)
+			new GameObject(child).transform.parent = go.transform;
+		return go.AddComponent<T>();
 	}
 
 	static T Place<T>(GameObject root, string path = null) where T : Component
