@@ -105,7 +105,8 @@ public abstract class UITweener : MonoBehaviour
 		OnUpdate(f, isFinished);
 	}
 
-	static float Bounce(float t)
+	// The bounce curve, shared with the iTween stand-in.
+	internal static float Bounce(float t)
 	{
 		const float k = 7.5625f;
 		if (t < 1f / 2.75f) return k * t * t;

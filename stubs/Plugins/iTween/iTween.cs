@@ -234,16 +234,6 @@ public class iTween : MonoBehaviour
 		Destroy(this);
 	}
 
-	static float Bounce(float t)
-	{
-		const float k = 7.5625f;
-		if (t < 1f / 2.75f) return k * t * t;
-		if (t < 2f / 2.75f) { t -= 1.5f / 2.75f; return k * t * t + 0.75f; }
-		if (t < 2.5f / 2.75f) { t -= 2.25f / 2.75f; return k * t * t + 0.9375f; }
-		t -= 2.625f / 2.75f;
-		return k * t * t + 0.984375f;
-	}
-
 	/// <summary>Share of the way from start to end at progress t (0..1); unknown types are linear.</summary>
 	static float Ease(EaseType e, float t)
 	{
@@ -262,9 +252,9 @@ public class iTween : MonoBehaviour
 			case EaseType.easeInOutExpo:
 				if (t <= 0f || t >= 1f) return t;
 				return t < 0.5f ? Mathf.Pow(2f, 20f * t - 10f) / 2f : 1f - Mathf.Pow(2f, -20f * t + 10f) / 2f;
-			case EaseType.easeInBounce: return 1f - Bounce(1f - t);
-			case EaseType.easeOutBounce: return Bounce(t);
-			case EaseType.easeInOutBounce: return t < 0.5f ? (1f - Bounce(1f - 2f * t)) / 2f : (1f + Bounce(2f * t - 1f)) / 2f;
+			case EaseType.easeInBounce: return 1f - UITweener.Bounce(1f - t);
+			case EaseType.easeOutBounce: return UITweener.Bounce(t);
+			case EaseType.easeInOutBounce: return t < 0.5f ? (1f - UITweener.Bounce(1f - 2f * t)) / 2f : (1f + UITweener.Bounce(2f * t - 1f)) / 2f;
 			case EaseType.easeInBack: return (back + 1f) * t * t * t - back * t * t;
 			case EaseType.easeOutBack: { float u = t - 1f; return 1f + (back + 1f) * u * u * u + back * u * u; }
 			case EaseType.easeInElastic:
