@@ -107,9 +107,11 @@ public class PopUpContinueScript : MonoBehaviour {
       
       CookingTaskForce.StageType stageType = Singleton<GameManager>.Instance.stageType;
       
-      // Only ranking stages are tracked; spend is logged as a negative amount.
+      // Only ranking and normal stages are tracked; spend is logged as a negative amount.
       if (stageType == CookingTaskForce.StageType.kRanking) {
         Singleton<AnalyticsManager>.Instance.TrackEvent("Economy","Cash", "Spend", "Ranking Continue", -Singleton<GameConfigManager>.Instance.gameContinueCost);
+      } else if (stageType == CookingTaskForce.StageType.kNormal) {
+        Singleton<AnalyticsManager>.Instance.TrackEvent("Economy","Cash", "Spend", "Stage Continue", -Singleton<GameConfigManager>.Instance.gameContinueCost);
       }
         
       gameObject.SetActive(false);

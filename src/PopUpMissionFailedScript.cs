@@ -13,6 +13,12 @@ public class PopUpMissionFailedScript : MonoBehaviour {
   }
   
   void Start () {
+    //stage name
+    CookingTaskForce.StageType stageType = Singleton<GameManager>.Instance.stageType;
+    if (stageType == CookingTaskForce.StageType.kNormal) {
+      transform.FindChild("Stage").GetComponent<UILabel>().text = Singleton<GameManager>.Instance.stageName;
+    }
+    
     //mission failed type
     UISprite missionFailedText = transform.FindChild("FailedText").GetComponent<UISprite>();
     missionFailedText.spriteName = GameManager.GetMissionFailed(Singleton<GameManager>.Instance.mission_failed_type);

@@ -9,6 +9,12 @@ public class PopUpMissionNotiScript : MonoBehaviour {
   void Start () {
     spriteManager_ = NGUITools.FindInParents<SpriteManager>(gameObject);
     CookingTaskForce.CTFStage stage = Singleton<GameManager>.Instance.stageData;
+    CookingTaskForce.StageType stageType = Singleton<GameManager>.Instance.stageType;
+    //stage name
+    if (stageType == CookingTaskForce.StageType.kNormal) {
+      transform.FindChild("Stage").GetComponent<UILabel>().text = Singleton<GameManager>.Instance.stageName;
+    }
+    
     //star & star score
     UILabel stage_score_label = transform.FindChild("txtScore").GetComponent<UILabel>();
     int gameStage = Singleton<GameManager>.Instance.game_stage;

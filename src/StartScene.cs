@@ -45,6 +45,10 @@ public class StartScene : MonoBehaviour {
 	}
 
 	void OnGameFriends() {
+		Singleton<KakaoManager>.Instance.loadGameInfo(OnGameInfo, OnKakaoError);
+	}
+
+	void OnGameInfo() {
 		Singleton<ServerManager>.Instance.Login(welcome_back_, OnServerLogin, OnServerError);
 	}
 
@@ -65,7 +69,10 @@ public class StartScene : MonoBehaviour {
 		for (int i = 0; i < root["stage_rewards"].Count; ++i) {
 			GameManager.Instance.stageRewards[root["stage_rewards"][i]["stage_id"].AsInt] = new GiftItem(root["stage_rewards"][i]["item"]);
 		}
-		GameManager.Instance.isShowTimeSpecialPopup = root["special_store"].AsBool;
+		// The special store pops up on sign-in once a day: the menu keeps when it last showed it.
+		System.DateTime shown;
+		bool shown_today = System.DateTime.TryParse(UserManager.Instance.lastCheckSpeicalPopup, out shown) && shown.Date == System.DateTime.Now.Date;
+		GameManager.Instance.isShowTimeSpecialPopup = root["special_store"].AsBool && !shown_today;
 
 		CTF.LoadScene("MenuScene");
 	}
@@ -94,7 +101,7 @@ public class StartScene : MonoBehaviour {
 		retry_.SetActive(false);
 		message_.text = string.Empty;
 		if (welcome_back_) {
-			OnGameFriends();
+			OnGameInfo();
 			return;
 		}
 		Singleton<KakaoManager>.Instance.Retry();

@@ -35,6 +35,7 @@ public class UserInterface : MonoBehaviour
 		expBar.fillAmount = Singleton<UserManager>.Instance.GetExpPercentage() / 100f;
 		
 		gift.SetActive(Singleton<UserManager>.Instance.freeGift);
+		updateButton.SetActive(Singleton<GameConfigManager>.Instance.latestVersion > Singleton<CookingTaskForce.CTFVersion>.Instance.GetVersionCode());
 		timer_ = 0;
 		RefreshTimer();
 	}

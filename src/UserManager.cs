@@ -422,7 +422,7 @@ public class UserManager : Singleton<UserManager> {
                 }
 			}
 
-            // If no character is equipped in slot AURORA, every character except the first has its
+            // If no character is equipped in the main slot (1), every character except the first has its
             // equip cleared and the first takes that slot.
             if (GetEquipCharacter(1) == null)
             {

@@ -19,6 +19,7 @@ public static class Tables
     public static int ContinueCost = 30;        // diamonds per revive
     public static int UnlockStageCost = 300;    // diamonds
     public static int StageLimit = 45;          // androidStageLimit: highest stage_lock that can be opened
+    public static int LatestVersion = 1;        // androidLatestVersion: the newest app's version code
     public static int SpecialStorePrice = 3500; // diamonds (SpecialStorePopup checks the same)
     public const int RentHours = 1;             // a charged (rented) character lasts this long
     public const int SendPointReward = 10, InviteReward = 1000, ReviewReward = 30;
@@ -179,7 +180,7 @@ public static class Tables
             ["cash_gamble_costs"] = CashGambleCost, ["point_gamble_costs"] = PointGambleCost,
             ["game_continue_costs"] = ContinueCost, ["androidStageLimit"] = StageLimit,
             ["unlock_stage_costs"] = UnlockStageCost, ["heart_regen_interval"] = HeartRegenInterval,
-            ["androidGameMessage"] = "Welcome to the kitchen!", ["androidLatestVersion"] = 1,
+            ["androidGameMessage"] = "Welcome to the kitchen!", ["androidLatestVersion"] = LatestVersion,
             ["attendanceRewards"] = Arr(AttendanceRewards.Select(g => (JsonNode)g.ToJson())),
         };
         for (int i = 0; i < 3; i++)

@@ -27,7 +27,7 @@ public delegate void LogCallback(string condition, string stackTrace, LogType ty
 /// <summary>Log and LogWarning ("Warning: ...") go to Console.Out; LogError ("Error: ...") and LogException (with the stack) to Console.Error.</summary>
 public static class Debug
 {
-    public static bool isDebugBuild => true;
+    public static bool isDebugBuild => false;
     static string Text(object m) => m == null ? "Null" : m.ToString();
     static void Emit(LogType type, string text, string stack = null)
     {

@@ -87,6 +87,7 @@ public class GameSceneTests
 		Engine.Step(5);
 		Assert.Empty(Engine.Exceptions);
 		Assert.True(Popup("MissionNoti").activeSelf);
+		Assert.Equal("Stage 1", Popup("MissionNoti").transform.Find("Stage").GetComponent<UILabel>().text);
 	}
 
 	/// <summary>Closes the mission popup, waits for the first guest's order of PPOKI, serves it and waits until it asks to pay.</summary>

@@ -278,6 +278,31 @@ public class ShopTests
 	}
 
 	[Fact]
+	public void TheSpecialStorePopsUpOnlyOnceADay()
+	{
+		SignIn(special: true);
+		Until(() => Popup(MenuScene.PopupIndex.kPopupSpecialStore).activeSelf);
+		Engine.LoadScene("StartScene");   // signing in again the same day
+		Until(() => Engine.SceneName == "MenuScene");
+		Engine.Step(30);
+		Assert.False(GameObject.Find("Menu").GetComponent<MenuScene>().GetPopupGameObject(MenuScene.PopupIndex.kPopupSpecialStore).activeSelf);
+	}
+
+	[Theory]
+	[InlineData(2, true)]
+	[InlineData(1, false)]
+	public void TheUpdateButtonShowsWhenTheConfigNamesANewerVersion(int latest, bool shown)
+	{
+		Tables.LatestVersion = latest;
+		try {
+			SignIn();
+			Assert.Equal(shown, GameObject.Find("Menu").transform.FindChild("UserInterface").GetComponent<UserInterface>().updateButton.activeSelf);
+		} finally {
+			Tables.LatestVersion = 1;
+		}
+	}
+
+	[Fact]
 	public void TheTopBarFollowsTheUsersValuesAndAHeartComesBack()
 	{
 		SignIn(u => u.heart = 3);

@@ -47,11 +47,12 @@ public class StageTests
 		Transform map = GameObject.Find("Menu").transform.FindChild("MapScrollView");
 		Assert.Equal("map", map.FindChild("ScrollMap0").GetComponent<UISprite>().spriteName);   // stage_lock 15: the next segment is shut
 		Assert.Equal("map_gray", map.FindChild("ScrollMap1").GetComponent<UISprite>().spriteName);
-		StageButton[] buttons = map.GetComponentsInChildren<StageButton>();   // (a debug build leaves every button tappable)
+		StageButton[] buttons = map.GetComponentsInChildren<StageButton>();
 		Assert.Equal(15, buttons.Length);
 		for (int i = 0; i < 15; i++) {
 			StageButton b = System.Array.Find(buttons, x => x.name == i.ToString());
-			Assert.Equal((i + 1).ToString(), b.stage_number.text);
+			Assert.Equal(i <= 2 ? (i + 1).ToString() : "", b.stage_number.text);   // a release build hides the locked stages' numbers
+			Assert.Equal(i <= 2, b.GetComponent<BoxCollider>().enabled);   // and their buttons refuse the tap
 			Assert.Equal(i < 2 ? "stage_point_clear" : i == 2 ? "stage_point_progress" : "stage_point_lock", b.point.spriteName);
 			Assert.Equal(i == 4 || i == 9 || i == 14, b.stage_clear_reward.activeSelf);   // the server's first-clear rewards
 		}
@@ -146,6 +147,7 @@ public class StageTests
 		RankingFriendSlot row = Rows<RankingFriendSlot>("RankingBoardPopup")[0];
 		Assert.Equal(KakaoStandIn.LocalNickname, row.transform.FindChild("LabelNickname").GetComponent<UILabel>().text);
 		Assert.Equal("123,000", row.transform.FindChild("LabelScore").GetComponent<UILabel>().text);
+		Assert.DoesNotContain("-", board.transform.FindChild("Panel/ResetTimer").GetComponent<UILabel>().text);   // Kakao's next reset, loaded at sign-in
 		board.ButtonReady();
 		RankingReadyPopup ready = Popup("RankingReadyPopup").GetComponent<RankingReadyPopup>();
 		Assert.True(Engine.RunUntil(() => ready.gameObject.activeSelf && ready.IsTouchable()));

@@ -1,7 +1,7 @@
 // Stand-in for the Kakao Game SDK sample data classes KakaoGameInfo and KakaoGameUserInfo, written from the game's calls.
-// A plain stand-in: KakaoGameInfo gives the next weekly score reset (next Monday 00:00 local time, already set before
-// loadGameInfo is called, since the ranking popups read it without loading it); KakaoGameUserInfo holds whether the
-// local user blocks game messages (set by blockMessage, kept in memory). Nothing is fetched from Kakao.
+// A plain stand-in: KakaoGameInfo gives the next weekly score reset (next Monday 00:00 local time, set when loadGameInfo
+// answers); KakaoGameUserInfo holds whether the local user blocks game messages (set by blockMessage, kept in memory).
+// Nothing is fetched from Kakao.
 using System;
 
 public class KakaoGameInfo
@@ -18,7 +18,7 @@ public class KakaoGameInfo
 		}
 	}
 
-	public DateTime next_score_reset_time = NextWeeklyReset(DateTime.Now);
+	public DateTime next_score_reset_time;
 
 	internal static DateTime NextWeeklyReset(DateTime now)
 	{
