@@ -97,11 +97,14 @@ public static class Scenes
 	}
 
 	// Issue #10 (map and stage buttons, helper chef list, ranking and time-limit boards and results, menu tutorial): the
-	// map's stage-button prefab, backgrounds and scroll hook, the lists' populators with their row prefabs.
+	// map's stage-button prefab, backgrounds and scroll hook, the lists' populators with their row prefabs; (#15) the map's
+	// flier prefab.
 	static void PlaceMapAndRankingLists(GameObject menu, Transform prefabs)
 	{
 		ScrollMap map = menu.transform.Find("MapScrollView").GetComponent<ScrollMap>();
 		map.StageButtonPrefab = Prefab<StageButton>(prefabs, "guest", "stars", "stage_clear_reward").gameObject;
+		map.FlighterPrefab = Prefab<BirdScript>(prefabs).gameObject;
+		map.FlighterPrefab.AddComponent<SkeletonAnimation>();
 		for (int i = 0; i < map.ScrollMaps.Length; i++)
 			map.ScrollMaps[i] = map.transform.Find("ScrollMap" + i).gameObject;
 		map.GetComponent<UIPanel>().onClipMove = panel => map.OnScrollValueChange();
