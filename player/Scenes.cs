@@ -83,17 +83,61 @@ public static class Scenes
 		Place<UIRoot>(game, "Ui");
 		sm.gameUI = Place<GameUserInterface>(game, "Ui/gameUI");
 		Place<PopUpPauseScript>(game, "Ui/Pause");
-		Place<PopUpContinueScript>(game, "Ui/GameContinue");
+		PopUpContinueScript goOn = Place<PopUpContinueScript>(game, "Ui/GameContinue");
 		Place<PopUpMissionNotiScript>(game, "Ui/MissionNoti");
 		Place<PopUpMissionFailedScript>(game, "Ui/MissionFailed");
 		PopUpMissionSuccessScript success = Place<PopUpMissionSuccessScript>(game, "Ui/MissionSuccess");
 		Place<RankingChangeScript>(game, "Ui/RankingChange");
-		Place<RankingResultScript>(game, "Ui/RankingResult");
+		RankingResultScript ranking = Place<RankingResultScript>(game, "Ui/RankingResult");
 		Place<NetworkRetryPopup>(game, "Ui/NetworkRetryPopup");
 		success.m_oGacha = Place<PopUpGachaScript>(game, "Ui/Gacha").gameObject;
 		success.review_popup = Place<ReviewPopup>(game, "Ui/ReviewPopup").gameObject;
+		PlaceResultPopups(game, success, ranking, goOn);
 		foreach (string popup in new[] { "Pause", "GameContinue", "MissionNoti", "MissionFailed", "MissionSuccess", "RankingChange", "RankingResult", "NetworkRetryPopup", "Gacha", "ReviewPopup" })
 			game.transform.Find("Ui/" + popup).gameObject.SetActive(false);
+	}
+
+	// Issue #15 (the game scene as its scene file holds it): the result popups' animation events, their buttons, the
+	// children the scene and the game's prefabs save hidden, the ranking-change, boast and message popups.
+	static void PlaceResultPopups(GameObject game, PopUpMissionSuccessScript success, RankingResultScript ranking, PopUpContinueScript goOn)
+	{
+		AnimationEvent(success.gameObject, null, 0.5f, success.CompleteMove);
+		AnimationEvent(success.gameObject, "Star1", 0.3f, success.MakeStarEffect_1);
+		AnimationEvent(success.gameObject, "Star2", 0.3f, success.MakeStarEffect_2);
+		AnimationEvent(success.gameObject, "Star3", 0.3f, success.MakeStarEffect_3);
+		AnimationEvent(success.gameObject, "NewRecord", 0.5f, success.Inc_Exp);
+		AnimationEvent(ranking.gameObject, null, 0.5f, ranking.CompleteMove);
+		AnimationEvent(ranking.gameObject, "NewRecord", 0.5f, ranking.Inc_Exp);
+		PopUpRankingChange change = Place<PopUpRankingChange>(game, "Ui/PopUpRankingChange");
+		AnimationEvent(change.gameObject, null, 1.4f, change.CompleteMove);
+		ranking.m_PopUpResultRankingChange = change.gameObject;
+		change.boastPopup = Place<SendBoastPopup>(game, "Ui/SendBoastPopup");
+		goOn.messagePopup = change.boastPopup.MessagePopup = Place<MessagePopup>(game, "Ui/MessagePopup").gameObject;
+		foreach (string button in new[] { "Next", "Replay", "Close" })
+			Place<BoxCollider>(success.gameObject, button);
+		foreach (string button in new[] { "OK", "Exit" })
+			Place<BoxCollider>(ranking.gameObject, button);
+		Hide(success.transform, "Star1", "Star2", "Star3", "StarAni1", "StarAni2", "StarAni3", "NewRecord", "UserLevel/LevelUp");
+		Hide(ranking.transform, "NewRecord", "Treasure", "TreasureItem", "UserLevel/LevelUp");
+		Hide(game.transform, "Ui/Pause/StageClear1", "Ui/Pause/StageClear2", "Ui/Pause/StageClear3", "Ui/Pause/StageFailed", "Ui/MissionFailed/Girl/Sweat",
+			"Ui/PopUpRankingChange", "Ui/SendBoastPopup", "Ui/MessagePopup");
+		Hide(((GameObject)Resources.Load("Store_Data/System/trashbin")).transform, "nofood");
+		Hide(((GameObject)Resources.Load("Game/hp_bg")).transform, "alarm_flag", "freeze");
+		Hide(((GameObject)Resources.Load("Game/mission_timer")).transform, "addtional");
+	}
+
+	/// <summary>An animation event: a tween on the animated object, run once when it is first shown, whose finish calls the method.</summary>
+	static void AnimationEvent(GameObject root, string path, float seconds, EventDelegate.Callback call)
+	{
+		TweenScale clip = Place<TweenScale>(root, path);
+		clip.duration = seconds;
+		clip.AddOnFinished(call);
+	}
+
+	static void Hide(Transform root, params string[] paths)
+	{
+		foreach (string path in paths)
+			root.Find(path).gameObject.SetActive(false);
 	}
 
 	// Issue #10 (map and stage buttons, helper chef list, ranking and time-limit boards and results, menu tutorial): the

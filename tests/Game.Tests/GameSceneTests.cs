@@ -6,19 +6,22 @@ using Xunit;
 public class GameSceneTests
 {
 	/// <summary>Signs in, starts the stage through the server as StageReadyPopup does after its start reply, and loads LoadingScene.</summary>
-	static void StartStage(int stage, System.Action<User> own = null)
+	static void StartStage(int stage, System.Action<User> own = null, params int[] items)
 	{
 		Play.SignIn();
 		own?.Invoke(Play.ServerUser);
 		bool started = false;
-		ServerManager.Instance.StartGameRequest(null, new int[0], stage, www => {
+		ServerManager.Instance.StartGameRequest(null, items, stage, www => {
 			SimpleJSON.JSONNode root = SimpleJSON.JSONNode.Parse(www.text);
 			UserManager.Instance.ParsingUserData(root);
 			Assert.Equal(0, root["status"].AsInt);
 			GameManager.Instance.main_serve = UserManager.Instance.GetEquipCharacter(1).charId;
 			GameManager.Instance.sub_serve = -1;
+			for (int i = 0; i < root["use_items"].Count; i++)
+				GameManager.Instance.UseItem(root["use_items"][i].AsInt);
 			UserManager.Instance.IncreaseTryCount(stage);
 			GameManager.Instance.Init(stage);
+			GameManager.Instance.BuildStageGamble();
 			started = true;
 		}, () => Assert.Fail("start refused"));
 		Assert.True(Engine.RunUntil(() => started));
@@ -36,9 +39,9 @@ public class GameSceneTests
 	}
 
 	/// <summary>Starts the stage and runs until the game scene is up, the PPOKI maker at (20, 10) and the bin at (20, -10).</summary>
-	static SpriteManager EnterGame(int stage, System.Action<User> own = null)
+	static SpriteManager EnterGame(int stage, System.Action<User> own = null, params int[] items)
 	{
-		StartStage(stage, own);
+		StartStage(stage, own, items);
 		Lay("Food_Data/Ppoki/ppoki_panel", "ppoki_maker_pos", 20, 10);
 		Lay("Store_Data/System/trashbin", "trashbin_pos", 20, -10);
 		Assert.True(Engine.RunUntil(() => Engine.SceneName == "GameScene"));
@@ -120,17 +123,50 @@ public class GameSceneTests
 		Assert.Empty(Engine.Exceptions);
 	}
 
+	/// <summary>
+	/// The success popup runs by itself: it counts the score up, stamps the stars earned, shows the new record and the
+	/// experience, opens the stage wheel, which stops on the server's prize; its buttons then work.
+	/// </summary>
 	[Fact]
-	public void StageWhoseGuestsAreAllServedEndsInSuccessAndTheFinishIsApplied()
+	public void StageWhoseGuestsAreAllServedEndsInSuccessWhosePopupRunsToTheNextStage()
 	{
 		SpriteManager sm = EnterGame(0);
 		ClearTheStage(sm);
 		Assert.True(Engine.RunUntil(() => Popup("MissionSuccess").activeSelf, 600));
 		int score = GameManager.Instance.score;
-		Assert.True(score >= CookingTaskForce.CTFStage.kStageIndex[0].star1);
+		CookingTaskForce.CTFStage.StageIndex stars = CookingTaskForce.CTFStage.kStageIndex[0];
+		Assert.True(score >= stars.star1);
 		Assert.Equal(score, Play.ServerUser.stage_scores[0]);
 		Assert.True(GameManager.Instance.isBestScore);
 		Assert.Equal(Play.ServerUser.exp, (int)UserManager.Instance.exp);
+
+		Transform success = Popup("MissionSuccess").transform;
+		GameObject wheel = Popup("Gacha");
+		Assert.True(Engine.RunUntil(() => wheel.activeSelf));
+		Engine.Step(1);
+		Assert.Equal(CTF.ToCommaString(score), success.Find("Score").GetComponent<UILabel>().text);
+		int[] needs = { stars.star1, stars.star2, stars.star3 };
+		for (int i = 0; i < 3; i++)
+			Assert.Equal(score >= needs[i], success.Find("StarAni" + (i + 1)).gameObject.activeSelf);
+		Assert.True(success.Find("NewRecord").gameObject.activeSelf);
+		UserLevelScript level = success.Find("UserLevel").GetComponent<UserLevelScript>();
+		Assert.Equal(UserManager.Instance.GetExpPercentage() + "%", level.LabelExp.text);
+		Assert.Equal("LV. " + UserManager.Instance.level, level.LabelLevel.text);
+		Assert.All(success.GetComponentsInChildren<BoxCollider>(), c => Assert.False(c.enabled));
+
+		wheel.GetComponent<PopUpGachaScript>().ButtonGamble();
+		Assert.True(Engine.RunUntil(() => wheel.transform.Find("Get").gameObject.activeSelf));
+		Goods prize = Tables.StageGamble(0, GameManager.Instance.stage_gamble_result);
+		Assert.Equal(new GiftItem(SimpleJSON.JSONNode.Parse(prize.ToJson().ToJsonString())).ToLabelString() + "\nCongratulations!", wheel.transform.Find("Label").GetComponent<UILabel>().text);
+		wheel.GetComponent<PopUpGachaScript>().ButtonGet();
+		Assert.True(Engine.RunUntil(() => !wheel.activeSelf));
+		Assert.NotEmpty(success.GetComponentsInChildren<BoxCollider>());
+		Assert.All(success.GetComponentsInChildren<BoxCollider>(), c => Assert.True(c.enabled));
+		success.GetComponent<PopUpMissionSuccessScript>().ButtonNextStage();
+		Assert.True(Engine.RunUntil(() => Engine.SceneName == "MenuScene"));
+		Engine.Step(5);
+		Assert.True(GameObject.Find("Menu").transform.Find("Popup/ChefPopup").gameObject.activeSelf);
+		Assert.Equal(1, GameManager.Instance.game_stage);
 		Assert.Empty(Engine.Exceptions);
 	}
 
@@ -275,10 +311,11 @@ public class GameSceneTests
 		Assert.Equal(Play.ServerUser.gold, UserManager.Instance.gold);
 	}
 
+	/// <summary>The skip-level booster's head start makes a new best, which the result counts up and stores by itself.</summary>
 	[Fact]
-	public void RankingStageHasRandomGuestsAndEndsOnAMissInTheRankingResult()
+	public void RankingStageHasRandomGuestsAndEndsOnAMissInTheRankingResultThatStoresTheNewBest()
 	{
-		SpriteManager sm = EnterGame(1000);
+		SpriteManager sm = EnterGame(1000, null, 16);
 		Assert.False(Popup("MissionNoti").activeSelf);
 		Assert.True(sm.enabled);
 		Assert.NotEmpty(GameManager.Instance.stageData.guests);
@@ -286,6 +323,13 @@ public class GameSceneTests
 		Assert.InRange(Guest(sm, 0).guestId, 1, 18);
 		ToRankingResult();
 		Assert.Equal(1, Field<int>(sm, "missGuest"));
+		Transform result = Popup("RankingResult").transform;
+		string score = CTF.ToCommaString(100000);
+		Assert.True(Engine.RunUntil(() => result.Find("Score").GetComponent<UILabel>().text != score));
+		Assert.True(Engine.RunUntil(() => UserManager.Instance.GetStageScore(CookingTaskForce.CTFStage.kRankingStageId) == 100000));
+		Assert.Equal(score, result.Find("Score").GetComponent<UILabel>().text);
+		Assert.True(result.Find("NewRecord").gameObject.activeSelf);
+		Assert.True(Engine.RunUntil(() => System.Array.TrueForAll(result.GetComponentsInChildren<BoxCollider>(), c => c.enabled)));
 		Assert.Empty(Engine.Exceptions);
 	}
 
