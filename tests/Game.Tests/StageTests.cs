@@ -231,6 +231,31 @@ public class StageTests
 	}
 
 	[Fact]
+	public void ClearingStages0To19OfTheUnlockedStoresOpensTheRanking()
+	{
+		SignInAs(u => u.stage_lock = 30);
+		for (int stage = 0; stage < 20; stage++) {   // each clear's finish request, as the game scene sends it
+			WWWForm form = new WWWForm();
+			form.AddField("score", CookingTaskForce.CTFStage.kStageIndex[stage].star1);
+			form.AddField("playtime", 120);
+			form.AddField("treasure", 0);
+			form.AddField("clear", 1);
+			WWW www = new WWW(GameManager.Instance.kServerUrl + "/v2/stages/" + stage + "/finish", form.data, UserManager.Instance.MakeHeaders());
+			Assert.True(Engine.RunUntil(() => www.isDone));
+			UserManager.Instance.ParsingUserData(SimpleJSON.JSONNode.Parse(www.text));
+		}
+		Engine.LoadScene("MenuScene");
+		Assert.True(Engine.RunUntil(() => Engine.SceneName == "MenuScene"));
+		Engine.Step(5);
+		Transform menu = GameObject.Find("Menu").transform;
+		Assert.True(menu.FindChild("UserInterface/BottomRight/Ranking").gameObject.activeSelf);
+		Assert.False(menu.FindChild("UserInterface/BottomRight/RankingLocked").gameObject.activeSelf);
+		Assert.True(Engine.RunUntil(() => menu.FindChild("MapScrollView/27") != null));   // the map went on to stage 20, in the second store
+		Assert.Equal("stage_point_progress", menu.FindChild("MapScrollView/20").GetComponent<StageButton>().point.spriteName);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
 	public void TheMenuTutorialLeadsANewUserIntoStage0()
 	{
 		Play.SignIn();
