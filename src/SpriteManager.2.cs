@@ -154,6 +154,7 @@ bool NextGuest(int level){
 			Guest_Sprite[newIndex[i]].tutor = stageData.guests[guestArrayIndex].GetTutorType();
 			if(Guest_Sprite[newIndex[i]].tutor == CookingTaskForce.TutorType.TUTOR_END){
 				hideTutorialArrow();
+				stageData.tutorial = false;
 			}else if(stageData.tutorial && Guest_Sprite[newIndex[i]].tutor != CookingTaskForce.TutorType.NONE){
 				tutorialOn = true;
 			}

@@ -35,11 +35,13 @@ public class GameSceneTests
 		((GameObject)Resources.Load("Store_Pos/store_pos")).transform.Find(pos).position = new Vector3(x, y, 0);
 	}
 
-	/// <summary>Starts the stage and runs until the game scene is up, the PPOKI maker at (20, 10) and the bin at (20, -10).</summary>
+	/// <summary>Starts the stage and runs until the game scene is up, the PPOKI, fish cake and rice makers at (20, 10), (20, 0) and (20, 20), the bin at (20, -10).</summary>
 	static SpriteManager EnterGame(int stage, System.Action<User> own = null)
 	{
 		StartStage(stage, own);
 		Lay("Food_Data/Ppoki/ppoki_panel", "ppoki_maker_pos", 20, 10);
+		Lay("Food_Data/Fish_Cake/fish_cake_panel", "fish_cake_maker_pos", 20, 0);
+		Lay("Food_Data/Rice/rice_panel_0", "rice_maker_pos", 20, 20);
 		Lay("Store_Data/System/trashbin", "trashbin_pos", 20, -10);
 		Assert.True(Engine.RunUntil(() => Engine.SceneName == "GameScene"));
 		Engine.Step(2);
@@ -89,13 +91,10 @@ public class GameSceneTests
 		Assert.True(Popup("MissionNoti").activeSelf);
 	}
 
-	/// <summary>Closes the mission popup, waits for the first guest's order of PPOKI, serves it and waits until it asks to pay.</summary>
+	/// <summary>Waits for the order of PPOKI at table 0, serves it and waits until the guest asks to pay.</summary>
 	static void ServeFirstGuest(SpriteManager sm)
 	{
-		Popup("MissionNoti").GetComponent<PopUpMissionNotiScript>().PressOK();
-		Assert.True(sm.enabled);
-		Assert.True(Engine.RunUntil(() => Guest(sm, 0).exist));
-		Assert.True(Engine.RunUntil(() => Seated(sm).state == CookingTaskForce.CTFGuest.States.READY_TO_ORDER, 600));
+		Assert.True(Engine.RunUntil(() => Seated(sm).exist && Seated(sm).state == CookingTaskForce.CTFGuest.States.READY_TO_ORDER, 600));
 		Assert.Equal(_Food_Type.PPOKI, Seated(sm).orderFood);
 		Tap(sm, 20, 10);
 		Assert.True(Engine.RunUntil(() => Hand(sm) == _Food_Type.PPOKI, 300));
@@ -109,9 +108,11 @@ public class GameSceneTests
 	[Fact]
 	public void NormalStageGuestIsSeatedOrdersIsServedEatsAndPays()
 	{
-		SpriteManager sm = EnterGame(0);
+		SpriteManager sm = EnterGame(1);
 		Assert.True(Popup("MissionNoti").activeSelf);
 		Assert.False(sm.enabled);
+		Popup("MissionNoti").GetComponent<PopUpMissionNotiScript>().PressOK();
+		Assert.True(sm.enabled);
 		ServeFirstGuest(sm);
 		TapTable(sm, 0);
 		Assert.True(Engine.RunUntil(() => GameManager.Instance.score > 0, 300));
@@ -134,12 +135,48 @@ public class GameSceneTests
 		Assert.Empty(Engine.Exceptions);
 	}
 
-	/// <summary>Serves the stage's one guest, takes its plate and bins it.</summary>
+	/// <summary>Closes the mission popup and taps through the tutorial guide's three pages, which hold the clock.</summary>
+	static void StartTutorial(SpriteManager sm)
+	{
+		Popup("MissionNoti").GetComponent<PopUpMissionNotiScript>().PressOK();
+		Engine.Step(30);
+		Assert.Equal(0f, Field<float>(sm, "currentTime"));
+		for (int page = 0; page < 3; page++) Tap(sm, 0, 30);
+	}
+
+	[Fact]
+	public void TutorialArrowShowsTheNextStepAndTapsElsewhereAreIgnored()
+	{
+		SpriteManager sm = EnterGame(0);
+		StartTutorial(sm);
+		Assert.True(sm.gameUI.transform.Find("TutorialKukde").gameObject.activeSelf);
+		GameObject arrow = Field<GameObject>(sm, "arrowSprite");
+		Assert.True(Engine.RunUntil(() => arrow.activeSelf, 600));
+		Assert.Equal(new Vector3(20, 10, -5), arrow.transform.position);
+		TapTable(sm, 0);
+		Engine.Step(30);
+		Assert.Equal(0, Field<int>(sm, "tutorialIndex"));
+		Assert.Equal(new Vector3(20, 10, -5), arrow.transform.position);
+		Tap(sm, 20, 10);
+		Assert.True(Engine.RunUntil(() => Hand(sm) == _Food_Type.PPOKI && arrow.activeSelf, 300));
+		Assert.Equal(Field<float>(Field<System.Array>(sm, "Table").GetValue(0), "center_x"), arrow.transform.position.x);
+		TapTable(sm, 0);
+		Assert.True(Engine.RunUntil(() => Seated(sm).state == CookingTaskForce.CTFGuest.States.EATING_MEAL, 300));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	/// <summary>Plays the tutorial stage through: taps wherever the arrow points until the TUTOR_END guest comes, serves that guest, takes its plate and bins it.</summary>
 	static void ClearTheStage(SpriteManager sm)
 	{
+		StartTutorial(sm);
+		GameObject arrow = Field<GameObject>(sm, "arrowSprite");
+		for (int frame = 0; frame < 6000 && GameManager.Instance.stageData.tutorial; frame++) {
+			if (arrow.activeSelf) Tap(sm, arrow.transform.position.x, arrow.transform.position.y);
+			else Engine.Step(1);
+		}
 		ServeFirstGuest(sm);
 		TapTable(sm, 0);
-		Assert.True(Engine.RunUntil(() => !Guest(sm, 0).exist));
+		Assert.True(Engine.RunUntil(() => !Seated(sm).exist));
 		TapTable(sm, 0);
 		Assert.True(Engine.RunUntil(() => Hand(sm) == _Food_Type.TRASH, 300));
 		Tap(sm, 20, -10);
@@ -178,11 +215,11 @@ public class GameSceneTests
 	[Fact]
 	public void GuestWhoWaitsTooLongIsMissedAndTheStageFails()
 	{
-		SpriteManager sm = EnterGame(0);
+		SpriteManager sm = EnterGame(1);
 		MissTheGuest(sm);
 		Popup("GameContinue").GetComponent<PopUpContinueScript>().PressExit();
 		Assert.True(Engine.RunUntil(() => Popup("MissionFailed").activeSelf));
-		Assert.False(Play.ServerUser.stage_scores.ContainsKey(0));
+		Assert.False(Play.ServerUser.stage_scores.ContainsKey(1));
 		Engine.Step(1);
 		// The last character is not bought yet: the tip offers it, for the menu's characters popup (-2).
 		Assert.Equal("tip_60", Popup("MissionFailed").transform.Find("Tip").GetComponent<UISprite>().spriteName);
@@ -195,7 +232,7 @@ public class GameSceneTests
 	[Fact]
 	public void ContinueAfterAMissRevivesThroughTheServerAndRestoresPatience()
 	{
-		SpriteManager sm = EnterGame(0);
+		SpriteManager sm = EnterGame(1);
 		MissTheGuest(sm);
 		int diamonds = UserManager.Instance.diamond;
 		Popup("GameContinue").GetComponent<PopUpContinueScript>().PressContinue();
@@ -218,7 +255,7 @@ public class GameSceneTests
 	[Fact]
 	public void PauseFreezesTheClockResumeGoesOnAndExitGoesToTheMenu()
 	{
-		SpriteManager sm = EnterGame(0);
+		SpriteManager sm = EnterGame(1);
 		Popup("MissionNoti").GetComponent<PopUpMissionNotiScript>().PressOK();
 		Engine.Step(10);
 		Press(sm, "pauseButton");
@@ -241,7 +278,7 @@ public class GameSceneTests
 	[Fact]
 	public void AlarmItemIsUsedThroughTheServerAndTheTreeRestoresPatienceOnce()
 	{
-		SpriteManager sm = EnterGame(0, u => { u.items.Add(7); u.decorations.Add(0); });
+		SpriteManager sm = EnterGame(1, u => { u.items.Add(7); u.decorations.Add(0); });
 		Popup("MissionNoti").GetComponent<PopUpMissionNotiScript>().PressOK();
 		Engine.Step(1);
 		Assert.True(Field<GameObject>(sm, "alarmButton").activeSelf);
