@@ -203,17 +203,17 @@ public static class Routes
         // Sign-in, config, events.
         Map(app, G, "/users/{uid}", Who.None, false, (r, _) => SignIn(r, r.Arg("uid")));
         Map(app, G, "/v2/config", Who.None, false, (r, _) => Tables.ConfigJson(Now));
-        Map(app, G, "/config/events", Who.None, false, (r, _) => new JsonObject { ["events"] = new JsonArray() });
+        Map(app, G, "/config/events", Who.None, false, (r, _) => new JsonObject { ["events"] = Tables.EventsJson(Now) });
 
         // Shops.
-        Map(app, G, "/users/{uid}/shops", Who.Path, false, (r, u) => new JsonObject { ["shop"] = Tables.ShopJson(), ["events"] = new JsonArray() });
+        Map(app, G, "/users/{uid}/shops", Who.Path, false, (r, u) => new JsonObject { ["shop"] = Tables.ShopJson(Now), ["events"] = Tables.EventsJson(Now) });
         Map(app, P, "/users/{uid}/shops/gold", Who.Path, true, (r, u) =>
         {
             int id = r.FInt("productId");
             var p = Tables.GoldPacks.FirstOrDefault(x => x.id == id);
             if (p.id == 0) return Reply(u, Status.NotFound);
             if (!u.SpendDiamonds(p.price)) return Reply(u, Status.NoDiamonds);
-            u.gold += p.quantity + p.bonus;
+            u.gold += p.quantity + p.bonus + Tables.EventBonus("shop_gold", p.quantity, Now);
             return Reply(u, Status.Ok);
         });
         Map(app, P, "/v2/shops/items/{productId}", Who.Header, false, (r, u) =>

@@ -148,21 +148,30 @@ public static class Tables
         (6, 200, 1, new[] { new Goods("decoration", 0), new Goods("gold", 1000) }, true),
     };
 
+    /// <summary>Running events (none by default): group "shop_cash" or "shop_gold" and its end (UTC). While one runs,
+    /// its shop's packs give an event bonus of a tenth of their quantity.</summary>
+    public static List<(string group, DateTime end)> Events = new();
+
+    public static int EventBonus(string group, int quantity, DateTime now) => Events.Any(e => e.group == group && e.end > now) ? quantity / 10 : 0;
+
+    public static JsonArray EventsJson(DateTime now) =>
+        Arr(Events.Where(e => e.end > now).Select(e => (JsonNode)new JsonObject { ["group"] = e.group, ["time_left"] = (int)(e.end - now).TotalSeconds }));
+
     static JsonArray Arr(IEnumerable<JsonNode> xs) => new JsonArray(xs.ToArray());
 
-    public static JsonObject ShopJson() => new JsonObject
+    public static JsonObject ShopJson(DateTime now) => new JsonObject
     {
         ["store"] = new JsonObject
         {
             ["google"] = Arr(Skus.Select((sku, i) => (JsonNode)new JsonObject
             {
                 ["productId"] = 201 + i, ["price"] = CashPrices[i], ["currency"] = "USD", ["quantity"] = CashQuantity[i],
-                ["bonus"] = CashBonus[i], ["event_bonus"] = 0, ["limited"] = false, ["sku"] = sku,
+                ["bonus"] = CashBonus[i], ["event_bonus"] = EventBonus("shop_cash", CashQuantity[i], now), ["limited"] = false, ["sku"] = sku,
             })),
         },
         ["gold"] = Arr(GoldPacks.Select(p => (JsonNode)new JsonObject
         {
-            ["productId"] = p.id, ["price"] = p.price, ["quantity"] = p.quantity, ["bonus"] = p.bonus, ["event_bonus"] = 0, ["limited"] = false,
+            ["productId"] = p.id, ["price"] = p.price, ["quantity"] = p.quantity, ["bonus"] = p.bonus, ["event_bonus"] = EventBonus("shop_gold", p.quantity, now), ["limited"] = false,
         })),
         ["items"] = Arr(ItemShop.Select(p => (JsonNode)new JsonObject
         {

@@ -119,6 +119,27 @@ public class ShopTests
 	}
 
 	[Fact]
+	public void ARunningGoldEventShowsItsBannerAndCountdownAndGivesItsBonus()
+	{
+		Tables.Events.Add(("shop_gold", GameServerHost.UtcNow().AddHours(2)));
+		try {
+			SignIn();
+			Until(() => Play.Label("UserInterface/BottomRight/EventBonusGold/Timer").StartsWith("1:59:"));
+			Transform banners = menu.transform.FindChild("UserInterface/BottomRight");
+			Until(() => banners.FindChild("EventBonusGold").localPosition.x == -183f);
+			Assert.False(banners.FindChild("EventBonusCash").gameObject.activeSelf);
+			menu.ButtonGold();
+			Opened<GoldPopup>(MenuScene.PopupIndex.kPopupGold);
+			Assert.Equal("+1,000", Slot(MenuScene.PopupIndex.kPopupGold, 1).GetComponent<CashShopSlot>().eventBonus.transform.FindChild("Label").GetComponent<UILabel>().text);
+			Slot(MenuScene.PopupIndex.kPopupGold, 1).SendMessage("OnClick");
+			Confirm();
+			Until(() => UserManager.Instance.gold == 5000 + 12000);
+		} finally {
+			Tables.Events.Clear();
+		}
+	}
+
+	[Fact]
 	public void HeartsAreBoughtInTheHeartShopAndShortPointsRefuse()
 	{
 		SignIn(u => { u.heart = 1; u.point = 50; });
