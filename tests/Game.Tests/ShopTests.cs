@@ -78,7 +78,7 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void AServerErrorOnAPaidDiamondPurchaseShowsABoxWhoseOkQuits()
+	public void AServerErrorOnAPaidDiamondPurchaseShowsABoxWhoseOkQuitsAndTheShopResendsItOnce()
 	{
 		SignIn();
 		menu.ButtonCash();
@@ -97,6 +97,16 @@ public class ShopTests
 		UIEventListener.Get(ok).onClick(ok);
 		Assert.True(Engine.QuitRequested);
 		Engine.QuitRequested = false;
+
+		// not consumed: after the restart the shop sends it again, once; the (refused) reply brings the server's values
+		foreach (int diamonds in new[] { 700, 500 }) {
+			SignIn();
+			Play.ServerUser.pcash = 700;
+			menu.ButtonCash();
+			Opened<DiamondPopup>(MenuScene.PopupIndex.kPopupDiamond);
+			Engine.Step(30);
+			Assert.Equal(diamonds, UserManager.Instance.diamond);
+		}
 	}
 
 	[Fact]

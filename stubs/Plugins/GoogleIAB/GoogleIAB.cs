@@ -1,7 +1,7 @@
 // Stand-in for the Prime31 Google In-App Billing plugin calls the game makes. A plain stand-in: it never reaches Google Play
-// and takes no payment. init reports billing supported, queryInventory finds no purchases, and every purchaseProduct is
-// answered unpaid (purchaseFailedEvent); all answers come on the next frame. Only the test entry
-// GoogleIAB.AnswerPaidForTest raises purchaseSucceededEvent.
+// and takes no payment. init reports billing supported, queryInventory finds the purchases held (paid and not yet consumed),
+// and every purchaseProduct is answered unpaid (purchaseFailedEvent); all answers come on the next frame. Only the test
+// entry GoogleIAB.AnswerPaidForTest raises purchaseSucceededEvent and holds its purchase until consumeProduct.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -44,8 +44,8 @@ public class GoogleIABManager
 
 public class GoogleIAB
 {
-	// Products handed out by AnswerPaidForTest and not yet consumed.
-	static readonly List<string> owned = new List<string>();
+	// Purchases handed out by AnswerPaidForTest and not yet consumed.
+	static readonly List<GooglePurchase> owned = new List<GooglePurchase>();
 
 	static void Log(string what) { Debug.Log("GoogleIAB stand-in: " + what); }
 
@@ -57,8 +57,8 @@ public class GoogleIAB
 
 	public static void queryInventory(string[] skus)
 	{
-		Log("queryInventory (" + (skus == null ? 0 : skus.Length) + " skus): no purchases");
-		GoogleIABStandInRunner.NextFrame(() => GoogleIABManager.InventoryQueried(new List<GooglePurchase>(), new List<GoogleSkuInfo>()));
+		Log("queryInventory (" + (skus == null ? 0 : skus.Length) + " skus): " + owned.Count + " purchases");
+		GoogleIABStandInRunner.NextFrame(() => GoogleIABManager.InventoryQueried(new List<GooglePurchase>(owned), new List<GoogleSkuInfo>()));
 	}
 
 	// Licence/purchase check stays in force: no payment is ever taken, so every purchase is answered unpaid.
@@ -72,7 +72,7 @@ public class GoogleIAB
 	// Consuming succeeds silently only for a product that AnswerPaidForTest handed out; anything else fails.
 	public static void consumeProduct(string sku)
 	{
-		if (owned.Remove(sku)) { Log("consumeProduct " + sku); return; }
+		if (owned.Remove(owned.Find(p => p.productId == sku))) { Log("consumeProduct " + sku); return; }
 		Log("consumeProduct " + sku + ": not owned");
 		GoogleIABStandInRunner.NextFrame(() =>
 			GoogleIABManager.ConsumeFailed("Consume of " + sku + " failed: item not owned (response: 8:Item not owned)"));
@@ -80,12 +80,12 @@ public class GoogleIAB
 
 	/// <summary>
 	/// Stand-in entry for tests, the only way a purchase is answered paid: raises purchaseSucceededEvent with
-	/// <paramref name="purchase"/> synchronously, and lets a later consumeProduct of its productId succeed.
+	/// <paramref name="purchase"/> synchronously, and holds it (queryInventory finds it) until a consumeProduct of its productId.
 	/// </summary>
 	public static void AnswerPaidForTest(GooglePurchase purchase)
 	{
 		if (purchase == null) throw new ArgumentNullException("purchase");
-		owned.Add(purchase.productId);
+		owned.Add(purchase);
 		GoogleIABManager.PurchaseSucceeded(purchase);
 	}
 }
