@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using GameServer;
 using UnityEngine;
 using Xunit;
@@ -278,6 +279,25 @@ public class ShopTests
 		Assert.NotEqual("", result.transform.FindChild("Panel/Label").GetComponent<UILabel>().text);
 		ui.ButtonFreeGift();
 		Assert.Equal(Str(StringData.ID.kStringVisitTomorrow), Message);
+	}
+
+	[Fact]
+	public void WithNoAdTheMenuShowsNoneAndTheAdNetworksRewardsAreCreditedAndShown()
+	{
+		SignIn(u => PlayerPrefs.SetInt("heart_use", 4));
+		Assert.Equal(1, UserManager.Instance.heartUse);	// three hearts' turn taken, no video to show
+		GameObject result = Popup(MenuScene.PopupIndex.kPopupGambleResult);
+		Assert.False(result.activeSelf);
+		Assert.Equal(500, Play.ServerUser.pcash);
+
+		IronSourceEvents.RaiseForTest(nameof(IronSourceEvents.onRewardedVideoAdRewardedEvent), new IronSourcePlacement("DefaultRewardedVideo", "Diamond", 20));
+		Until(() => result.activeSelf && !MenuScene.loading.activeSelf);
+		Assert.Equal(520, Play.ServerUser.pcash);
+		Assert.Equal(new GiftItem { type = "cash", value = 20 }.ToLabelString(), result.transform.FindChild("Panel/Label").GetComponent<UILabel>().text);
+
+		IronSourceEvents.RaiseForTest(nameof(IronSourceEvents.onOfferwallAdCreditedEvent), new Dictionary<string, object> { ["credits"] = 5, ["totalCredits"] = 5 });
+		Until(() => UserManager.Instance.diamond == 525);
+		Assert.Equal(new GiftItem { type = "cash", value = 5 }.ToLabelString(), result.transform.FindChild("Panel/Label").GetComponent<UILabel>().text);
 	}
 
 	[Fact]

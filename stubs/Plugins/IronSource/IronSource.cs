@@ -106,7 +106,7 @@ public class IronSourceEvents
 	/// <summary>
 	/// Stand-in entry for tests, the only thing that raises these events: calls the handlers of the event named
 	/// <paramref name="eventName"/> (for example nameof(IronSourceEvents.onRewardedVideoAdRewardedEvent)) with
-	/// <paramref name="args"/>, synchronously. Nothing happens if the event has no handlers.
+	/// <paramref name="args"/>, synchronously, but not those of objects destroyed (by an Engine.Reset ending their run).
 	/// </summary>
 	public static void RaiseForTest(string eventName, params object[] args)
 	{
@@ -115,8 +115,10 @@ public class IronSourceEvents
 			throw new ArgumentException("IronSourceEvents has no event " + eventName, "eventName");
 		var handlers = (Delegate)field.GetValue(null);
 		if (handlers == null) return;
-		try { handlers.DynamicInvoke(args); }
-		catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
+		foreach (var handler in handlers.GetInvocationList())
+			if (!(handler.Target is UnityEngine.Object o) || o)
+				try { handler.DynamicInvoke(args); }
+				catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
 	}
 }
 #pragma warning restore CS0067
