@@ -50,7 +50,6 @@ public class Goods
     public int value;
     public int quantity = 1;
 
-    public Goods() { }
     public Goods(string type, int value, int quantity = 1) { this.type = type; this.value = value; this.quantity = quantity; }
 
     public JsonObject ToJson() => new JsonObject { ["type"] = type, ["value"] = value, ["quantity"] = quantity };
@@ -120,7 +119,6 @@ public class User
     public int playing_treasure_type;           // of the ranking game being played: 0 money, 1 crystal
 
     public int diamond => cash + pcash;
-    public int stage_progress => stage_scores.Count == 0 ? 0 : stage_scores.Keys.Max() + 1;
     public int gift_count => gifts.Count(g => !g.IsCoupon);
 
     public static User Fresh(string uid, UserStore store)
@@ -225,7 +223,7 @@ public class User
 public static class Status
 {
     public const int Ok = 0;
-    public const int NoDiamonds = -1, NoGold = -2, NoPoints = -3, NoHearts = -4, NoCapsules = -5;
+    public const int NoDiamonds = -1, NoGold = -2, NoHearts = -4, NoCapsules = -5;
     public const int Invalid = -6;        // nothing to act on, not allowed now, or at its limit
     public const int AlreadyDone = -7;    // coupon used, reward taken, already sent today
     public const int NotFound = -8;       // no such product, gift or coupon

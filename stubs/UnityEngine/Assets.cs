@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: assets and engine components — TextAsset, textures with a pixel buffer, sprites, materials, silent audio, Camera, colliders, renderers.
+// Stand-in for the Unity engine: assets and engine components — TextAsset, textures with a pixel buffer, silent audio, Camera, colliders, renderers.
 using System;
 using System.Text;
 
@@ -8,11 +8,9 @@ public class TextAsset : Object
 {
     readonly byte[] m_Bytes;
     string m_Text;
-    public TextAsset() : this(new byte[0]) { }
-    public TextAsset(string text) { m_Text = text ?? ""; m_Bytes = Encoding.UTF8.GetBytes(m_Text); }
+    internal TextAsset() : this(new byte[0]) { }
     internal TextAsset(byte[] bytes) { m_Bytes = bytes ?? new byte[0]; }
     public string text => m_Text ??= DecodeText(m_Bytes);
-    public byte[] bytes => m_Bytes;
     public override string ToString() => text;
     internal static string DecodeText(byte[] b) =>
         b.Length >= 3 && b[0] == 0xEF && b[1] == 0xBB && b[2] == 0xBF ? Encoding.UTF8.GetString(b, 3, b.Length - 3) : Encoding.UTF8.GetString(b);
@@ -23,9 +21,7 @@ public class Texture : Object
     internal int m_Width, m_Height;
     protected Texture() { }
     public virtual int width { get => m_Width; set => m_Width = value; }
-    public virtual int height { get => m_Height; set => m_Height = value; }
-    public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-    public TextureWrapMode wrapMode { get; set; } = TextureWrapMode.Repeat;
+    internal TextureWrapMode wrapMode { get; set; } = TextureWrapMode.Repeat;
 }
 
 /// <summary>A real pixel buffer (white when new); mip levels above 0 are sampled from level 0; image data is not decoded.</summary>
@@ -42,8 +38,7 @@ public class Texture2D : Texture
     }
     public TextureFormat format => m_Format;
     int Wrap(int v, int size) => wrapMode == TextureWrapMode.Clamp ? Math.Clamp(v, 0, size - 1) : ((v % size) + size) % size;
-    public Color GetPixel(int x, int y) => m_Pixels[Wrap(y, m_Height) * m_Width + Wrap(x, m_Width)];
-    public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < m_Width && y < m_Height) m_Pixels[y * m_Width + x] = c; }
+    Color GetPixel(int x, int y) => m_Pixels[Wrap(y, m_Height) * m_Width + Wrap(x, m_Width)];
     public Color[] GetPixels() => GetPixels(0);
     public Color[] GetPixels(int miplevel)
     {
@@ -70,64 +65,23 @@ public class Texture2D : Texture
         return Color.LerpUnclamped(a, Color.LerpUnclamped(GetPixel(x0, y0 + 1), GetPixel(x0 + 1, y0 + 1), tx), ty);
     }
     public void Apply() { }
-    public void Apply(bool updateMipmaps, bool makeNoLongerReadable = false) { }
-    public bool LoadImage(byte[] data) => data != null && data.Length > 0;
     internal override Object CloneAsset() { var t = (Texture2D)base.CloneAsset(); t.m_Pixels = (Color[])m_Pixels.Clone(); return t; }
 }
 
-public class Sprite : Object
-{
-    public Texture2D texture { get; private set; }
-    public Rect rect { get; private set; }
-    public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, rect = rect };
-}
+/// <summary>Silent, of no length.</summary>
+public class AudioClip : Object { }
 
-
-public class Material : Object
-{
-    public Material() { }
-    public Material(Material source) { if (source != null) { mainTexture = source.mainTexture; color = source.color; name = source.name; } }
-    public Texture mainTexture { get; set; }
-    public Color color { get; set; } = Color.white;
-    public void SetFloat(string name, float value) { }
-    public void SetColor(string name, Color value) { if (name == "_Color") color = value; }
-    public void SetTexture(string name, Texture value) { if (name == "_MainTex") mainTexture = value; }
-}
-
-/// <summary>Silent; its length is 0 unless made with AudioClip.Create.</summary>
-public class AudioClip : Object
-{
-    public float length => frequency > 0 ? (float)samples / frequency : 0f;
-    public int samples { get; private set; }
-    public int channels { get; private set; } = 1;
-    public int frequency { get; private set; }
-    public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) =>
-        new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency };
-}
-
-/// <summary>Silent: isPlaying is true from Play until Stop, or until the clip's length (unscaled time) has passed when the clip has one and does not loop. Plays when enabled if playOnAwake and a clip is set.</summary>
+/// <summary>Silent: isPlaying is true from Play until Stop. Plays when enabled if playOnAwake and a clip is set.</summary>
 public class AudioSource : Behaviour
 {
-    bool m_Playing, m_Paused;
-    double m_PlayStart;
+    bool m_Playing;
     public AudioClip clip { get; set; }
     public bool loop { get; set; }
     public bool playOnAwake { get; set; } = true;
     public float volume { get; set; } = 1f;
-    public bool isPlaying
-    {
-        get
-        {
-            var c = clip;
-            if (m_Playing && !loop && c != null && c.length > 0 && Time.s_Unscaled - m_PlayStart >= c.length) m_Playing = false;
-            return m_Playing && !m_Paused;
-        }
-    }
-    public void Play() { m_Playing = true; m_Paused = false; m_PlayStart = Time.s_Unscaled; }
-    public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { }
-    public void Stop() { m_Playing = false; m_Paused = false; }
-    public void Pause() => m_Paused = true;
-    public void UnPause() => m_Paused = false;
+    public bool isPlaying => m_Playing;
+    public void Play() { m_Playing = true; }
+    public void Stop() { m_Playing = false; }
     internal override void OnEngineEnable() { if (playOnAwake && clip != null) Play(); }
     internal override void OnEngineDisable() => Stop();
 }
@@ -137,56 +91,28 @@ public class Camera : Behaviour
 {
     float m_Aspect = -1f;
     public float orthographicSize { get; set; } = 5f;
-    public bool orthographic { get; set; } = true;
     public float aspect { get => m_Aspect > 0 ? m_Aspect : (float)Screen.width / Math.Max(1, Screen.height); set => m_Aspect = value; }
-    public Vector3 ScreenToViewportPoint(Vector3 p) => new Vector3(p.x / Screen.width, p.y / Screen.height, p.z);
-    public Vector3 ViewportToScreenPoint(Vector3 p) => new Vector3(p.x * Screen.width, p.y * Screen.height, p.z);
-    public Vector3 ViewportToWorldPoint(Vector3 p)
+    Vector3 ScreenToViewportPoint(Vector3 p) => new Vector3(p.x / Screen.width, p.y / Screen.height, p.z);
+    Vector3 ViewportToScreenPoint(Vector3 p) => new Vector3(p.x * Screen.width, p.y * Screen.height, p.z);
+    Vector3 ViewportToWorldPoint(Vector3 p)
     {
         var c = transform.position;
         return new Vector3(c.x + (p.x * 2f - 1f) * orthographicSize * aspect, c.y + (p.y * 2f - 1f) * orthographicSize, c.z + p.z);
     }
-    public Vector3 WorldToViewportPoint(Vector3 w)
+    Vector3 WorldToViewportPoint(Vector3 w)
     {
         var c = transform.position;
         return new Vector3(((w.x - c.x) / (orthographicSize * aspect) + 1f) * 0.5f, ((w.y - c.y) / orthographicSize + 1f) * 0.5f, w.z - c.z);
     }
     public Vector3 ScreenToWorldPoint(Vector3 p) => ViewportToWorldPoint(ScreenToViewportPoint(p));
     public Vector3 WorldToScreenPoint(Vector3 w) => ViewportToScreenPoint(WorldToViewportPoint(w));
-
-    /// <summary>The first active enabled camera tagged MainCamera, else the first active enabled camera, else a new root "Main Camera" (tagged MainCamera).</summary>
-    public static Camera main
-    {
-        get
-        {
-            Camera any = null;
-            foreach (var go in Engine.LiveObjects())
-                if (go.activeInHierarchy && go.FindComponent(typeof(Camera)) is Camera c && c.enabled)
-                {
-                    if (go.tag == "MainCamera") return c;
-                    any ??= c;
-                }
-            return any ?? new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
-        }
-    }
 }
 
 public class Collider : Component
 {
     public bool enabled { get; set; } = true;
-    public bool isTrigger { get; set; }
 }
-public class BoxCollider : Collider
-{
-    public Vector3 center { get; set; }
-    public Vector3 size { get; set; } = Vector3.one;
-}
+public class BoxCollider : Collider { }
 
-public class Renderer : Component
-{
-    public bool enabled { get; set; } = true;
-    public Material sharedMaterial { get; set; }
-    public Material material { get => sharedMaterial ??= new Material(); set => sharedMaterial = value; }
-    public int sortingOrder { get; set; }
-}
-public class MeshRenderer : Renderer { }
+internal class Renderer : Component { }
+internal class MeshRenderer : Renderer { }

@@ -1,9 +1,9 @@
 // Stand-in for the Unity engine: the engine itself (frame loop, scenes, object lifecycle, placeholders); `Engine` is the stand-in's one public entry.
 //
-// * Frame (Engine.Step): Time advances by StepSeconds * timeScale; pending Start; FixedUpdate, Update (live, started
+// * Frame (Engine.Step): Time advances by StepSeconds; pending Start; FixedUpdate, Update (live, started
 //   behaviours, in the order added); coroutines (yield null: next frame; WaitForSeconds: scaled time; WWW, AsyncOperation,
-//   Coroutine: when done); Invoke timers (game time; they fire while the object is inactive too, until cancelled or the
-//   behaviour is destroyed); LateUpdate; WaitForEndOfFrame; Input Down/Up cleared; deferred Destroy; a requested scene load.
+//   Coroutine: when done); Invoke timers (game time; they fire while the object is inactive too, unless the behaviour is
+//   destroyed); LateUpdate; WaitForEndOfFrame; Input Down/Up cleared; deferred Destroy; a requested scene load.
 // * Messages are found by name, any access, declared in the type or a base class (most-derived wins). An exception thrown
 //   by a message, coroutine, Invoke or SendMessage target goes to Debug.LogException (stderr, with the stack) and to
 //   Engine.Exceptions; the frame goes on.
@@ -19,9 +19,9 @@
 //     Transform   -> the direct child named like the field, else a new blank active child of that name.
 //     Component T -> T on that child (added when missing), else a new blank active child named like the field with T
 //                    (Collider: BoxCollider, Renderer: MeshRenderer; other abstract types and interfaces stay null).
-//     assets      -> blank instances (Texture/Texture2D: 2x2 white; AudioClip of length 0; Material; Sprite; TextAsset).
-//     array/List  -> PlaceholderCount(component, field) if set and >= 0, else the registration's length, else
-//                    PlaceholderArrayLength (4) elements named <field><i> (an empty array if the type gets none).
+//     assets      -> blank instances (Texture/Texture2D: 2x2 white; AudioClip; TextAsset).
+//     array/List  -> the registration's length, else PlaceholderArrayLength (4) elements named <field><i> (an empty
+//                    array if the type gets none).
 //   Placeholder components are filled too, two levels deep. A component that a lookup adds (GetComponent<T>,
 //   GetComponentInChildren<T> on an object lacking T) is filled the same way before its Awake; a plain AddComponent is not.
 // * Instantiate: names (root + "(Clone)"), tags, layers, active flags, local transforms and components are copied; each
@@ -42,7 +42,7 @@ namespace UnityEngine;
 public static class Engine
 {
     sealed class Scene { public Action Build; public int ArrayLength; }
-    sealed class Timer { public MonoBehaviour Target; public string Name; public double Due; public float Repeat; public bool Cancelled; }
+    sealed class Timer { public MonoBehaviour Target; public string Name; public double Due; public bool Cancelled; }
     static readonly Dictionary<string, Scene> s_Scenes = new();
     static readonly List<GameObject> s_Objects = new();          // scene objects (not assets), in creation order
     static readonly List<Behaviour> s_Behaviours = new();        // in the order added
@@ -70,20 +70,15 @@ public static class Engine
     public static string LastRequestedScene { get; private set; }
     /// <summary>Set by Application.Quit.</summary>
     public static bool QuitRequested { get; set; }
-    /// <summary>The last address given to Application.OpenURL.</summary>
-    public static string LastOpenedURL { get; internal set; }
     /// <summary>Unscaled seconds per frame (default 1/30).</summary>
     public static float StepSeconds { get; set; } = 1f / 30f;
-    public static int PlaceholderArrayLength { get; set; } = 4;
-    /// <summary>Optional: the number of placeholders for a null array/list field (negative: the default).</summary>
-    public static Func<Component, FieldInfo, int> PlaceholderCount { get; set; }
+    static int PlaceholderArrayLength { get; set; } = 4;
     /// <summary>Wall-clock cap of one RunUntil, in seconds (default 30).</summary>
-    public static double RunUntilWallSeconds { get; set; } = 30;
+    static double RunUntilWallSeconds { get; set; } = 30;
     /// <summary>False: Debug.Log/LogWarning are not echoed (errors and exceptions always are).</summary>
-    public static bool EchoLogs { get; set; } = true;
+    internal static bool EchoLogs { get; set; } = true;
     /// <summary>Every exception given to Debug.LogException, oldest first (cleared by Reset).</summary>
     public static readonly List<Exception> Exceptions = new();
-    public static bool InFrame => s_InFrame;
 
     public static void Step(int frames = 1)
     {
@@ -124,17 +119,6 @@ public static class Engine
         }
     }
 
-    /// <summary>Sends OnApplicationPause(paused) to every live behaviour.</summary>
-    public static void SetApplicationPaused(bool paused)
-    {
-        foreach (var b in s_Behaviours.ToArray())
-        {
-            if (!(b is MonoBehaviour) || !b.m_Live || b.m_Destroyed) continue;
-            var ms = MonoBehaviour.Messages.Get(b.GetType());
-            if (ms.OnApplicationPause is MethodInfo m) Invoke(b, m, m.GetParameters().Length == 1 ? new object[] { paused } : null);
-        }
-    }
-
     /// <summary>Marks every object destroyed (DontDestroyOnLoad ones too; no game code runs); clears coroutines, timers, a pending
     /// load, PlayerPrefs, Input, Exceptions; resets Time (not StepSeconds), Screen, the random seed and the scene names. Keeps registrations.</summary>
     public static void Reset()
@@ -145,7 +129,7 @@ public static class Engine
         s_Objects.Clear(); s_Behaviours.Clear(); s_Coroutines.Clear(); s_Timers.Clear(); s_PendingDestroy.Clear();
         s_DelayedDestroy.Clear(); s_PendingStart.Clear(); s_PendingOps.Clear(); s_Constructing.Clear();
         s_PendingLoad = null; s_Build = null; s_Loading = false; s_SceneHolder = s_KeptHolder = null;
-        SceneName = LastRequestedScene = LastOpenedURL = null; QuitRequested = false;
+        SceneName = LastRequestedScene = null; QuitRequested = false;
         Time.ResetState(); Input.ResetState(); Random.ResetState(); PlayerPrefs.DeleteAll(); Screen.ResetState();
         Exceptions.Clear();
     }
@@ -320,17 +304,15 @@ public static class Engine
         foreach (var c in s_Coroutines) if (c.m_Owner == (object)mb && !c.m_Done && which(c)) c.m_Done = true;
     }
 
-    internal static void AddInvoke(MonoBehaviour mb, string name, float time, float repeat) =>
-        s_Timers.Add(new Timer { Target = mb, Name = name, Due = Time.s_Time + Math.Max(0f, time), Repeat = repeat });
-    internal static void CancelInvoke(MonoBehaviour mb, string name) { foreach (var t in s_Timers) if (t.Target == (object)mb && (name == null || t.Name == name)) t.Cancelled = true; }
-    internal static bool IsInvoking(MonoBehaviour mb, string name) => s_Timers.Exists(t => !t.Cancelled && t.Target == (object)mb && (name == null || t.Name == name));
+    internal static void AddInvoke(MonoBehaviour mb, string name, float time) =>
+        s_Timers.Add(new Timer { Target = mb, Name = name, Due = Time.s_Time + Math.Max(0f, time) });
     static void RunTimers()
     {
         foreach (var t in s_Timers.ToArray())
         {
             if (t.Cancelled || !Object.Alive(t.Target)) { t.Cancelled = true; continue; }
             if (Time.s_Time + 1e-6 < t.Due) continue;
-            if (t.Repeat > 0) t.Due += t.Repeat; else t.Cancelled = true;
+            t.Cancelled = true;
             var m = MonoBehaviour.Messages.Find(t.Target.GetType(), t.Name, 0);
             if (m == null) Debug.LogError("Trying to Invoke method: " + t.Target.GetType().Name + "." + t.Name + " couldn't be called.");
             else Invoke(t.Target, m, null);
@@ -363,8 +345,6 @@ public static class Engine
         if (t == null) throw new ArgumentNullException("componentType");
         if (!CanAutoAdd(t) && t != typeof(Collider) && t != typeof(Renderer)) { Debug.LogError("AddComponent: " + t.Name + " is not a concrete component type"); return null; }
         if (!Object.Alive(go)) { Debug.LogError("AddComponent on a destroyed object"); return null; }
-        foreach (RequireComponent rc in t.GetCustomAttributes(typeof(RequireComponent), true))
-            foreach (var rt in rc.Types) if (go.FindComponent(rt) == null && AutoAddType(rt) is Type add) AddComponent(go, add);
         var c = CreateComponent(go, t);
         s_Build?.Add(c);
         return c;
@@ -466,9 +446,8 @@ public static class Engine
                 var et = ft.IsArray && ft.GetArrayRank() == 1 ? ft.GetElementType() : isList ? ft.GetGenericArguments()[0] : null;
                 if (!IsObjectType(ft) && (et == null || !IsObjectType(et)) || f.GetValue(c) != null) continue;
                 if (IsObjectType(ft)) { if (MakePlaceholder(c, f.Name, ft, d, list, depth) is Object v) f.SetValue(c, v); continue; }
-                int n = PlaceholderCount?.Invoke(c, f) ?? -1;
                 var items = new List<Object>();
-                for (int i = 0; i < (n >= 0 ? n : arrayLength) && MakePlaceholder(c, f.Name + i, et, d, list, depth) is Object v; i++) items.Add(v);
+                for (int i = 0; i < arrayLength && MakePlaceholder(c, f.Name + i, et, d, list, depth) is Object v; i++) items.Add(v);
                 var coll = ft.IsArray ? (IList)Array.CreateInstance(et, items.Count) : (IList)Activator.CreateInstance(ft);
                 for (int i = 0; i < items.Count; i++) if (ft.IsArray) coll[i] = items[i]; else coll.Add(items[i]);
                 f.SetValue(c, coll);

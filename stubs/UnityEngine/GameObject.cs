@@ -11,9 +11,7 @@ public sealed class GameObject : Object
     internal bool m_ActiveSelf = true, m_IsAsset, m_DontDestroyOnLoad;   // m_IsAsset: a prefab-like asset, outside every scene, never ticks
     string m_Tag = "Untagged";
 
-    public GameObject() : this("New Game Object", false) { }
     public GameObject(string name) : this(name, false) { }
-    public GameObject(string name, params Type[] components) : this(name, false) { foreach (var t in components ?? Type.EmptyTypes) AddComponent(t); }
     internal GameObject(string name, bool asset)
     {
         m_Name = name; m_IsAsset = asset;
@@ -25,7 +23,6 @@ public sealed class GameObject : Object
     public Transform transform => m_Transform;
     public GameObject gameObject => this;
     public string tag { get => m_Tag; set => m_Tag = string.IsNullOrEmpty(value) ? "Untagged" : value; }
-    public bool CompareTag(string t) => m_Tag == t;
     public int layer { get; set; }
     public bool activeSelf => m_ActiveSelf;
     public bool activeInHierarchy => m_ActiveSelf && !m_IsAsset && !m_Destroyed && (m_Transform.m_Parent == null || m_Transform.m_Parent.m_GameObject.activeInHierarchy);
@@ -37,7 +34,7 @@ public sealed class GameObject : Object
     /// <summary>The component of that type; when there is none and the type is a concrete component type (Collider: BoxCollider,
     /// Renderer: MeshRenderer), one is added, with placeholders for its null serialized references (see Engine.cs).</summary>
     public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
-    public Component GetComponent(Type type)
+    internal Component GetComponent(Type type)
     {
         var c = FindComponent(type);
         if (c == null && !m_Destroyed && Engine.AutoAddType(type) is Type add) c = Engine.AddLookupComponent(this, add);
@@ -50,17 +47,15 @@ public sealed class GameObject : Object
     }
     public T[] GetComponents<T>() { var l = new List<T>(); foreach (var c in m_Components) if (!c.m_Destroyed && c is T t) l.Add(t); return l.ToArray(); }
 
-    public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
     /// <summary>Own component first, then those of active (or all) descendants; when there is none, adds one here as GetComponent does.</summary>
-    public T GetComponentInChildren<T>(bool includeInactive)
+    internal T GetComponentInChildren<T>(bool includeInactive)
     {
         var own = FindComponent(typeof(T));
         if (own != null) return (T)(object)own;
         var l = new List<T>(); Collect(m_Transform, includeInactive, l);
         return l.Count > 0 ? l[0] : GetComponent<T>();
     }
-    public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
-    public T[] GetComponentsInChildren<T>(bool includeInactive) { var l = new List<T>(); Collect(m_Transform, includeInactive, l); return l.ToArray(); }
+    internal T[] GetComponentsInChildren<T>(bool includeInactive) { var l = new List<T>(); Collect(m_Transform, includeInactive, l); return l.ToArray(); }
     static void Collect<T>(Transform t, bool includeInactive, List<T> results)
     {
         var go = t.m_GameObject;
@@ -68,53 +63,32 @@ public sealed class GameObject : Object
         foreach (var c in go.m_Components) if (!c.m_Destroyed && c is T x) results.Add(x);
         foreach (var ch in t.m_Children) Collect(ch, includeInactive, results);
     }
-    public T GetComponentInParent<T>()
-    {
-        for (var t = m_Transform; t != null; t = t.m_Parent)
-            foreach (var c in t.m_GameObject.m_Components) if (!c.m_Destroyed && c is T x) return x;
-        return default;
-    }
 
     /// <summary>Calls the named method (any access, base classes too) on every MonoBehaviour of an active object; with a value, a one-parameter method that takes it is preferred, else a parameterless one.</summary>
     public void SendMessage(string methodName) => Engine.SendMessage(this, methodName, null, false, SendMessageOptions.RequireReceiver);
     public void SendMessage(string methodName, object value) => Engine.SendMessage(this, methodName, value, true, SendMessageOptions.RequireReceiver);
     public void SendMessage(string methodName, SendMessageOptions options) => Engine.SendMessage(this, methodName, null, false, options);
     public void SendMessage(string methodName, object value, SendMessageOptions options) => Engine.SendMessage(this, methodName, value, true, options);
-    public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.DontRequireReceiver)
-    {
-        foreach (var t in GetComponentsInChildren<Transform>()) Engine.SendMessage(t.m_GameObject, methodName, value, value != null, options);
-    }
 
     /// <summary>The first active object with that name (or "a/b" path), else a new blank root object standing in for the scene's one.</summary>
     public static GameObject Find(string name) => Engine.FindGameObject(name);
     /// <summary>The first active object with that tag, else a new blank root object named and tagged so.</summary>
     public static GameObject FindGameObjectWithTag(string tag) => Engine.FindWithTag(tag);
-    public static GameObject FindWithTag(string tag) => Engine.FindWithTag(tag);
 }
 
 public class Component : Object
 {
     internal GameObject m_GameObject;
-    public Component() { m_GameObject = Engine.ConstructingOwner(GetType()); }
+    internal Component() { m_GameObject = Engine.ConstructingOwner(GetType()); }
 
     public GameObject gameObject => m_GameObject;
     public Transform transform => m_GameObject?.m_Transform;
     public override string name { get => m_GameObject != null ? m_GameObject.name : base.name; set { if (m_GameObject != null) m_GameObject.name = value; else base.name = value; } }
-    public string tag { get => m_GameObject.tag; set => m_GameObject.tag = value; }
-    public bool CompareTag(string t) => m_GameObject.tag == t;
 
     public T GetComponent<T>() => m_GameObject.GetComponent<T>();
-    public Component GetComponent(Type type) => m_GameObject.GetComponent(type);
-    public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();
     public T GetComponentInChildren<T>() => m_GameObject.GetComponentInChildren<T>(false);
-    public T GetComponentInChildren<T>(bool includeInactive) => m_GameObject.GetComponentInChildren<T>(includeInactive);
     public T[] GetComponentsInChildren<T>() => m_GameObject.GetComponentsInChildren<T>(false);
-    public T[] GetComponentsInChildren<T>(bool includeInactive) => m_GameObject.GetComponentsInChildren<T>(includeInactive);
-    public T GetComponentInParent<T>() => m_GameObject.GetComponentInParent<T>();
 
     public void SendMessage(string methodName) => m_GameObject.SendMessage(methodName);
     public void SendMessage(string methodName, object value) => m_GameObject.SendMessage(methodName, value);
-    public void SendMessage(string methodName, SendMessageOptions options) => m_GameObject.SendMessage(methodName, options);
-    public void SendMessage(string methodName, object value, SendMessageOptions options) => m_GameObject.SendMessage(methodName, value, options);
-    public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.DontRequireReceiver) => m_GameObject.BroadcastMessage(methodName, value, options);
 }

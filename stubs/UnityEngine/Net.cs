@@ -43,8 +43,6 @@ public class WWW : IDisposable
     Dictionary<string, string> m_Headers = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 
     public WWW(string url) : this(url, (byte[])null, null) { }
-    public WWW(string url, WWWForm form) : this(url, form?.data, form?.headers) { }
-    public WWW(string url, byte[] postData) : this(url, postData, null) { }
     public WWW(string url, byte[] postData, Dictionary<string, string> headers)
     {
         m_Url = url;
@@ -123,13 +121,9 @@ public class WWW : IDisposable
         return url;
     }
 
-    public string url => m_Url;
-    public bool isDone => m_Done;
-    public float progress => m_Done ? 1f : 0f;
+    internal bool isDone => m_Done;
     public string error => m_Done ? m_Error : null;
-    public byte[] bytes => m_Done ? m_Bytes : new byte[0];
     public string text { get { if (!m_Done) return ""; return m_Text ??= TextAsset.DecodeText(m_Bytes); } }
-    public Dictionary<string, string> responseHeaders => m_Done ? m_Headers : new Dictionary<string, string>();
     /// <summary>A new blank texture (image data is not decoded).</summary>
     public Texture2D texture => new Texture2D(2, 2) { name = "" };
     public void Dispose() { if (!m_Done) m_Cts.Cancel(); }
@@ -144,7 +138,6 @@ public class WWWForm
     public WWWForm() { }
     public void AddField(string fieldName, string value) => m_Fields.Add(new KeyValuePair<string, string>(fieldName, value ?? ""));
     public void AddField(string fieldName, int i) => AddField(fieldName, i.ToString(System.Globalization.CultureInfo.InvariantCulture));
-    public Dictionary<string, string> headers => new Dictionary<string, string> { ["Content-Type"] = "application/x-www-form-urlencoded" };
     public byte[] data
     {
         get

@@ -11,11 +11,9 @@ public class Object
     internal bool m_PendingDestroy;
     internal string m_Name;
 
-    public Object() { }
+    internal Object() { }
 
     public virtual string name { get => m_Name ?? ""; set => m_Name = value; }
-    public HideFlags hideFlags { get; set; }
-    public int GetInstanceID() => m_InstanceID;
     public override string ToString() => name + " (" + GetType().FullName + ")";
     public override int GetHashCode() => m_InstanceID;
     public override bool Equals(object other)
@@ -39,24 +37,14 @@ public class Object
 
     // ---- destruction (deferred to the end of the frame) ----
     public static void Destroy(Object obj) => Engine.DestroyLater(obj, 0f);
-    public static void Destroy(Object obj, float t) => Engine.DestroyLater(obj, t);
     public static void DestroyObject(Object obj) => Engine.DestroyLater(obj, 0f);
-    public static void DestroyObject(Object obj, float t) => Engine.DestroyLater(obj, t);
     public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj, true);
-    public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) => Engine.DestroyNow(obj, true);
     public static void DontDestroyOnLoad(Object target) => Engine.KeepOnLoad(target);
 
     // ---- cloning ----
     public static Object Instantiate(Object original) => Engine.Instantiate(original, null, false, default, default);
-    public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Engine.Instantiate(original, null, true, position, rotation);
-    public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Engine.Instantiate(original, parent, true, position, rotation);
-    public static Object Instantiate(Object original, Transform parent) => Engine.Instantiate(original, parent, false, default, default);
-    public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) => Engine.Instantiate(original, parent, false, default, default, instantiateInWorldSpace);
     public static T Instantiate<T>(T original) where T : Object => (T)Engine.Instantiate(original, null, false, default, default);
-    public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Engine.Instantiate(original, parent, false, default, default);
-    public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Engine.Instantiate(original, parent, false, default, default, worldPositionStays);
     public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Engine.Instantiate(original, null, true, position, rotation);
-    public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Engine.Instantiate(original, parent, true, position, rotation);
 
     internal virtual Object CloneAsset()
     {
@@ -67,16 +55,13 @@ public class Object
 
     // ---- finding (active objects of the scene only) ----
     public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
-    public static Object FindObjectOfType(Type type) { var l = Engine.FindObjectsOfType(type, true); return l.Count > 0 ? l[0] : null; }
-    public static T[] FindObjectsOfType<T>() where T : Object => Engine.FindObjectsOfType(typeof(T)).ConvertAll(o => (T)o).ToArray();
-    public static Object[] FindObjectsOfType(Type type) => Engine.FindObjectsOfType(type).ToArray();
+    static Object FindObjectOfType(Type type) { var l = Engine.FindObjectsOfType(type, true); return l.Count > 0 ? l[0] : null; }
 }
 
 /// <summary>Data asset; create with CreateInstance.</summary>
-public class ScriptableObject : Object
+internal class ScriptableObject : Object
 {
-    public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
-    public static ScriptableObject CreateInstance(Type type)
+    internal static ScriptableObject CreateInstance(Type type)
     {
         var o = (ScriptableObject)Activator.CreateInstance(type, true);
         o.name = type.Name;
@@ -87,19 +72,8 @@ public class ScriptableObject : Object
     }
 }
 
-public class UnityException : Exception { public UnityException(string message) : base(message) { } }
+internal class UnityException : Exception { public UnityException(string message) : base(message) { } }
 
-[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
+[AttributeUsage(AttributeTargets.Field)] internal sealed class SerializeField : Attribute { }
 [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
 [AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
-[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
-[AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
-
-/// <summary>Adding a component first adds the listed component types the object lacks.</summary>
-[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-public sealed class RequireComponent : Attribute
-{
-    internal readonly Type[] Types;
-    public RequireComponent(Type requiredComponent) { Types = new[] { requiredComponent }; }
-    public RequireComponent(Type requiredComponent, Type requiredComponent2) { Types = new[] { requiredComponent, requiredComponent2 }; }
-}

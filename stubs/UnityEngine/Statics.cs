@@ -1,28 +1,22 @@
-// Stand-in for the Unity engine: the static services — Time, Debug, Random, PlayerPrefs, Screen, SystemInfo, Application, Input, LayerMask, Resources, AudioListener.
+// Stand-in for the Unity engine: the static services — Time, Debug, Random, PlayerPrefs, Screen, SystemInfo, Application, Input, LayerMask, Resources.
 using System;
 using System.Collections.Generic;
 using System.IO;
 
 namespace UnityEngine;
 
-/// <summary>Each Engine.Step frame advances time by Engine.StepSeconds scaled by timeScale; realtimeSinceStartup is the sum of unscaled steps.</summary>
+/// <summary>Each Engine.Step frame advances time by Engine.StepSeconds.</summary>
 public static class Time
 {
-    internal static double s_Time, s_Unscaled;
+    internal static double s_Time;
     static int s_Frame;
-    static float s_Delta = 1f / 30f, s_UnscaledDelta = 1f / 30f, s_Scale = 1f;
+    static float s_Delta = 1f / 30f;
     public static float time => (float)s_Time;
     public static float deltaTime => s_Delta;
-    public static float unscaledTime => (float)s_Unscaled;
-    public static float unscaledDeltaTime => s_UnscaledDelta;
-    public static float realtimeSinceStartup => (float)s_Unscaled;
-    public static int frameCount => s_Frame;
-    public static float timeScale { get => s_Scale; set => s_Scale = Math.Max(0f, value); }
-    internal static void Advance(float step) { s_Frame++; s_UnscaledDelta = step; s_Delta = step * s_Scale; s_Time += s_Delta; s_Unscaled += step; }
-    internal static void ResetState() { s_Time = s_Unscaled = 0; s_Frame = 0; s_Scale = 1f; s_UnscaledDelta = s_Delta = Engine.StepSeconds; }
+    internal static int frameCount => s_Frame;
+    internal static void Advance(float step) { s_Frame++; s_Delta = step; s_Time += s_Delta; }
+    internal static void ResetState() { s_Time = 0; s_Frame = 0; s_Delta = Engine.StepSeconds; }
 }
-
-public delegate void LogCallback(string condition, string stackTrace, LogType type);
 
 /// <summary>Log and LogWarning ("Warning: ...") go to Console.Out; LogError ("Error: ...") and LogException (with the stack) to Console.Error.</summary>
 public static class Debug
@@ -34,17 +28,11 @@ public static class Debug
         if (type == LogType.Log) { if (Engine.EchoLogs) Console.Out.WriteLine(text); }
         else if (type == LogType.Warning) { if (Engine.EchoLogs) Console.Out.WriteLine("Warning: " + text); }
         else Console.Error.WriteLine(type == LogType.Exception ? stack : "Error: " + text);
-        Application.RaiseLog(text, stack ?? "", type);
     }
     public static void Log(object message) => Emit(LogType.Log, Text(message));
-    public static void Log(object message, Object context) => Log(message);
-    public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
     public static void LogWarning(object message) => Emit(LogType.Warning, Text(message));
-    public static void LogWarning(object message, Object context) => LogWarning(message);
     public static void LogError(object message) => Emit(LogType.Error, Text(message));
-    public static void LogError(object message, Object context) => LogError(message);
-    public static void LogErrorFormat(string format, params object[] args) => LogError(string.Format(format, args));
-    public static void LogException(Exception exception, Object context = null)
+    internal static void LogException(Exception exception, Object context = null)
     {
         if (exception == null) return;
         Engine.Exceptions.Add(exception);
@@ -57,14 +45,12 @@ public static class Random
 {
     static System.Random s_Rng = new System.Random(12345);
     static int s_Seed = 12345;
-    public static void InitState(int seed) { s_Seed = seed; s_Rng = new System.Random(seed); }
-    public static int seed { get => s_Seed; set => InitState(value); }
+    static void InitState(int seed) { s_Seed = seed; s_Rng = new System.Random(seed); }
     internal static void ResetState() => InitState(12345);
     /// <summary>[min, max) (min when max &lt;= min).</summary>
     public static int Range(int min, int max) => max <= min ? min : s_Rng.Next(min, max);
     /// <summary>[min, max].</summary>
     public static float Range(float min, float max) => min + (float)s_Rng.NextDouble() * (max - min);
-    public static float value => (float)s_Rng.NextDouble();
 }
 
 /// <summary>In memory; cleared by Engine.Reset.</summary>
@@ -73,14 +59,11 @@ public static class PlayerPrefs
     static readonly Dictionary<string, object> s_Values = new Dictionary<string, object>();
     public static void SetInt(string key, int value) => s_Values[key] = value;
     public static int GetInt(string key, int defaultValue = 0) => s_Values.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
-    public static void SetFloat(string key, float value) => s_Values[key] = value;
-    public static float GetFloat(string key, float defaultValue = 0f) => s_Values.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
     public static void SetString(string key, string value) => s_Values[key] = value ?? "";
     public static string GetString(string key, string defaultValue = "") => s_Values.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
     public static bool HasKey(string key) => s_Values.ContainsKey(key);
     public static void DeleteKey(string key) => s_Values.Remove(key);
     public static void DeleteAll() => s_Values.Clear();
-    public static void Save() { }
 }
 
 /// <summary>720 x 1280 by default; settable (Engine.Reset restores the default).</summary>
@@ -88,7 +71,6 @@ public static class Screen
 {
     public static int width { get; set; } = 720;
     public static int height { get; set; } = 1280;
-    public static void SetResolution(int w, int h, bool fullscreen) { width = w; height = h; }
     internal static void ResetState() { width = 720; height = 1280; }
 }
 
@@ -102,23 +84,13 @@ public static class SystemInfo
 public static class Application
 {
     public static RuntimePlatform platform => RuntimePlatform.Android;
-    public static bool isPlaying => true;
     public static string dataPath => AppContext.BaseDirectory.TrimEnd('/', '\\');
-    public static string persistentDataPath { get { var p = Path.Combine(Path.GetTempPath(), "unity-standin", "persistent"); Directory.CreateDirectory(p); return p; } }
-    public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
-    public static string loadedLevelName => Engine.SceneName;
     /// <summary>Replaces the scene at the end of the running frame, or at once when no frame runs (see Engine).</summary>
     public static AsyncOperation LoadLevelAsync(string name) => Engine.RequestLoad(name);
-    public static void LoadLevel(string name) => Engine.RequestLoad(name);
-    /// <summary>Logs the address and keeps it in Engine.LastOpenedURL.</summary>
-    public static void OpenURL(string url) { Engine.LastOpenedURL = url; Debug.Log("Application.OpenURL: " + url); }
+    /// <summary>Logs the address.</summary>
+    public static void OpenURL(string url) { Debug.Log("Application.OpenURL: " + url); }
     /// <summary>Sets Engine.QuitRequested.</summary>
     public static void Quit() => Engine.QuitRequested = true;
-    public static event LogCallback logMessageReceived;
-    internal static void RaiseLog(string condition, string stack, LogType type)
-    {
-        try { logMessageReceived?.Invoke(condition, stack, type); } catch (Exception e) { Console.Error.WriteLine(e); }
-    }
 }
 
 /// <summary>State set through the Set* stand-in entries; a Down/Up state lasts until the end of the next frame step (or of the running one).</summary>
@@ -127,55 +99,37 @@ public static class Input
     static Vector3 s_Mouse;
     static readonly HashSet<int> s_Buttons = new(), s_ButtonsDown = new(), s_ButtonsUp = new();
     static readonly HashSet<KeyCode> s_Keys = new(), s_KeysDown = new(), s_KeysUp = new();
-    static readonly HashSet<string> s_Named = new(), s_NamedDown = new(), s_NamedUp = new();
-    static Touch[] s_Touches = new Touch[0];
 
     public static Vector3 mousePosition => s_Mouse;
-    public static bool GetMouseButton(int button) => s_Buttons.Contains(button);
-    public static bool GetMouseButtonDown(int button) => s_ButtonsDown.Contains(button);
-    public static bool GetMouseButtonUp(int button) => s_ButtonsUp.Contains(button);
-    public static bool GetKey(KeyCode key) => s_Keys.Contains(key) || (key >= KeyCode.Mouse0 && GetMouseButton(key - KeyCode.Mouse0));
+    static bool GetMouseButtonDown(int button) => s_ButtonsDown.Contains(button);
+    static bool GetMouseButtonUp(int button) => s_ButtonsUp.Contains(button);
     public static bool GetKeyDown(KeyCode key) => s_KeysDown.Contains(key) || (key >= KeyCode.Mouse0 && GetMouseButtonDown(key - KeyCode.Mouse0));
     public static bool GetKeyUp(KeyCode key) => s_KeysUp.Contains(key) || (key >= KeyCode.Mouse0 && GetMouseButtonUp(key - KeyCode.Mouse0));
-    /// <summary>Set buttons, plus the engine's default ones: Fire1 (mouse 0, left ctrl), Fire2 (mouse 1), Jump (space), Submit (return), Cancel (escape).</summary>
-    public static bool GetButton(string name) => s_Named.Contains(name) || Mapped(name, GetMouseButton, GetKey);
-    public static bool GetButtonDown(string name) => s_NamedDown.Contains(name) || Mapped(name, GetMouseButtonDown, GetKeyDown);
-    public static bool GetButtonUp(string name) => s_NamedUp.Contains(name) || Mapped(name, GetMouseButtonUp, GetKeyUp);
+    public static bool GetButtonDown(string name) => Mapped(name, GetMouseButtonDown, GetKeyDown);
     static bool Mapped(string name, Func<int, bool> mouse, Func<KeyCode, bool> key) => name switch
     {
         "Fire1" => mouse(0) || key(KeyCode.LeftControl), "Fire2" => mouse(1), "Jump" => key(KeyCode.Space),
         "Submit" => key(KeyCode.Return), "Cancel" => key(KeyCode.Escape), _ => false,
     };
-    public static int touchCount => s_Touches.Length;
-    public static Touch GetTouch(int index) => s_Touches[index];
 
-    /// <summary>Stand-in entry: moves the mouse.</summary>
-    public static void SetMousePosition(Vector3 position) => s_Mouse = position;
     /// <summary>Stand-in entry: moves the mouse and holds (down) or releases the left button (0).</summary>
     public static void SetMouse(Vector3 position, bool down) { s_Mouse = position; SetMouseButton(0, down); }
     /// <summary>Stand-in entry: holds or releases a mouse button; a change sets GetMouseButtonDown/Up.</summary>
-    public static void SetMouseButton(int button, bool down) => Set(s_Buttons, s_ButtonsDown, s_ButtonsUp, button, down);
+    static void SetMouseButton(int button, bool down) => Set(s_Buttons, s_ButtonsDown, s_ButtonsUp, button, down);
     /// <summary>Stand-in entry: holds or releases a key; a change sets GetKeyDown/GetKeyUp.</summary>
     public static void SetKey(KeyCode key, bool down) => Set(s_Keys, s_KeysDown, s_KeysUp, key, down);
-    /// <summary>Stand-in entry: holds or releases a named button (GetButton/GetButtonDown/GetButtonUp).</summary>
-    public static void SetButton(string name, bool down) => Set(s_Named, s_NamedDown, s_NamedUp, name, down);
-    /// <summary>Stand-in entry: the touches reported from now on (none by default).</summary>
-    public static void SetTouches(params Touch[] touches) => s_Touches = touches ?? new Touch[0];
 
     static void Set<T>(HashSet<T> held, HashSet<T> downs, HashSet<T> ups, T k, bool down)
     {
         if (down) { if (held.Add(k)) downs.Add(k); } else if (held.Remove(k)) ups.Add(k);
     }
-    internal static void EndFrame() { s_ButtonsDown.Clear(); s_ButtonsUp.Clear(); s_KeysDown.Clear(); s_KeysUp.Clear(); s_NamedDown.Clear(); s_NamedUp.Clear(); }
-    internal static void ResetState() { EndFrame(); s_Buttons.Clear(); s_Keys.Clear(); s_Named.Clear(); s_Mouse = Vector3.zero; s_Touches = new Touch[0]; }
+    internal static void EndFrame() { s_ButtonsDown.Clear(); s_ButtonsUp.Clear(); s_KeysDown.Clear(); s_KeysUp.Clear(); }
+    internal static void ResetState() { EndFrame(); s_Buttons.Clear(); s_Keys.Clear(); s_Mouse = Vector3.zero; }
 }
 
 public struct LayerMask
 {
     static readonly Dictionary<string, int> s_Layers = new() { ["Default"] = 0, ["TransparentFX"] = 1, ["Ignore Raycast"] = 2, ["Water"] = 4, ["UI"] = 5 };
-    public int value { get; set; }
-    public static implicit operator int(LayerMask m) => m.value;
-    public static implicit operator LayerMask(int i) => new LayerMask { value = i };
     /// <summary>The built-in layer numbers; any other name gets a stable number from 8 up.</summary>
     public static int NameToLayer(string layerName)
     {
@@ -229,7 +183,6 @@ public static class Resources
         return o;
     }
     public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Complete(); return op; }
-    public static void UnloadAsset(Object assetToUnload) { }
     internal static void ResetState()
     {
         foreach (var o in s_Cache.Values)
@@ -241,8 +194,3 @@ public static class Resources
     }
 }
 
-public static class AudioListener
-{
-    public static float volume { get; set; } = 1f;
-    public static bool pause { get; set; }
-}

@@ -31,39 +31,31 @@ public class Transform : Component, IEnumerable
         set => m_Rot = m_Parent != null ? Quaternion.Inverse(m_Parent.rotation) * value : value;
     }
     public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-    public Vector3 lossyScale => m_Parent != null ? Vector3.Scale(m_Parent.lossyScale, m_Scale) : m_Scale;
-    public Vector3 right => rotation * Vector3.right;
-    public Vector3 up => rotation * Vector3.up;
-    public Vector3 forward => rotation * Vector3.forward;
+    Vector3 lossyScale => m_Parent != null ? Vector3.Scale(m_Parent.lossyScale, m_Scale) : m_Scale;
 
-    public Vector3 TransformPoint(Vector3 p)
+    Vector3 TransformPoint(Vector3 p)
     {
         var v = m_Pos + m_Rot * Vector3.Scale(m_Scale, p);
         return m_Parent != null ? m_Parent.TransformPoint(v) : v;
     }
-    public Vector3 InverseTransformPoint(Vector3 p)
+    Vector3 InverseTransformPoint(Vector3 p)
     {
         var v = Quaternion.Inverse(m_Rot) * ((m_Parent != null ? m_Parent.InverseTransformPoint(p) : p) - m_Pos);
         return new Vector3(Div(v.x, m_Scale.x), Div(v.y, m_Scale.y), Div(v.z, m_Scale.z));
     }
     static float Div(float a, float b) => b == 0 ? 0 : a / b;
-    public Vector3 TransformDirection(Vector3 d) => rotation * d;
-    public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
+    Vector3 TransformDirection(Vector3 d) => rotation * d;
 
     public void Translate(Vector3 translation) => Translate(translation, Space.Self);
-    public void Translate(Vector3 translation, Space relativeTo) => position += relativeTo == Space.World ? translation : TransformDirection(translation);
-    public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z), Space.Self);
+    void Translate(Vector3 translation, Space relativeTo) => position += relativeTo == Space.World ? translation : TransformDirection(translation);
     public void Rotate(Vector3 eulers) => Rotate(eulers, Space.Self);
-    public void Rotate(Vector3 eulers, Space relativeTo) => Turn(Quaternion.Euler(eulers), relativeTo);
-    public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z), Space.Self);
-    public void Rotate(Vector3 axis, float angle) => Turn(Quaternion.AngleAxis(angle, axis), Space.Self);
+    void Rotate(Vector3 eulers, Space relativeTo) => Turn(Quaternion.Euler(eulers), relativeTo);
     void Turn(Quaternion q, Space s) { if (s == Space.Self) m_Rot = m_Rot * q; else rotation = q * rotation; }
 
     public Transform parent { get => m_Parent; set => SetParent(value, true); }
-    public Transform root { get { var t = this; while (t.m_Parent != null) t = t.m_Parent; return t; } }
+    internal Transform root { get { var t = this; while (t.m_Parent != null) t = t.m_Parent; return t; } }
     public int childCount => m_Children.Count;
-    public void SetParent(Transform p) => SetParent(p, true);
-    public void SetParent(Transform p, bool worldPositionStays)
+    void SetParent(Transform p, bool worldPositionStays)
     {
         if ((object)p == m_Parent) return;
         for (var q = p; q != null; q = q.m_Parent) if (q == this) { Debug.LogError("SetParent: the new parent is a child of " + name); return; }
@@ -79,16 +71,6 @@ public class Transform : Component, IEnumerable
         if (wasActive != m_GameObject.activeInHierarchy) Engine.HierarchyActivationChanged(m_GameObject);
     }
     internal void SetParentRaw(Transform p) { m_Parent?.m_Children.Remove(this); m_Parent = p; p?.m_Children.Add(this); }
-    public void DetachChildren() { foreach (var c in m_Children.ToArray()) c.SetParent(null, true); }
-    public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.m_Parent) if (t == p) return true; return false; }
-    public int GetSiblingIndex() => m_Parent != null ? m_Parent.m_Children.IndexOf(this) : 0;
-    public void SetSiblingIndex(int index)
-    {
-        if (m_Parent == null) return;
-        var l = m_Parent.m_Children; l.Remove(this); l.Insert(Math.Clamp(index, 0, l.Count), this);
-    }
-    public void SetAsFirstSibling() => SetSiblingIndex(0);
-    public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
 
     /// <summary>The child at index; past the end, blank active children ("Child&lt;n&gt;") are created up to it.</summary>
     public Transform GetChild(int index)

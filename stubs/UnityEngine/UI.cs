@@ -1,20 +1,9 @@
 // Stand-in for the Unity engine: the UnityEngine.UI types the scripts name (Graphic, Image) and the UnityEngine.SceneManagement namespace.
 namespace UnityEngine.UI
 {
-    public class Graphic : MonoBehaviour
-    {
-        public virtual Color color { get; set; } = Color.white;
-        public bool raycastTarget { get; set; } = true;
-        public virtual Material material { get; set; }
-    }
+    public class Graphic : MonoBehaviour { }
 
-    public class Image : Graphic
-    {
-        public Sprite sprite { get; set; }
-        public float fillAmount { get; set; } = 1f;
-        public bool fillClockwise { get; set; } = true;
-        public bool preserveAspect { get; set; }
-    }
+    public class Image : Graphic { }
 }
 
 namespace UnityEngine.SceneManagement

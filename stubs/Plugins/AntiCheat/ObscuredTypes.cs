@@ -25,7 +25,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		public static implicit operator ObscuredInt(int value) { return new ObscuredInt(value); }
 		public static implicit operator int(ObscuredInt value) { return value.Decrypt(); }
 		public static ObscuredInt operator ++(ObscuredInt input) { return new ObscuredInt(input.Decrypt() + 1); }
-		public static ObscuredInt operator --(ObscuredInt input) { return new ObscuredInt(input.Decrypt() - 1); }
 
 		public override bool Equals(object obj) { return obj is ObscuredInt o && o.Decrypt() == Decrypt(); }
 		public override int GetHashCode() { return Decrypt().GetHashCode(); }

@@ -8,18 +8,7 @@ namespace CielaSpike.Unity.Barcode
 	// The numbers are ZXing's BarcodeFormat values, so the game's (BarcodeType)16 is Code 128.
 	public enum BarcodeType
 	{
-		Aztec = 1,
-		Codabar = 2,
-		Code39 = 4,
-		Code93 = 8,
 		Code128 = 16,
-		DataMatrix = 32,
-		Ean8 = 64,
-		Ean13 = 128,
-		Itf = 256,
-		Pdf417 = 1024,
-		QrCode = 2048,
-		UpcA = 16384,
 	}
 
 	public interface IBarcodeEncoder

@@ -9,12 +9,12 @@ namespace Facebook
 {
 	public delegate void FacebookDelegate(FBResult result);
 
-	public enum HttpMethod { GET, POST, DELETE }
+	public enum HttpMethod { GET, POST }
 }
 
 public class FBResult
 {
-	public FBResult(string text, string error = null) { Text = text; Error = error; }
+	internal FBResult(string text, string error = null) { Text = text; Error = error; }
 
 	public string Text { get; private set; }
 	public string Error { get; private set; }

@@ -14,11 +14,7 @@ public class GooglePurchase
 	public string signature { get; set; }
 }
 
-public class GoogleSkuInfo
-{
-	public string productId { get; set; }
-	public string price { get; set; }
-}
+public class GoogleSkuInfo { }
 
 public class GoogleIABManager
 {

@@ -62,8 +62,6 @@ public class IronSourceError
 	readonly int code;
 	readonly string description;
 
-	public IronSourceError(int errorCode, string errorDescription) { code = errorCode; description = errorDescription; }
-
 	public int getCode() { return code; }
 	public string getDescription() { return description; }
 }
@@ -81,7 +79,6 @@ public class IronSourcePlacement
 		this.rewardAmount = rewardAmount;
 	}
 
-	public string getPlacementName() { return placementName; }
 	public string getRewardName() { return rewardName; }
 	public int getRewardAmount() { return rewardAmount; }
 }

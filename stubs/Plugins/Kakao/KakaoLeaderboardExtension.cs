@@ -3,7 +3,7 @@
 // delegate, see KakaoStandIn.FailNext). Scores are kept in memory: updateResult/updateMultipleResults keep the local
 // user's best score of the season per leaderboard key, loadLeaderboard copies a board into KakaoLeaderboards,
 // loadGameFriends fills KakaoGameFriends.leaderboardFriends from friends.json plus the local user (whose exp and
-// character come from the public data the game sends). useHeart counts hearts, updateUser keeps the public data,
+// character come from the public data the game sends). useHeart only answers, updateUser keeps the public data,
 // blockMessage sets KakaoGameUserInfo.message_blocked, there are never any incoming game messages to load or accept, and
 // deleteUser forgets the local user's scores and data. Nothing reaches Kakao.
 using System.Collections.Generic;
@@ -44,7 +44,7 @@ public class KakaoLeaderboardExtension
 
 	public void useHeart(int useHeart, KakaoResponseHandler.CompleteDelegate complete, KakaoResponseHandler.ErrorDelegate error)
 	{
-		KakaoStandIn.Answer("useHeart", () => { KakaoStandIn.heartsUsed += useHeart; }, complete, error);
+		KakaoStandIn.Answer("useHeart", () => { }, complete, error);
 	}
 
 	public void updateResult(string leaderboardKey, int score, int exp, byte[] publicData, byte[] privateData,

@@ -1,5 +1,5 @@
-// Stand-in for the Kakao SDK's local-user data, which the missing start scene reads after KakaoManager.LocalUser to fill
-// UserManager.userId, userName and access_token (no script in src/ names it, so its shape is the stand-in's own choice).
+// Stand-in for the Kakao SDK's local-user data, which the start scene (src/StartScene.cs) reads after KakaoManager.LocalUser
+// to fill UserManager.userId, userName and access_token.
 // A plain stand-in: KakaoNativeExtension.LocalUser fills it from the settings KAKAO_USER_ID, KAKAO_NICKNAME and
 // KAKAO_ACCESS_TOKEN, with fixed defaults; no account or token is checked anywhere.
 public class KakaoLocalUser
@@ -19,6 +19,5 @@ public class KakaoLocalUser
 	// Empty until LocalUser completes.
 	public string userid = string.Empty;
 	public string nickname = string.Empty;
-	public string profileImageUrl = string.Empty;
 	public string accessToken = string.Empty;
 }

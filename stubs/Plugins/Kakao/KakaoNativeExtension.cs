@@ -1,9 +1,9 @@
 // Stand-in for the Kakao SDK's KakaoNativeExtension (sign-in, talk friends, link messages, story posts), written from the
 // game's calls. A plain stand-in: every call answers on a later frame through its complete delegate (or its error
 // delegate, see KakaoStandIn.FailNext). Login always succeeds; LocalUser fills KakaoLocalUser from the settings; Friends
-// fills KakaoGameFriends.kakaotalkFriends from friends.json; SendLinkMessage and PostToKakaoStory are kept in memory
-// (KakaoStandIn.SentLinkMessages / StoryPosts), a link message to a friend who blocks messages answers status "-14" and one
-// to an unknown id "-10"; Logout and Unregister only sign the local user out; ShowAlertMessage logs. Nothing reaches Kakao.
+// fills KakaoGameFriends.kakaotalkFriends from friends.json; SendLinkMessage keeps the message in memory
+// (KakaoStandIn.SentLinkMessages), a link message to a friend who blocks messages answers status "-14" and one to an
+// unknown id "-10"; PostToKakaoStory, Logout and Unregister only answer; ShowAlertMessage logs. Nothing reaches Kakao.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -23,7 +23,7 @@ public class KakaoNativeExtension
 
 	public void Login(KakaoResponseHandler.CompleteDelegate complete, KakaoResponseHandler.ErrorDelegate error)
 	{
-		KakaoStandIn.Answer("Login", () => { KakaoStandIn.loggedIn = true; }, complete, error);
+		KakaoStandIn.Answer("Login", () => { }, complete, error);
 	}
 
 	public void LocalUser(KakaoResponseHandler.CompleteDelegate complete, KakaoResponseHandler.ErrorDelegate error)
@@ -32,7 +32,6 @@ public class KakaoNativeExtension
 			KakaoLocalUser user = KakaoLocalUser.Instance;
 			user.userid = KakaoStandIn.LocalUserId;
 			user.nickname = KakaoStandIn.LocalNickname;
-			user.profileImageUrl = string.Empty;
 			user.accessToken = KakaoStandIn.AccessToken;
 		}, complete, error);
 	}
@@ -47,24 +46,24 @@ public class KakaoNativeExtension
 	{
 		KakaoStandIn.Answer("SendLinkMessage", () => {
 			KakaoStandIn.CheckReceiver(receiverId);
-			KakaoStandIn.sentLinkMessages.Add(new KakaoStandIn.LinkMessage(templateId, receiverId, imagePath, executeUrl, metaInfo));
+			KakaoStandIn.sentLinkMessages.Add(new KakaoStandIn.LinkMessage(templateId, receiverId));
 		}, complete, error);
 	}
 
 	public void PostToKakaoStory(string message, string imagePath, string executeUrl,
 	                             KakaoResponseHandler.CompleteDelegate complete, KakaoResponseHandler.ErrorDelegate error)
 	{
-		KakaoStandIn.Answer("PostToKakaoStory", () => { KakaoStandIn.storyPosts.Add(message); }, complete, error);
+		KakaoStandIn.Answer("PostToKakaoStory", () => { }, complete, error);
 	}
 
 	public void Logout(KakaoResponseHandler.CompleteDelegate complete, KakaoResponseHandler.ErrorDelegate error)
 	{
-		KakaoStandIn.Answer("Logout", () => { KakaoStandIn.loggedIn = false; }, complete, error);
+		KakaoStandIn.Answer("Logout", () => { }, complete, error);
 	}
 
 	public void Unregister(KakaoResponseHandler.CompleteDelegate complete, KakaoResponseHandler.ErrorDelegate error)
 	{
-		KakaoStandIn.Answer("Unregister", () => { KakaoStandIn.loggedIn = false; }, complete, error);
+		KakaoStandIn.Answer("Unregister", () => { }, complete, error);
 	}
 
 	// The SDK shows a native alert; here it is only logged, at once.

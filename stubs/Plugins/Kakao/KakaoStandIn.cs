@@ -4,8 +4,7 @@
 // the friends and their scores come from friends.json beside the assembly (KAKAO_FRIENDS_FILE gives another path), read
 // once on first need. Every call answers on a later frame, as the SDK does, from a hidden runner object kept across
 // scenes; no Kakao account, server or token is involved, and nothing is written to disk.
-// Entries a test may call: Reset, FailNext, SetScore, GetScore, and the read-only IsLoggedIn, HeartsUsed,
-// SentLinkMessages, StoryPosts, LocalPublicData.
+// Entries a test may call: Reset, FailNext, SetScore, and the read-only SentLinkMessages.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -17,17 +16,17 @@ using UnityEngine;
 
 public static class KakaoStandIn
 {
-	public const string DataFileName = "friends.json";
-	public const string DefaultUserId = "90000001";
-	public const string DefaultNickname = "Player";
-	public const string DefaultAccessToken = "kakao-stand-in-token";
+	const string DataFileName = "friends.json";
+	const string DefaultUserId = "90000001";
+	const string DefaultNickname = "Player";
+	const string DefaultAccessToken = "kakao-stand-in-token";
 	// The ranking board; friends' LeaderboardFriend.rank is their place on it.
 	const string RankBoardKey = "DEFAULT";
 
 	public static string LocalUserId { get { return Setting("KAKAO_USER_ID", DefaultUserId); } }
 	public static string LocalNickname { get { return Setting("KAKAO_NICKNAME", DefaultNickname); } }
-	public static string AccessToken { get { return Setting("KAKAO_ACCESS_TOKEN", DefaultAccessToken); } }
-	public static string DataFilePath { get { return Setting("KAKAO_FRIENDS_FILE", Path.Combine(AppContext.BaseDirectory, DataFileName)); } }
+	internal static string AccessToken { get { return Setting("KAKAO_ACCESS_TOKEN", DefaultAccessToken); } }
+	static string DataFilePath { get { return Setting("KAKAO_FRIENDS_FILE", Path.Combine(AppContext.BaseDirectory, DataFileName)); } }
 
 	static string Setting(string name, string fallback)
 	{
@@ -37,11 +36,8 @@ public static class KakaoStandIn
 
 	// ---------------------------------------------------------------- what the service holds
 
-	internal static bool loggedIn;
 	internal static bool messageBlocked;
-	internal static int heartsUsed;
 	internal static readonly List<LinkMessage> sentLinkMessages = new List<LinkMessage>();
-	internal static readonly List<string> storyPosts = new List<string>();
 
 	static byte[] localPublicData;
 	static int localExp;
@@ -54,16 +50,12 @@ public static class KakaoStandIn
 
 	public class LinkMessage
 	{
-		public readonly string templateId, receiverId, imagePath, executeUrl;
-		public readonly Dictionary<string, string> metaInfo;
+		public readonly string templateId, receiverId;
 
-		public LinkMessage(string templateId, string receiverId, string imagePath, string executeUrl, Dictionary<string, string> metaInfo)
+		internal LinkMessage(string templateId, string receiverId)
 		{
 			this.templateId = templateId;
 			this.receiverId = receiverId;
-			this.imagePath = imagePath;
-			this.executeUrl = executeUrl;
-			this.metaInfo = metaInfo == null ? new Dictionary<string, string>() : new Dictionary<string, string>(metaInfo);
 		}
 	}
 
@@ -84,12 +76,7 @@ public static class KakaoStandIn
 
 	// ---------------------------------------------------------------- entries for tests
 
-	public static bool IsLoggedIn { get { return loggedIn; } }
-	public static int HeartsUsed { get { return heartsUsed; } }
 	public static IList<LinkMessage> SentLinkMessages { get { return sentLinkMessages.AsReadOnly(); } }
-	public static IList<string> StoryPosts { get { return storyPosts.AsReadOnly(); } }
-	// The last public data the game sent (UserManager.MakeKakaoPublicData), as text; null if none.
-	public static string LocalPublicData { get { return localPublicData == null ? null : Encoding.UTF8.GetString(localPublicData); } }
 
 	// The next Kakao call made (whichever it is) answers through its error delegate with this status and message.
 	public static void FailNext(string status, string message)
@@ -105,25 +92,12 @@ public static class KakaoStandIn
 		score.last_season_score = lastSeasonScore;
 	}
 
-	// A copy of a user's scores on a board as the service holds them, or null.
-	public static KakaoLeaderboards.Leaderboard.Score GetScore(string leaderboardKey, string userid)
-	{
-		Dictionary<string, KakaoLeaderboards.Leaderboard.Score> scores;
-		KakaoLeaderboards.Leaderboard.Score score;
-		if (leaderboardKey == null || userid == null || !Boards.TryGetValue(leaderboardKey, out scores) || !scores.TryGetValue(userid, out score))
-			return null;
-		return Copy(score);
-	}
-
-	// Forgets everything: signed out, no scores, messages or hearts kept, the SDK's data classes empty, and friends.json
+	// Forgets everything: no scores or messages kept, the SDK's data classes empty, and friends.json
 	// read again on next need. Answers still waiting for their frame are dropped.
 	public static void Reset()
 	{
-		loggedIn = false;
 		messageBlocked = false;
-		heartsUsed = 0;
 		sentLinkMessages.Clear();
-		storyPosts.Clear();
 		localPublicData = null;
 		localExp = 0;
 		pendingFailure = null;
@@ -495,6 +469,6 @@ public static class KakaoStandIn
 }
 
 // Hidden object that runs the stand-in's answers on later frames; made on first use and kept across scenes.
-public sealed class KakaoStandInRunner : MonoBehaviour
+internal sealed class KakaoStandInRunner : MonoBehaviour
 {
 }

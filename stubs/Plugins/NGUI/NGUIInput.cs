@@ -1,45 +1,9 @@
-// Stand-in for NGUI: taps, event listener, layout, scrolling and NGUITools as the game's scripts call them. Written from the callers.
+// Stand-in for NGUI: event listener, layout, scrolling and NGUITools as the game's scripts call them. Written from the callers.
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>
-/// The UI camera. Here it only gates taps: while every UICamera under the tapped object's root is
-/// disabled (or inactive), taps on that UI are ignored. Tap is the stand-in's entry for a touch.
-/// </summary>
-public class UICamera : MonoBehaviour
-{
-	static readonly List<UICamera> all = new List<UICamera>();
-
-	void Awake() { if (!all.Contains(this)) all.Add(this); }
-
-	void OnEnable() { Awake(); }
-
-	/// <summary>
-	/// Stand-in entry (not NGUI API): a tap on go, as the player or a test makes it. It does
-	/// nothing when go is missing or inactive in the hierarchy, when go has a disabled Collider,
-	/// or when there are UICameras under go's root and all of them are disabled or inactive.
-	/// Otherwise "OnClick" is sent to every behaviour on go by name (no receiver required), which
-	/// also runs UIEventListener.onClick.
-	/// </summary>
-	public static void Tap(GameObject go)
-	{
-		if (go == null || !go.activeInHierarchy) return;
-		Collider col = NGUITools.Peek<Collider>(go);
-		if (col != null && !col.enabled) return;
-
-		all.RemoveAll(c => c == null);
-		Transform root = go.transform.root;
-		bool any = false, open = false;
-		foreach (UICamera c in all)
-		{
-			if (c.transform.root != root) continue;
-			any = true;
-			if (c.enabled && c.gameObject.activeInHierarchy) open = true;
-		}
-		if (any && !open) return;
-		go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
-	}
-}
+/// <summary>The UI camera: the scripts only turn it on and off.</summary>
+public class UICamera : MonoBehaviour { }
 
 /// <summary>Per-object UI event delegates; onClick runs when the object gets OnClick.</summary>
 public class UIEventListener : MonoBehaviour
@@ -96,9 +60,6 @@ public static class NGUITools
 		return go;
 	}
 
-	/// <summary>A new empty object under parent.</summary>
-	public static GameObject AddChild(GameObject parent) { return AddChild(parent, null); }
-
 	/// <summary>The topmost object above go (go itself when it has no parent).</summary>
 	public static GameObject GetRoot(GameObject go)
 	{
@@ -128,13 +89,13 @@ public static class NGUITools
 /// wrapping after maxPerLine when it is above 0. No art, so the cell size is fixed.</summary>
 public class UIGrid : MonoBehaviour
 {
-	public enum Arrangement { Horizontal, Vertical }
+	enum Arrangement { Horizontal, Vertical }
 
-	public Arrangement arrangement = Arrangement.Vertical;
-	public float cellWidth = 200f;
-	public float cellHeight = 80f;
-	public int maxPerLine;
-	public bool sorted;
+	Arrangement arrangement = Arrangement.Vertical;
+	float cellWidth = 200f;
+	float cellHeight = 80f;
+	int maxPerLine;
+	bool sorted;
 
 	public void Reposition()
 	{
@@ -155,9 +116,9 @@ public class UIGrid : MonoBehaviour
 /// no measured bounds here).</summary>
 public class UITable : MonoBehaviour
 {
-	public float rowHeight = 100f;
-	public Vector2 padding;
-	public bool sorted;
+	float rowHeight = 100f;
+	Vector2 padding;
+	bool sorted;
 
 	public void Reposition()
 	{
@@ -179,10 +140,10 @@ public class UITable : MonoBehaviour
 /// </summary>
 public class UIScrollView : MonoBehaviour
 {
-	public enum Movement { Horizontal, Vertical, Unrestricted }
+	enum Movement { Horizontal, Vertical }
 
-	public Movement movement = Movement.Horizontal;
-	public float scrollStep = 10f;
+	Movement movement = Movement.Horizontal;
+	float scrollStep = 10f;
 	public Vector3 currentMomentum { get; set; }
 
 	bool mHasStart;

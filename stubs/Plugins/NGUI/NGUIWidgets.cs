@@ -5,8 +5,8 @@ using UnityEngine;
 public class UIWidget : MonoBehaviour
 {
 	public Color color = Color.white;
-	public int width = 100;
-	public int height = 100;
+	int width = 100;
+	int height = 100;
 
 	public float alpha
 	{
@@ -70,7 +70,7 @@ public class UIPanel : MonoBehaviour
 	public OnClippingMoved onClipMove;
 	public float alpha = 1f;
 	public Vector4 baseClipRegion = new Vector4(0f, 0f, 300f, 200f);
-	public Vector2 clipOffset;
+	internal Vector2 clipOffset;
 
 	public Vector4 finalClipRegion
 	{
@@ -123,8 +123,6 @@ public class UISpriteAnimation : MonoBehaviour
 		get { return mPrefix; }
 		set { if (mPrefix != value) { mPrefix = value ?? ""; mFrame = 0; } }
 	}
-
-	public int frameIndex { get { return mFrame; } }
 
 	public void ResetToBeginning() { mFrame = 0; }
 }

@@ -19,14 +19,13 @@ namespace SimpleJSON
 		public virtual JSONNode this[string aKey] { get { return new JSONLazyCreator(this, aKey); } set { Add(aKey, value); } }
 		public virtual JSONNode this[int aIndex] { get { return new JSONLazyCreator(this, null); } set { Add(value); } }
 		public virtual int Count { get { return 0; } }
-		public virtual IEnumerable<JSONNode> Childs { get { yield break; } }
 
 		public virtual string Value { get { return ""; } set { SetText(value, false); } }
 
 		// Containers ignore scalar writes; JSONData stores them; a lazy node turns into one.
 		internal virtual void SetText(string text, bool literal) { }
 
-		public virtual void Add(string aKey, JSONNode aItem) { }
+		internal virtual void Add(string aKey, JSONNode aItem) { }
 		public void Add(JSONNode aItem) { Add("", aItem); }
 
 		public int AsInt
@@ -193,7 +192,7 @@ namespace SimpleJSON
 		}
 	}
 
-	public class JSONArray : JSONNode
+	internal class JSONArray : JSONNode
 	{
 		readonly List<JSONNode> list = new List<JSONNode>();
 
@@ -203,8 +202,7 @@ namespace SimpleJSON
 			set { if (aIndex >= 0 && aIndex < list.Count) list[aIndex] = value; else Add(value); }
 		}
 		public override int Count { get { return list.Count; } }
-		public override IEnumerable<JSONNode> Childs { get { return list.ToArray(); } }
-		public override void Add(string aKey, JSONNode aItem) { list.Add(aItem); }
+		internal override void Add(string aKey, JSONNode aItem) { list.Add(aItem); }
 
 		internal override void Write(StringBuilder sb)
 		{
@@ -239,9 +237,8 @@ namespace SimpleJSON
 			set { if (aIndex >= 0 && aIndex < items.Count) items[aIndex] = new KeyValuePair<string, JSONNode>(items[aIndex].Key, value); else Add(value); }
 		}
 		public override int Count { get { return items.Count; } }
-		public override IEnumerable<JSONNode> Childs { get { var r = new List<JSONNode>(); foreach (var kv in items) r.Add(kv.Value); return r; } }
 
-		public override void Add(string aKey, JSONNode aItem)
+		internal override void Add(string aKey, JSONNode aItem)
 		{
 			if (string.IsNullOrEmpty(aKey)) { items.Add(new KeyValuePair<string, JSONNode>(Guid.NewGuid().ToString(), aItem)); return; }
 			int n = IndexOf(aKey);
@@ -263,12 +260,11 @@ namespace SimpleJSON
 		}
 	}
 
-	public class JSONData : JSONNode
+	internal class JSONData : JSONNode
 	{
 		string data;
 		bool literal; // a number, true, false or null token (written without quotes)
 
-		public JSONData(string aData) : this(aData, false) { }
 		internal JSONData(string aData, bool isLiteral) { data = aData ?? ""; literal = isLiteral; }
 
 		public override string Value { get { return data; } set { SetText(value, false); } }
@@ -305,7 +301,7 @@ namespace SimpleJSON
 			get { return new JSONLazyCreator(this, null); }
 			set { var a = new JSONArray(); a.Add(value); Set(a); }
 		}
-		public override void Add(string aKey, JSONNode aItem)
+		internal override void Add(string aKey, JSONNode aItem)
 		{
 			JSONNode container;
 			if (string.IsNullOrEmpty(aKey)) container = new JSONArray(); else container = new JSONClass();

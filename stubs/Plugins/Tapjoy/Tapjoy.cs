@@ -1,10 +1,8 @@
 // Stand-in for the Tapjoy Unity SDK calls the game makes. A plain stand-in: nothing reaches Tapjoy, no placement ever has
 // content, no currency comes; Connect reports success on the next frame (OnConnectSuccess), user settings and tracked
-// events/purchases are only logged. Tests can raise its events with Tapjoy.RaiseForTest.
+// events/purchases are only logged.
 using System;
 using System.Collections;
-using System.Reflection;
-using System.Runtime.ExceptionServices;
 using UnityEngine;
 
 namespace TapjoyUnity
@@ -15,7 +13,7 @@ namespace TapjoyUnity
 		public delegate void OnConnectFailureHandler();
 
 		public static event OnConnectSuccessHandler OnConnectSuccess;
-#pragma warning disable CS0067 // raised through RaiseForTest only
+#pragma warning disable CS0067 // never raised: Connect always succeeds
 		public static event OnConnectFailureHandler OnConnectFailure;
 #pragma warning restore CS0067
 
@@ -54,32 +52,13 @@ namespace TapjoyUnity
 		}
 
 		static void Log(string what) { Debug.Log("Tapjoy stand-in: " + what); }
-
-		/// <summary>
-		/// Stand-in entry for tests: calls the handlers of the event named <paramref name="eventName"/>
-		/// (nameof(Tapjoy.OnConnectSuccess) or nameof(Tapjoy.OnConnectFailure)) synchronously. Raising OnConnectSuccess
-		/// also marks the SDK connected, OnConnectFailure disconnected.
-		/// </summary>
-		public static void RaiseForTest(string eventName)
-		{
-			var field = typeof(Tapjoy).GetField(eventName, BindingFlags.NonPublic | BindingFlags.Static);
-			if (field == null || !typeof(Delegate).IsAssignableFrom(field.FieldType))
-				throw new ArgumentException("Tapjoy has no event " + eventName, "eventName");
-			IsConnected = eventName == "OnConnectSuccess";
-			var handlers = (Delegate)field.GetValue(null);
-			if (handlers == null) return;
-			try { handlers.DynamicInvoke(); }
-			catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
-		}
 	}
 
 	public class TJPlacement
 	{
-		TJPlacement(string eventName) { EventName = eventName; }
+		TJPlacement() { }
 
-		public string EventName { get; private set; }
-
-		public static TJPlacement CreatePlacement(string eventName) { return new TJPlacement(eventName); }
+		public static TJPlacement CreatePlacement(string eventName) { return new TJPlacement(); }
 	}
 
 	// Hidden object that runs the stand-in's answers on a later frame, as the SDK's callbacks would come.

@@ -1,6 +1,5 @@
 // Stand-in for the UniWebView plug-in calls the game makes. A plain stand-in: it opens no web view and fetches nothing;
 // Load logs the address and reports the load complete on the next frame, Show logs the address it was asked to show.
-// Tests can play the user closing the view with CloseForTest.
 using System.Collections;
 using UnityEngine;
 
@@ -10,7 +9,9 @@ public class UniWebView : MonoBehaviour
 	public delegate bool WebViewShouldCloseDelegate(UniWebView webView);
 
 	public event LoadCompleteDelegate OnLoadComplete;
+#pragma warning disable CS0067 // no user closes the view here
 	public event WebViewShouldCloseDelegate OnWebViewShouldClose;
+#pragma warning restore CS0067
 
 	public string url;
 	public bool loadOnStart;
@@ -43,16 +44,5 @@ public class UniWebView : MonoBehaviour
 	public void ShowToolBar(bool animate)
 	{
 		toolBarShow = true;
-	}
-
-	/// <summary>
-	/// Stand-in entry for tests: plays the user closing the view. Asks OnWebViewShouldClose (no handler counts as yes)
-	/// and, if yes, destroys the view's object. Returns whether it closed.
-	/// </summary>
-	public bool CloseForTest()
-	{
-		bool close = OnWebViewShouldClose == null || OnWebViewShouldClose(this);
-		if (close) Destroy(gameObject);
-		return close;
 	}
 }
