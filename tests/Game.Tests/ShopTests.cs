@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using GameServer;
 using UnityEngine;
 using Xunit;
@@ -78,7 +79,7 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void AServerErrorOnAPaidDiamondPurchaseShowsABoxWhoseOkQuits()
+	public void AServerErrorOnAPaidDiamondPurchaseShowsABoxWhoseOkQuitsAndTheShopResendsItOnce()
 	{
 		SignIn();
 		menu.ButtonCash();
@@ -97,6 +98,16 @@ public class ShopTests
 		UIEventListener.Get(ok).onClick(ok);
 		Assert.True(Engine.QuitRequested);
 		Engine.QuitRequested = false;
+
+		// not consumed: after the restart the shop sends it again, once; the (refused) reply brings the server's values
+		foreach (int diamonds in new[] { 700, 500 }) {
+			SignIn();
+			Play.ServerUser.pcash = 700;
+			menu.ButtonCash();
+			Opened<DiamondPopup>(MenuScene.PopupIndex.kPopupDiamond);
+			Engine.Step(30);
+			Assert.Equal(diamonds, UserManager.Instance.diamond);
+		}
 	}
 
 	[Fact]
@@ -116,6 +127,27 @@ public class ShopTests
 		Assert.Equal(Str(StringData.ID.kStringNotEnoughDiamond), Message);
 		Assert.True(Popup(MenuScene.PopupIndex.kPopupDiamond).activeSelf);
 		Assert.False(Popup(MenuScene.PopupIndex.kPopupGold).activeSelf);
+	}
+
+	[Fact]
+	public void ARunningGoldEventShowsItsBannerAndCountdownAndGivesItsBonus()
+	{
+		Tables.Events.Add(("shop_gold", GameServerHost.UtcNow().AddHours(2)));
+		try {
+			SignIn();
+			Until(() => Play.Label("UserInterface/BottomRight/EventBonusGold/Timer").StartsWith("1:59:"));
+			Transform banners = menu.transform.FindChild("UserInterface/BottomRight");
+			Until(() => banners.FindChild("EventBonusGold").localPosition.x == -183f);
+			Assert.False(banners.FindChild("EventBonusCash").gameObject.activeSelf);
+			menu.ButtonGold();
+			Opened<GoldPopup>(MenuScene.PopupIndex.kPopupGold);
+			Assert.Equal("+1,000", Slot(MenuScene.PopupIndex.kPopupGold, 1).GetComponent<CashShopSlot>().eventBonus.transform.FindChild("Label").GetComponent<UILabel>().text);
+			Slot(MenuScene.PopupIndex.kPopupGold, 1).SendMessage("OnClick");
+			Confirm();
+			Until(() => UserManager.Instance.gold == 5000 + 12000);
+		} finally {
+			Tables.Events.Clear();
+		}
 	}
 
 	[Fact]
@@ -247,6 +279,25 @@ public class ShopTests
 		Assert.NotEqual("", result.transform.FindChild("Panel/Label").GetComponent<UILabel>().text);
 		ui.ButtonFreeGift();
 		Assert.Equal(Str(StringData.ID.kStringVisitTomorrow), Message);
+	}
+
+	[Fact]
+	public void WithNoAdTheMenuShowsNoneAndTheAdNetworksRewardsAreCreditedAndShown()
+	{
+		SignIn(u => PlayerPrefs.SetInt("heart_use", 4));
+		Assert.Equal(1, UserManager.Instance.heartUse);	// three hearts' turn taken, no video to show
+		GameObject result = Popup(MenuScene.PopupIndex.kPopupGambleResult);
+		Assert.False(result.activeSelf);
+		Assert.Equal(500, Play.ServerUser.pcash);
+
+		IronSourceEvents.RaiseForTest(nameof(IronSourceEvents.onRewardedVideoAdRewardedEvent), new IronSourcePlacement("DefaultRewardedVideo", "Diamond", 20));
+		Until(() => result.activeSelf && !MenuScene.loading.activeSelf);
+		Assert.Equal(520, Play.ServerUser.pcash);
+		Assert.Equal(new GiftItem { type = "cash", value = 20 }.ToLabelString(), result.transform.FindChild("Panel/Label").GetComponent<UILabel>().text);
+
+		IronSourceEvents.RaiseForTest(nameof(IronSourceEvents.onOfferwallAdCreditedEvent), new Dictionary<string, object> { ["credits"] = 5, ["totalCredits"] = 5 });
+		Until(() => UserManager.Instance.diamond == 525);
+		Assert.Equal(new GiftItem { type = "cash", value = 5 }.ToLabelString(), result.transform.FindChild("Panel/Label").GetComponent<UILabel>().text);
 	}
 
 	[Fact]
