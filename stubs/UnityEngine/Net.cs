@@ -121,7 +121,7 @@ public class WWW : IDisposable
         return url;
     }
 
-    internal bool isDone => m_Done;
+    public bool isDone => m_Done;
     public string error => m_Done ? m_Error : null;
     public string text { get { if (!m_Done) return ""; return m_Text ??= TextAsset.DecodeText(m_Bytes); } }
     /// <summary>A new blank texture (image data is not decoded).</summary>
