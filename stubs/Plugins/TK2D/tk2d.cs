@@ -58,8 +58,6 @@ public class tk2dSpriteAnimator : MonoBehaviour
 	bool playing;
 	bool paused;
 
-	public tk2dSpriteAnimationClip CurrentClip { get { return current; } }
-
 	public bool Paused
 	{
 		get { return paused; }
@@ -87,8 +85,6 @@ public class tk2dSpriteAnimator : MonoBehaviour
 	}
 
 	public void Pause() { paused = true; }
-
-	public void Stop() { playing = false; }
 
 	public bool IsPlaying(string name) { return playing && current != null && current.name == name; }
 

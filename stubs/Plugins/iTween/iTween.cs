@@ -16,13 +16,7 @@ using UnityEngine;
 /// </summary>
 public class iTween : MonoBehaviour
 {
-	public enum EaseType
-	{
-		easeInQuad, easeOutQuad, easeInOutQuad, easeInCubic, easeOutCubic, easeInOutCubic,
-		easeInExpo, easeOutExpo, easeInOutExpo, linear, spring,
-		easeInBounce, easeOutBounce, easeInOutBounce, easeInBack, easeOutBack, easeInOutBack,
-		easeInElastic, easeOutElastic, easeInOutElastic, punch
-	}
+	public enum EaseType { easeInOutQuad, easeOutExpo, linear, easeOutBounce, easeInElastic, easeOutElastic }
 
 	public enum LoopType { none, loop, pingPong }
 
@@ -237,26 +231,12 @@ public class iTween : MonoBehaviour
 	/// <summary>Share of the way from start to end at progress t (0..1); unknown types are linear.</summary>
 	static float Ease(EaseType e, float t)
 	{
-		const float back = 1.70158f;
 		float turn = 2f * Mathf.PI / 3f;
 		switch (e)
 		{
-			case EaseType.easeInQuad: return t * t;
-			case EaseType.easeOutQuad: return 1f - (1f - t) * (1f - t);
 			case EaseType.easeInOutQuad: return t < 0.5f ? 2f * t * t : 1f - 2f * (1f - t) * (1f - t);
-			case EaseType.easeInCubic: return t * t * t;
-			case EaseType.easeOutCubic: return 1f - Mathf.Pow(1f - t, 3f);
-			case EaseType.easeInOutCubic: return t < 0.5f ? 4f * t * t * t : 1f - 4f * Mathf.Pow(1f - t, 3f);
-			case EaseType.easeInExpo: return t <= 0f ? 0f : Mathf.Pow(2f, 10f * t - 10f);
 			case EaseType.easeOutExpo: return t >= 1f ? 1f : 1f - Mathf.Pow(2f, -10f * t);
-			case EaseType.easeInOutExpo:
-				if (t <= 0f || t >= 1f) return t;
-				return t < 0.5f ? Mathf.Pow(2f, 20f * t - 10f) / 2f : 1f - Mathf.Pow(2f, -20f * t + 10f) / 2f;
-			case EaseType.easeInBounce: return 1f - UITweener.Bounce(1f - t);
 			case EaseType.easeOutBounce: return UITweener.Bounce(t);
-			case EaseType.easeInOutBounce: return t < 0.5f ? (1f - UITweener.Bounce(1f - 2f * t)) / 2f : (1f + UITweener.Bounce(2f * t - 1f)) / 2f;
-			case EaseType.easeInBack: return (back + 1f) * t * t * t - back * t * t;
-			case EaseType.easeOutBack: { float u = t - 1f; return 1f + (back + 1f) * u * u * u + back * u * u; }
 			case EaseType.easeInElastic:
 				if (t <= 0f || t >= 1f) return t;
 				return -Mathf.Pow(2f, 10f * t - 10f) * Mathf.Sin((10f * t - 10.75f) * turn);
