@@ -3,7 +3,7 @@ using SimpleJSON;
 
 /// <summary>
 /// Start screen: fetches the config, loads the stage index, signs in through Kakao and the server, then loads
-/// MenuScene. A failed step shows its error; Retry repeats it through the managers' retry.
+/// MenuScene. A failed step shows its error; Retry starts it again.
 /// </summary>
 public class StartScene : MonoBehaviour {
 	const int kStatusWithdrawn = -20;
@@ -11,6 +11,8 @@ public class StartScene : MonoBehaviour {
 	UILabel message_;
 	GameObject retry_;
 	bool welcome_back_;
+	// The completion that started the step in flight; null while the Kakao sign-in is.
+	System.Action step_;
 
 	void Awake() {
 		message_ = transform.FindChild("Message").GetComponent<UILabel>();
@@ -30,10 +32,12 @@ public class StartScene : MonoBehaviour {
 	}
 
 	void OnLogin() {
+		step_ = OnLogin;
 		Singleton<KakaoManager>.Instance.LocalUser(OnLocalUser, OnKakaoError);
 	}
 
 	void OnLocalUser() {
+		step_ = OnLocalUser;
 		UserManager.Instance.userId = KakaoLocalUser.Instance.userid;
 		UserManager.Instance.userName = KakaoLocalUser.Instance.nickname;
 		UserManager.Instance.access_token = KakaoLocalUser.Instance.accessToken;
@@ -41,14 +45,17 @@ public class StartScene : MonoBehaviour {
 	}
 
 	void OnFriends() {
+		step_ = OnFriends;
 		Singleton<KakaoManager>.Instance.loadGameFriends(OnGameFriends, OnKakaoError);
 	}
 
 	void OnGameFriends() {
+		step_ = OnGameFriends;
 		Singleton<KakaoManager>.Instance.loadGameInfo(OnGameInfo, OnKakaoError);
 	}
 
 	void OnGameInfo() {
+		step_ = OnGameInfo;
 		Singleton<ServerManager>.Instance.Login(welcome_back_, OnServerLogin, OnServerError);
 	}
 
@@ -95,16 +102,16 @@ public class StartScene : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Repeats the step that failed: the wrappers keep it as their retry.
+	/// Repeats the step that failed by running again the completion that started it. KakaoManager clears its retry
+	/// after the completion, so only a failed sign-in is left to it.
 	/// </summary>
 	public void ButtonRetry() {
 		retry_.SetActive(false);
 		message_.text = string.Empty;
-		if (welcome_back_) {
-			OnGameInfo();
+		if (step_ != null) {
+			step_();
 			return;
 		}
 		Singleton<KakaoManager>.Instance.Retry();
-		Singleton<ServerManager>.Instance.Retry();
 	}
 }
