@@ -18,7 +18,7 @@ public static class Tables
     public static int PointGambleCost = 100;    // points
     public static int ContinueCost = 30;        // diamonds per revive
     public static int UnlockStageCost = 300;    // diamonds
-    public static int StageLimit = 45;          // androidStageLimit: highest stage_lock that can be opened
+    public static int StageLimit = 30;          // androidStageLimit: the highest stage_lock that has stages
     public static int LatestVersion = 1;        // androidLatestVersion: the newest app's version code
     public static int SpecialStorePrice = 3500; // diamonds (SpecialStorePopup checks the same)
     public const int RentHours = 1;             // a charged (rented) character lasts this long

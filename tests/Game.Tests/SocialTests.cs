@@ -7,10 +7,11 @@ using Xunit;
 public class SocialTests
 {
 	/// <summary>Signs in as a player who has cleared the first map segment (no tutorial; the next store can be unlocked).</summary>
-	static MenuScene SignIn()
+	static MenuScene SignIn(int stageLock = Tables.StagesPerLock)
 	{
 		Play.Boot("StartScene");
 		User user = GameServerHost.Users.GetOrCreate(KakaoStandIn.LocalUserId);
+		user.stage_lock = stageLock;
 		for (int i = 0; i < user.stage_lock; i++) user.stage_scores[i] = 1000;
 		Assert.True(Engine.RunUntil(() => Engine.SceneName == "MenuScene"));
 		Idle();
@@ -301,5 +302,15 @@ public class SocialTests
 		Assert.Equal(stageLock, UserManager.Instance.stage_lock);
 		Assert.True(self.gameObject.activeSelf);
 		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void PastTheLastStoreWithStagesTheUnlockIsRestricted()
+	{
+		MenuScene menu = SignIn(30);   // all 30 stages cleared
+		menu.ButtonUnlockStage();
+		Idle();
+		Assert.Equal(GameManager.GetString(StringData.ID.kStringStageRestricted), Message());
+		Assert.False(Popup("UnlockStagePopup").gameObject.activeSelf);
 	}
 }

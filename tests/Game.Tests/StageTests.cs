@@ -1,4 +1,5 @@
 using System.Globalization;
+using System.Linq;
 using GameServer;
 using UnityEngine;
 using Xunit;
@@ -57,6 +58,14 @@ public class StageTests
 			Assert.Equal(i == 4 || i == 9 || i == 14, b.stage_clear_reward.activeSelf);   // the server's first-clear rewards
 		}
 		Assert.Equal("magic_capsule", System.Array.Find(buttons, x => x.name == "4").stage_clear_reward.GetComponent<UISprite>().spriteName);
+	}
+
+	[Fact]
+	public void EveryStageHintsOnlyBoostersTheReadyPopupOffers()
+	{
+		CookingTaskForce.CTFStage.LoadStageIndex();
+		int[] offered = { 0, 1, 2, 3, 4, 5, 7, 8, 15, 17 };   // StageReadyPopup's item slots
+		Assert.All(CookingTaskForce.CTFStage.kStageIndex.SelectMany(index => index.help_items), item => Assert.True(item < 0 || offered.Contains(item)));
 	}
 
 	[Fact]
@@ -252,7 +261,7 @@ public class StageTests
 		Transform menu = GameObject.Find("Menu").transform;
 		Assert.True(menu.FindChild("UserInterface/BottomRight/Ranking").gameObject.activeSelf);
 		Assert.False(menu.FindChild("UserInterface/BottomRight/RankingLocked").gameObject.activeSelf);
-		Assert.True(Engine.RunUntil(() => menu.FindChild("MapScrollView/27") != null));   // the map went on to stage 20, in the second store
+		Assert.True(Engine.RunUntil(() => menu.FindChild("MapScrollView").GetComponentsInChildren<StageButton>().Any(b => b.name == "27")));   // the map went on to stage 20, in the second store
 		Assert.Equal("stage_point_progress", menu.FindChild("MapScrollView/20").GetComponent<StageButton>().point.spriteName);
 		Assert.Empty(Engine.Exceptions);
 	}
