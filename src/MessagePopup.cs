@@ -18,14 +18,14 @@ public class MessagePopup : MonoBehaviour {
 	
 	public void CloseMessage()
 	{
-		// The callback is cleared after it runs, so each assignment fires at most once.
-		if( okCallback != null )
-		{
-			okCallback.Invoke();
-			
-			okCallback = null;
-		}
-		
+		// The callback is cleared and the popup hidden before it runs, so each assignment fires at
+		// most once, and a follow-up message the callback opens keeps its own callback.
+		OkCallBack callback = okCallback;
+		okCallback = null;
 		gameObject.SetActive(false);
+		if( callback != null )
+		{
+			callback.Invoke();
+		}
 	}
 }

@@ -35,9 +35,9 @@ public class PopUpMissionSuccessScript : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
     if ( mode == 1 ) {
-      if ( scorePlus != 0 ) {
+      if ( scorePlus != 0 || scorePlusInc == 0 ) {
         // Steps scoreText by scorePlusInc each frame until the remainder is smaller, then lands
-        // exactly on the score.
+        // exactly on the score; a zero score lands at once.
         if ( Mathf.Abs(scorePlus) > Mathf.Abs(scorePlusInc) ) {
           scoreText += scorePlusInc;
           scorePlus -= scorePlusInc;

@@ -39,7 +39,7 @@ public class SendBoastPopup : MonoBehaviour {
 			message_id = GameManager.GetString(StringData.ID.kStringKakaoErrorMessage10);
 		} else if (status == "-11") {
 			message_id = GameManager.GetString(StringData.ID.kStringKakaoErrorMessage11);
-		} else if (status == "-16" || status == "17" || status == "14") {
+		} else if (status == "-16" || status == "-17" || status == "-14") {
 			message_id = GameManager.GetString(StringData.ID.kStringKakaoErrorMessage14);
 		} else {
 			message_id = GameManager.GetString(StringData.ID.kStringErrorUnknown);

@@ -209,9 +209,7 @@ public class SoundManager : Singleton<SoundManager> {
         }
 
         int index = (int)eIndex;
-        // Unlike Play, this reads the slot without a null check, so a clip that failed to load
-        // throws here.
-        if (audioSources[index].isPlaying)
+        if (audioSources[index] && audioSources[index].isPlaying)
         {
             return true;
         }

@@ -179,7 +179,7 @@ bool NextGuest(int level){
 			}
 			
 			// Starts fully transparent so that the fade-in tween has something to raise.
-			Color tempColor = Color.black;
+			Color tempColor = Color.white;
 			tempColor.a = 0.0f;
 			
 			Guest_Sprite[newIndex[i]].gameObject.GetComponent<tk2dSprite>().color = tempColor;

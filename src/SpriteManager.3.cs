@@ -464,9 +464,8 @@ public partial class SpriteManager : MonoBehaviour {
           }
         }
 
-        // The right neighbour is only checked when num is below MAX_SEAT-2, so the seat at
-        // MAX_SEAT-2 never hurts the last seat.
-        if( num < MAX_SEAT-2 ) {
+        // The right neighbour is checked up to the last seat.
+        if( num < MAX_SEAT-1 ) {
           int tempIndex = Table[num+1].guestObjectIndex;
           if( Table[num+1].exist && !Table[num+1].empty && !Guest_Sprite[tempIndex].immun_noise ) {
             Guest_Sprite[tempIndex].AddHealth( -Guest_Sprite[Table[num].guestObjectIndex].make_noise, true );
@@ -509,9 +508,8 @@ public partial class SpriteManager : MonoBehaviour {
           }
         }
 
-        // This uses the same neighbour range as the noise process, so the last seat is never hit
-        // from the left.
-        if( num < MAX_SEAT-2 ) {
+        // This uses the same neighbour range as the noise process.
+        if( num < MAX_SEAT-1 ) {
           int tempIndex = Table[num+1].guestObjectIndex;
           if( Table[num+1].exist && !Table[num+1].empty && !Guest_Sprite[tempIndex].immun_wave ) {
             Guest_Sprite[tempIndex].AddHealth( -Guest_Sprite[Table[num].guestObjectIndex].make_wave, true );

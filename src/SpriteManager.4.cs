@@ -49,9 +49,8 @@ public partial class SpriteManager : MonoBehaviour
                     // The left neighbour is marked only when it exists, so seat 0 is skipped.
                     if (i >= 1)
                         near6Guest[i - 1] = true;
-                    // The right neighbour is marked only when i < MAX_SEAT - 2, so the seat before
-                    // the last never marks the last seat.
-                    if (i < MAX_SEAT - 2)
+                    // The right neighbour is marked only when it exists, so the last seat is skipped.
+                    if (i < MAX_SEAT - 1)
                         near6Guest[i+1] = true;
                 } else {
                     for (int j = 0; j < MAX_SEAT;++j) {

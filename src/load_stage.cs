@@ -46,9 +46,9 @@ public class load_stage : MonoBehaviour {
 				string[] split_str = base_str[i].Split (","[0]);
 				
 				int temp_int = GetFoodType( split_str[0] );
-				// Unknown names are skipped, but an index of MAX_FOOD or more stops loading the
-				// rest of the file.
-				if( temp_int < 0 ) continue;
+				// Unknown names and blank lines are skipped, but an index of MAX_FOOD or more stops
+				// loading the rest of the file.
+				if( temp_int <= 0 ) continue;
 				if( temp_int >= MAX_FOOD){
 					Debug.Log("MAX_FOOD overflow... check please");
 					return;

@@ -505,7 +505,7 @@ namespace CookingTaskForce
 					for (; clm < cols.Length; clm++) {
 						int next = clm + 1;
 						Debug.Log("CHAIR " + cols.Length + " " + next);
-						if (next < cols.Length - 1) {
+						if (next < cols.Length) {
 							Debug.Log("IDX "+next);
 							if (cols[next].Length > 0) {
 								Debug.Log(cols[next]);

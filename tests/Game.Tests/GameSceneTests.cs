@@ -113,6 +113,7 @@ public class GameSceneTests
 	public void NormalStageGuestIsSeatedOrdersIsServedEatsAndPays()
 	{
 		SpriteManager sm = EnterGame(1);
+		Assert.Equal(new[] { "B", "Y" }, GameManager.Instance.stageData.chairs);   // the file's CHAIR line ends in its last colour
 		Assert.True(Popup("MissionNoti").activeSelf);
 		Assert.False(sm.enabled);
 		Popup("MissionNoti").GetComponent<PopUpMissionNotiScript>().PressOK();
@@ -287,6 +288,32 @@ public class GameSceneTests
 	static void Press(SpriteManager sm, string button)
 	{
 		Field<GameObject>(sm, button).GetComponent<tk2dButton>().Press();
+	}
+
+	/// <summary>A noisy, a wave-making and a question guest at the seat before the last each reach the last seat's guest.</summary>
+	[Fact]
+	public void TroublesomeGuestsAtTheSeatBeforeTheLastReachTheLastSeat()
+	{
+		SpriteManager sm = EnterGame(12);   // six chairs; the mission popup holds the clock at 0
+		System.Array table = Field<System.Array>(sm, "Table");
+		GuestInfo near = Guest(sm, 0), last = Guest(sm, 1);
+		foreach (var (id, process) in new[] { (4, "makeNoiseProcess"), (15, "makeWaveProcess"), (10, "setQuestionOrderProcess") }) {
+			typeof(SpriteManager).GetMethod("setSpriteAttr", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(sm, new object[] { id, near });
+			typeof(SpriteManager).GetMethod("setSpriteAttr", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(sm, new object[] { 1, last });
+			near.noiseStartTime = near.waveStartTime = -1;
+			last.state = CookingTaskForce.CTFGuest.States.READY_TO_ORDER;
+			last.gameObjectQuestion = new GameObject("question");
+			last.gameObjectQuestion.SetActive(false);
+			for (int seat = 4; seat < 6; seat++) {
+				object t = table.GetValue(seat);
+				t.GetType().GetField("empty").SetValue(t, false);
+				t.GetType().GetField("guestObjectIndex").SetValue(t, seat - 4);
+			}
+			typeof(SpriteManager).GetMethod(process, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(sm, null);
+			if (id == 10) Assert.True(last.gameObjectQuestion.activeSelf);
+			else Assert.Equal(last.max_health - (id == 4 ? near.make_noise : near.make_wave), last.health);
+		}
+		Assert.Empty(Engine.Exceptions);
 	}
 
 	[Fact]
