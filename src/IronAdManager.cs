@@ -16,7 +16,6 @@ public class IronAdManager : Singleton<IronAdManager> {
 
     void Awake () {
         IronSource.Agent.reportAppStarted();
-        IronSource.Agent.getOfferwallCredits();
         //Enable callbacks for the client side APIs
         IronSourceConfig.Instance.setClientSideCallbacks(true);        
         //The 'ShouldTrackNetworkState' enables the IronSource SDK to track network change state (TURN ON/OFF)
@@ -46,6 +45,7 @@ public class IronAdManager : Singleton<IronAdManager> {
         IronSourceEvents.onOfferwallAdCreditedEvent += OfferwallAdCreditedEvent;
         IronSourceEvents.onGetOfferwallCreditsFailedEvent += GetOfferwallCreditsFailedEvent;
         IronSourceEvents.onOfferwallAvailableEvent += OfferwallAvailableEvent;
+        IronSource.Agent.getOfferwallCredits();
     }
 
     void OnApplicationPause(bool isPaused)
@@ -116,7 +116,7 @@ public class IronAdManager : Singleton<IronAdManager> {
 
         if (IronSource.Agent.isOfferwallAvailable ()) {
             IronSource.Agent.showOfferwall ();
-            utcNow = updateNow;
+            utcNow = GameManager.Instance.UtcNow();
         } else {
             Debug.Log ("IronSource.Agent.isOfferwallAvailable - False");
         }
@@ -162,7 +162,7 @@ public class IronAdManager : Singleton<IronAdManager> {
 
     public void ShowInsufficientCurrency() {
         updateNow = GameManager.Instance.UtcNow();
-        if (updateNow.Minute != utcNow.Minute) {
+        if ((updateNow - utcNow).TotalMinutes >= 1) {
             ShowOfferwallButtonClicked();
         }
     }

@@ -649,6 +649,7 @@ public class MenuScene : MonoBehaviour
                     {
                         UserManager.Instance.heart_regen_starts_at += GameConfigManager.Instance.heartRegenInterval;
                     }
+                    heart_regen_time = heart_regen_time.AddSeconds(GameConfigManager.Instance.heartRegenInterval);
                 }
 
                 TimeSpan time_diff = heart_regen_time - now;

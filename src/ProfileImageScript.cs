@@ -18,6 +18,8 @@ public class ProfileImageScript : MonoBehaviour {
 		}
 	}
 	public void Init(string user_id, string url) {
+		// A download still running for an earlier user is dropped, so its picture never lands here.
+		StopAllCoroutines();
 		Texture2D	texture = Singleton<ProfileImageCache>.Instance.GetTexture(user_id);
 		if (null != texture) {
 			Init(texture);

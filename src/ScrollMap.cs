@@ -335,11 +335,14 @@ public class ScrollMap : MonoBehaviour
 
 		bool up = true;
 
-		GameObject go = NGUITools.AddChild(gameObject, FlighterPrefab);
-		go.transform.localPosition = new Vector3(200, up ? 180 : -145, 0);
+		while (true)
+		{
+			GameObject go = NGUITools.AddChild(gameObject, FlighterPrefab);
+			go.transform.localPosition = new Vector3(200, up ? 180 : -145, 0);
 
-		up = !up;
+			up = !up;
 
-		yield return new WaitForSeconds(UnityEngine.Random.Range(20, 30));
+			yield return new WaitForSeconds(UnityEngine.Random.Range(20, 30));
+		}
 	}
 }

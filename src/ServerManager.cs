@@ -158,12 +158,12 @@ public class ServerManager : Singleton<ServerManager>
 
     public void StartGameRequest(int[] items, int stageId, CommonComplete complete, CommonError error)
 	{
-		// This handler is appended after the caller's delegate, so it runs after the caller's code
-		// and leaves retry null once the start succeeds. Adding to the parameter affects only this
-		// call's copy of the delegate.
-		complete += (_) => {
+		// This handler is put before the caller's delegate, so retry is null once the start succeeds
+		// and a request the caller's code starts keeps its own retry. Changing the parameter affects
+		// only this call's copy of the delegate.
+		complete = (CommonComplete)((_) => {
 			retry = null;
-		};
+		}) + complete;
 		WWWForm form = new WWWForm();
 		form.AddField("ok",1);
 		// Repeating the key items[] sends the ids as an array field. An empty array sends only
@@ -178,9 +178,9 @@ public class ServerManager : Singleton<ServerManager>
 
 	public void StartGameRequest(string friendId, int[] items, int stageId, CommonComplete complete, CommonError error)
 	{
-		complete += (_) => {
+		complete = (CommonComplete)((_) => {
             retry = null;
-		};
+		}) + complete;
 		WWWForm form = new WWWForm();
 		form.AddField("ok", 1);
 		// A null or empty friend id leaves out the help_game_friend field entirely instead of

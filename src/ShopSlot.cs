@@ -28,6 +28,7 @@ public class ShopSlot : MonoBehaviour
 		this.index_ = index;
 		// The owned flag is recomputed on every Init.
 		this.ownItem = false;
+		this.ownButton.SetActive(false);
 		this.icon.spriteName = shop_item.spriteName;
 		this.icon.MakePixelPerfect();
 		this.limited.gameObject.SetActive(shop_item.limited);

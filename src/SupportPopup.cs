@@ -97,6 +97,7 @@ public class SupportPopup : BasePopup {
         else
         {
             menuScene_.MessageBox(errorMessage);
+            Destroy(webView.gameObject);
         }
     }
 

@@ -66,14 +66,14 @@ public class UpgradeSkillPopup : BasePopup {
 	}
 	
 	/// <summary>
-	/// Level is the skill's current level. At or above max_skill_level, both buttons are hidden,
-	/// and skill_level_ keeps its old text.
+	/// Level is the skill's current level. At or above max_skill_level, both buttons are hidden.
 	/// </summary>
 	private void SetLables(){
 		CharInfo char_info = Singleton<UserManager>.Instance.characters[charId];
 		byte level = (byte)char_info.skill_levels[skillIndex];
 		
 		if(level >= char_info.max_skill_level){
+			skill_level_.text = level.ToString() + "/" + char_info.max_skill_level.ToString();
 			labelMagicCapsule_.text = string.Empty;
 			labelGold_.text = string.Empty;
 			labelText_.text = GameManager.GetString(StringData.ID.kStringSkillMaxLevel);

@@ -801,7 +801,7 @@ public class UserManager : Singleton<UserManager> {
 			    }
 				else
 				{
-					if(Singleton<GameManager>.Instance.FBFriends[i].score < value){
+					if(Singleton<GameManager>.Instance.FBFriends[i].score < faceBookScore){
 						Singleton<GameManager>.Instance.FBFriends[i+1].score = Singleton<GameManager>.Instance.FBFriends[i].score;
 						Singleton<GameManager>.Instance.FBFriends[i+1].userId = Singleton<GameManager>.Instance.FBFriends[i].userId;
 						Singleton<GameManager>.Instance.FBFriends[i+1].nickName = Singleton<GameManager>.Instance.FBFriends[i].nickName;
@@ -848,9 +848,9 @@ public class UserManager : Singleton<UserManager> {
 
         var dict = Json.Deserialize(r.Text) as IDictionary;
         var personalScores = (List<object>)dict["data"];
-        // Only the first entry is read, taken as the player's own score; if it has no score, a
-        // zero stage score is posted.
-        var queueScore = (Dictionary<string, object>)personalScores[0];
+        // Only the first entry is read, taken as the player's own score; if there is none or it has
+        // no score, a zero stage score is posted.
+        var queueScore = personalScores.Count > 0 ? (Dictionary<string, object>)personalScores[0] : new Dictionary<string, object>();
         if (queueScore.ContainsKey("score"))
         {
             faceBookScore = int.Parse(string.Empty + queueScore["score"].ToString());

@@ -24,6 +24,7 @@ public class MonoBehaviour : Behaviour
     // ---- coroutines ----
     public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine, null);
     public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutines(this, c => routine != null && c.m_Routine == routine);
+    public void StopAllCoroutines() => Engine.StopCoroutines(this, c => true);
 
     // ---- delayed calls by name (game time) ----
     public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time);
