@@ -272,9 +272,8 @@ void PoliceAndFellow(int tableIndex){
 			//바로 옆만 체크
 			if(tableIndex >= 1)
 				seatCheck[tableIndex-1] = true;
-			// Uses MAX_SEAT-2 rather than MAX_SEAT-1 as the limit, so the right-neighbour check is
-			// skipped for the seat before the last one.
-			if(tableIndex < (MAX_SEAT-2))
+			// The right neighbour is checked up to the last seat.
+			if(tableIndex < (MAX_SEAT-1))
 				seatCheck[tableIndex+1] = true;
 		}else{
 			for(int i=0;i<MAX_SEAT;i++){
@@ -352,9 +351,8 @@ void MakeDirtyTable(int tableIndex){
 			makeEmoticon(tableIndex-1, _Emoti_Type.SMELL);
 	}
 		
-	// Uses the same MAX_SEAT-2 limit as PoliceAndFellow, so the seat before the last one never
-	// marks its right neighbour.
-	if(tableIndex < (MAX_SEAT-2) && Table[tableIndex+1].exist == true) {
+	// Uses the same MAX_SEAT-1 limit as PoliceAndFellow.
+	if(tableIndex < (MAX_SEAT-1) && Table[tableIndex+1].exist == true) {
 		SetTableColor(tableIndex+1, CookingTaskForce.ColorType.SMELL);
 		if(Table[tableIndex+1].empty == false && Guest_Sprite[Table[tableIndex+1].guestObjectIndex].make_smell == false ){
 			makeEmoticon(tableIndex+1, _Emoti_Type.SMELL);
@@ -436,8 +434,8 @@ bool EscapeDirtyTable(int table_index, int guest_index){
 			}
 		}
 		
-		// Same MAX_SEAT-2 limit as the other neighbour checks.
-		if(table_index < (MAX_SEAT-2)){
+		// Same MAX_SEAT-1 limit as the other neighbour checks.
+		if(table_index < (MAX_SEAT-1)){
 			int id = Table[table_index+1].guestObjectIndex;
 			if(Table[table_index+1].exist && !Table[table_index+1].empty && Guest_Sprite[id].make_smell){
 				return false;

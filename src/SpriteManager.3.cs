@@ -540,7 +540,7 @@ public partial class SpriteManager : MonoBehaviour {
         if( 1 <= num ) {
           noCleanEffect[num-1] = true;
         }
-        if( num < MAX_SEAT-2 ) {
+        if( num < MAX_SEAT-1 ) {
           noCleanEffect[num+1] = true;
         }
       }

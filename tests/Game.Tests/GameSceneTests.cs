@@ -290,27 +290,36 @@ public class GameSceneTests
 		Field<GameObject>(sm, button).GetComponent<tk2dButton>().Press();
 	}
 
-	/// <summary>A noisy, a wave-making and a question guest at the seat before the last each reach the last seat's guest.</summary>
+	static object Call(SpriteManager sm, string method, params object[] args) => typeof(SpriteManager).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(sm, args);
+
+	/// <summary>
+	/// Each troublesome guest at the seat before the last reaches the last seat: noise and waves hurt its guest, a question
+	/// hides its order, smell soils it and keeps it soiled; a smelly guest at the last seat keeps guests from the seat before.
+	/// </summary>
 	[Fact]
 	public void TroublesomeGuestsAtTheSeatBeforeTheLastReachTheLastSeat()
 	{
 		SpriteManager sm = EnterGame(12);   // six chairs; the mission popup holds the clock at 0
 		System.Array table = Field<System.Array>(sm, "Table");
 		GuestInfo near = Guest(sm, 0), last = Guest(sm, 1);
-		foreach (var (id, process) in new[] { (4, "makeNoiseProcess"), (15, "makeWaveProcess"), (10, "setQuestionOrderProcess") }) {
-			typeof(SpriteManager).GetMethod("setSpriteAttr", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(sm, new object[] { id, near });
-			typeof(SpriteManager).GetMethod("setSpriteAttr", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(sm, new object[] { 1, last });
+		void Seat(int seat, int guest) { object t = table.GetValue(seat); t.GetType().GetField("empty").SetValue(t, false); t.GetType().GetField("guestObjectIndex").SetValue(t, guest); }
+		foreach (var (id, process) in new[] { (4, "makeNoiseProcess"), (15, "makeWaveProcess"), (10, "setQuestionOrderProcess"), (8, "makeCleanTableProcess") }) {
+			Call(sm, "setSpriteAttr", id, near);
+			Call(sm, "setSpriteAttr", 1, last);
 			near.noiseStartTime = near.waveStartTime = -1;
 			last.state = CookingTaskForce.CTFGuest.States.READY_TO_ORDER;
 			last.gameObjectQuestion = new GameObject("question");
 			last.gameObjectQuestion.SetActive(false);
-			for (int seat = 4; seat < 6; seat++) {
-				object t = table.GetValue(seat);
-				t.GetType().GetField("empty").SetValue(t, false);
-				t.GetType().GetField("guestObjectIndex").SetValue(t, seat - 4);
+			Seat(4, 0);
+			Seat(5, 1);
+			if (id == 8) Call(sm, "MakeDirtyTable", 4);
+			Call(sm, process);
+			if (id == 8) {
+				Assert.True(Field<GameObject>(table.GetValue(5), "chair").transform.Find("dirty").gameObject.activeSelf);
+				Seat(5, 0);
+				Assert.False((bool)Call(sm, "EscapeDirtyTable", 4, 1));
 			}
-			typeof(SpriteManager).GetMethod(process, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(sm, null);
-			if (id == 10) Assert.True(last.gameObjectQuestion.activeSelf);
+			else if (id == 10) Assert.True(last.gameObjectQuestion.activeSelf);
 			else Assert.Equal(last.max_health - (id == 4 ? near.make_noise : near.make_wave), last.health);
 		}
 		Assert.Empty(Engine.Exceptions);
