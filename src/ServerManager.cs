@@ -386,8 +386,8 @@ public class ServerManager : Singleton<ServerManager>
 	IEnumerator RequestCoupon_ (string value, CommonComplete complete, CommonError error)
 	{
 		MenuScene.loading.SetActive (true);
-		// The coupon value is placed into the path as given.
-		string url = GameManager.Instance.kServerUrl + string.Format ("/users/{0}/coupons/{1}", UserManager.Instance.uid, value);
+		// The coupon value is escaped as one path segment.
+		string url = GameManager.Instance.kServerUrl + string.Format ("/users/{0}/coupons/{1}", UserManager.Instance.uid, Uri.EscapeDataString (value));
 		byte[] post_data = new byte[1];
 		WWW www = new WWW (url, post_data, UserManager.Instance.MakeHeaders ());
 		yield return www;
