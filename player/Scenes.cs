@@ -35,7 +35,7 @@ public static class Scenes
 		menu.transform.Find("Popup/TutorialPanel").gameObject.SetActive(false);
 		Transform prefabs = new GameObject("Prefabs").transform;
 		prefabs.gameObject.SetActive(false);
-		// Issue #8 (shops, gamble, characters, free gift, attendance, special store, top bar): the status bar, the shop
+		// Shops, gamble, characters, free gift, attendance, special store, top bar: the status bar, the shop
 		// grids' slots, the attendance grid's cells, the characters' art.
 		Place<UserInterface>(menu, "UserInterface");
 		for (int i = 0; i < 6; i++) {
@@ -50,7 +50,7 @@ public static class Scenes
 		}
 		for (int i = 0; i < 30; i++)
 			menu.transform.Find("Popup/AttendancePopup/Panel/Grid/Day" + i);
-		// Friends, gift box, unlock by friends (#9): the list populators with their row prefabs, the rows' grids.
+		// Friends, gift box, unlock by friends: the list populators with their row prefabs, the rows' grids.
 		Transform friends = menu.transform.Find("Popup/FriendsPopup");
 		Place<InfiniteListPopulator>(menu, "Popup/FriendsPopup/Panel/AppFriends/ScrollView").itemPrefab = Prefab<AppFriendSlot>(prefabs).transform;
 		Place<UITable>(menu, "Popup/FriendsPopup/Panel/AppFriends/ScrollView/Grid");
@@ -97,7 +97,7 @@ public static class Scenes
 			game.transform.Find("Ui/" + popup).gameObject.SetActive(false);
 	}
 
-	// Issue #15 (the game scene as its scene file holds it): the result popups' animation events, their buttons, the
+	// The game scene as its scene file holds it: the result popups' animation events, their buttons, the
 	// children the scene and the game's prefabs save hidden, the ranking-change, boast and message popups.
 	static void PlaceResultPopups(GameObject game, PopUpMissionSuccessScript success, RankingResultScript ranking, PopUpContinueScript goOn)
 	{
@@ -140,9 +140,8 @@ public static class Scenes
 			root.Find(path).gameObject.SetActive(false);
 	}
 
-	// Issue #10 (map and stage buttons, helper chef list, ranking and time-limit boards and results, menu tutorial): the
-	// map's stage-button prefab, backgrounds and scroll hook, the lists' populators with their row prefabs; (#15) the map's
-	// flier prefab.
+	// Map and stage buttons, helper chef list, ranking and time-limit boards and results, menu tutorial: the map's
+	// stage-button prefab, backgrounds and scroll hook, the lists' populators with their row prefabs; the map's flier prefab.
 	static void PlaceMapAndRankingLists(GameObject menu, Transform prefabs)
 	{
 		ScrollMap map = menu.transform.Find("MapScrollView").GetComponent<ScrollMap>();

@@ -4,7 +4,7 @@ using GameServer;
 using UnityEngine;
 using Xunit;
 
-/// Issue #8: the shops, the gamble, the characters, the free gift, the attendance, the special store and the top bar.
+/// The shops, the gamble, the characters, the free gift, the attendance, the special store and the top bar.
 public class ShopTests
 {
 	static MenuScene menu;

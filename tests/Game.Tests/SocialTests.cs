@@ -3,7 +3,7 @@ using GameServer;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue #9: friends, gift box, coupons, options, support pages, unlocking the next store.</summary>
+/// <summary>Friends, gift box, coupons, options, support pages, unlocking the next store.</summary>
 public class SocialTests
 {
 	/// <summary>Signs in as a player who has cleared the first map segment (no tutorial; the next store can be unlocked).</summary>

@@ -4,7 +4,7 @@ using GameServer;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue #10: the map, the helper chef and stage-ready popups, the ranking and time-limit boards and results, the tutorial.</summary>
+/// <summary>The map, the helper chef and stage-ready popups, the ranking and time-limit boards and results, the tutorial.</summary>
 public class StageTests
 {
 	/// <summary>Signs in as a user the server already holds, set up by `setup` (today's attendance taken, no gifts waiting).</summary>
