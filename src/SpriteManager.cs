@@ -51,7 +51,7 @@ public partial class SpriteManager : MonoBehaviour
 
     Food_Class[] Food_Sprite = new Food_Class[MAX_FOOD];        // 펼쳐져 있는 음식 정보
 
-    GameObject[] Touch_Prefab = new GameObject[56];
+    GameObject[] Touch_Prefab = new GameObject[MAX_TOUCH_OBJECT];
 	
 	#endregion
     
@@ -271,7 +271,7 @@ public partial class SpriteManager : MonoBehaviour
     int storeNum = 0;
     float cooking_speed;
 
-    bool[] loadFoodType = new bool[38];
+    bool[] loadFoodType = new bool[MAX_FOOD];
 
 	_Serve_State lastAction = _Serve_State.IDLE;
     int sameAction = 1;
@@ -284,135 +284,135 @@ public partial class SpriteManager : MonoBehaviour
 
     public Vector3 GetStorePos(_Cell_Type type)
     {
-        Vector3 vector = new Vector3(0f, 0f, 0f);
+        Vector3 pos = new Vector3(0f, 0f, 0f);
 
         switch(type)
         {
           case _Cell_Type.BACK:
-            vector = store_pos.transform.FindChild("back_pos").transform.position;
+            pos = store_pos.transform.FindChild("back_pos").transform.position;
             break;
           case _Cell_Type.BACK_DOWN:
-            vector = store_pos.transform.FindChild("back_down_pos").transform.position;
+            pos = store_pos.transform.FindChild("back_down_pos").transform.position;
             break;
           case _Cell_Type.BACK_MID:
-            vector = store_pos.transform.FindChild("back_mid_pos").transform.position;
+            pos = store_pos.transform.FindChild("back_mid_pos").transform.position;
             break;
           case _Cell_Type.CENTER_FOOD_LEFT:
-            vector = store_pos.transform.FindChild("center_food_left_pos").transform.position;
+            pos = store_pos.transform.FindChild("center_food_left_pos").transform.position;
             break;
           case _Cell_Type.CENTER_FOOD_RIGHT:
-            vector = store_pos.transform.FindChild("center_food_right_pos").transform.position;
+            pos = store_pos.transform.FindChild("center_food_right_pos").transform.position;
             break;
           case _Cell_Type.CENTER_TABLE:
-            vector = store_pos.transform.FindChild("center_table_pos").transform.position;
+            pos = store_pos.transform.FindChild("center_table_pos").transform.position;
             break;
           case _Cell_Type.CENTER_FOOD_READY:
-            vector = store_pos.transform.FindChild("center_table_ready_pos_1").transform.position;
+            pos = store_pos.transform.FindChild("center_table_ready_pos_1").transform.position;
             break;
           case _Cell_Type.CENTER_FOOD_READY_2:
-            vector = store_pos.transform.FindChild("center_table_ready_pos_2").transform.position;
+            pos = store_pos.transform.FindChild("center_table_ready_pos_2").transform.position;
             break;
           case _Cell_Type.FISH_CAKE_MAKER:
-            vector = store_pos.transform.FindChild("fish_cake_maker_pos").transform.position;
+            pos = store_pos.transform.FindChild("fish_cake_maker_pos").transform.position;
             break;
           case _Cell_Type.LEFTSIDE_COOK_LEFT:
-            vector = store_pos.transform.FindChild("leftside_cook_pos_1").transform.position;
+            pos = store_pos.transform.FindChild("leftside_cook_pos_1").transform.position;
             break;
           case _Cell_Type.LEFTSIDE_COOK_RIGHT:
-            vector = store_pos.transform.FindChild("leftside_cook_pos_2").transform.position;
+            pos = store_pos.transform.FindChild("leftside_cook_pos_2").transform.position;
             break;
           case _Cell_Type.LEFTSIDE_FOOD_TABLE_1:
-            vector = store_pos.transform.FindChild("leftside_food_table_pos_1").transform.position;
+            pos = store_pos.transform.FindChild("leftside_food_table_pos_1").transform.position;
             break;
           case _Cell_Type.LEFTSIDE_FOOD_TABLE_2:
-            vector = store_pos.transform.FindChild("leftside_food_table_pos_2").transform.position;
+            pos = store_pos.transform.FindChild("leftside_food_table_pos_2").transform.position;
             break;
           case _Cell_Type.LEFTSIDE_FOOD_TABLE_3:
-            vector = store_pos.transform.FindChild("leftside_food_table_pos_3").transform.position;
+            pos = store_pos.transform.FindChild("leftside_food_table_pos_3").transform.position;
             break;
           case _Cell_Type.PPOKI_MAKER:
-            vector = store_pos.transform.FindChild("ppoki_maker_pos").transform.position;
+            pos = store_pos.transform.FindChild("ppoki_maker_pos").transform.position;
             break;
           case _Cell_Type.RICE_MAKER:
-            vector = store_pos.transform.FindChild("rice_maker_pos").transform.position;
+            pos = store_pos.transform.FindChild("rice_maker_pos").transform.position;
             break;
           case _Cell_Type.RIGHTSIDE_COOK_LEFT:
-            vector = store_pos.transform.FindChild("rightside_cook_pos_1").transform.position;
+            pos = store_pos.transform.FindChild("rightside_cook_pos_1").transform.position;
             break;
           case _Cell_Type.RIGHTSIDE_COOK_RIGHT:
-            vector = store_pos.transform.FindChild("rightside_cook_pos_2").transform.position;
+            pos = store_pos.transform.FindChild("rightside_cook_pos_2").transform.position;
             break;
           case _Cell_Type.RIGHTSIDE_FOOD_TABLE_1:
-            vector = store_pos.transform.FindChild("rightside_food_table_pos_1").transform.position;
+            pos = store_pos.transform.FindChild("rightside_food_table_pos_1").transform.position;
             break;
           case _Cell_Type.RIGHTSIDE_FOOD_TABLE_2:
-            vector = store_pos.transform.FindChild("rightside_food_table_pos_2").transform.position;
+            pos = store_pos.transform.FindChild("rightside_food_table_pos_2").transform.position;
             break;
           case _Cell_Type.RIGHTSIDE_FOOD_TABLE_3:
-            vector = store_pos.transform.FindChild("rightside_food_table_pos_3").transform.position;
+            pos = store_pos.transform.FindChild("rightside_food_table_pos_3").transform.position;
             break;
           case _Cell_Type.CENTER_FOOD_BINGSU:
-            vector = store_pos.transform.FindChild("center_food_bingsu_pos").transform.position;
+            pos = store_pos.transform.FindChild("center_food_bingsu_pos").transform.position;
             break;
           case _Cell_Type.MIXER_1:
-            vector = store_pos.transform.FindChild("mixer_pos_1").transform.position;
+            pos = store_pos.transform.FindChild("mixer_pos_1").transform.position;
             break;
           case _Cell_Type.MIXER_2:
-            vector = store_pos.transform.FindChild("mixer_pos_2").transform.position;
+            pos = store_pos.transform.FindChild("mixer_pos_2").transform.position;
             break;
           case _Cell_Type.FRUIT_1:
-            vector = store_pos.transform.FindChild("fruit_pos_1").transform.position;
+            pos = store_pos.transform.FindChild("fruit_pos_1").transform.position;
             break;
           case _Cell_Type.FRUIT_2:
-            vector = store_pos.transform.FindChild("fruit_pos_2").transform.position;
+            pos = store_pos.transform.FindChild("fruit_pos_2").transform.position;
             break;
           case _Cell_Type.RED_BEANS:
-            vector = store_pos.transform.FindChild("red_beans_pos").transform.position;
+            pos = store_pos.transform.FindChild("red_beans_pos").transform.position;
             break;
           case _Cell_Type.RED_SAUCE:
-            vector = store_pos.transform.FindChild("red_sauce_pos").transform.position;
+            pos = store_pos.transform.FindChild("red_sauce_pos").transform.position;
             break;
           case _Cell_Type.BLUE_SAUCE:
-            vector = store_pos.transform.FindChild("blue_sauce_pos").transform.position;
+            pos = store_pos.transform.FindChild("blue_sauce_pos").transform.position;
             break;
           case _Cell_Type.MAGIC_SAUCE:
-            vector = store_pos.transform.FindChild("magic_sauce_pos").transform.position;
+            pos = store_pos.transform.FindChild("magic_sauce_pos").transform.position;
             break;
           case _Cell_Type.ICECREAM_MAKER:
-            vector = store_pos.transform.FindChild("icecream_maker_pos").transform.position;
+            pos = store_pos.transform.FindChild("icecream_maker_pos").transform.position;
             break;
           case _Cell_Type.COKE_MAKER:
-            vector = store_pos.transform.FindChild("coke_maker_pos").transform.position;
+            pos = store_pos.transform.FindChild("coke_maker_pos").transform.position;
             break;
           case _Cell_Type.SPRITE_MAKER:
-            vector = store_pos.transform.FindChild("sprite_maker_pos").transform.position;
+            pos = store_pos.transform.FindChild("sprite_maker_pos").transform.position;
             break;
           case _Cell_Type.HOTDOG_MAKER:
-            vector = store_pos.transform.FindChild("hotdog_maker_pos").transform.position;
+            pos = store_pos.transform.FindChild("hotdog_maker_pos").transform.position;
             break;
 		  case _Cell_Type.SKEWER_MAKER:
-            vector = store_pos.transform.FindChild("skewer_maker_pos").transform.position;
+            pos = store_pos.transform.FindChild("skewer_maker_pos").transform.position;
             break;
           case _Cell_Type.SERVICE_FOOD_MAKER:
-            vector = store_pos.transform.FindChild("service_food_maker_pos").transform.position;
+            pos = store_pos.transform.FindChild("service_food_maker_pos").transform.position;
             break;
           case _Cell_Type.TRASHBIN:
-            vector = store_pos.transform.FindChild("trashbin_pos").transform.position;
+            pos = store_pos.transform.FindChild("trashbin_pos").transform.position;
             break;
           case _Cell_Type.ALARM:
-            vector = store_pos.transform.FindChild("alarm_pos").transform.position;
+            pos = store_pos.transform.FindChild("alarm_pos").transform.position;
             break;
           case _Cell_Type.SIGN_BOARD:
-            vector = store_pos.transform.FindChild("sign_board_pos").transform.position;
+            pos = store_pos.transform.FindChild("sign_board_pos").transform.position;
             break;
           default:
             Debug.Log("undefinded var Error " + type.ToString()); 
             return Vector3.zero; // error
         }
 
-        vector.z += Map_Info.field_sprite_z + (vector.y / 100);
+        pos.z += Map_Info.field_sprite_z + (pos.y / 100);
     
-        return vector;
+        return pos;
     }
     #endregion
 
