@@ -162,8 +162,8 @@ bool NextGuest(int level){
 				// Both guests of a wave share the health of the left guest. This uses newIndex[0]
 				// even when guest1 was absent.
 				Guest_Sprite[newIndex[i]].health = Guest_Sprite[newIndex[0]].health;
-				Hp_control c = Guest_Sprite[newIndex[i]].gameObjectHp.GetComponent<Hp_control>();
-				c.setHP(Guest_Sprite[newIndex[i]].health, Guest_Sprite[newIndex[i]].max_health);
+				Hp_control hpControl = Guest_Sprite[newIndex[i]].gameObjectHp.GetComponent<Hp_control>();
+				hpControl.setHP(Guest_Sprite[newIndex[i]].health, Guest_Sprite[newIndex[i]].max_health);
 				
 			}
 			
@@ -263,8 +263,7 @@ bool NextGuest(int level){
 void PoliceAndFellow(int tableIndex){
 	
 	
-	// Fixed at 6 entries, so MAX_SEAT must not exceed 6.
-	bool[] seatCheck = new bool[6];
+	bool[] seatCheck = new bool[MAX_SEAT];
 	int id = Table[tableIndex].guestObjectIndex;
 	if(Guest_Sprite[id].makeQuestion){
 		bool policeOn = false;
@@ -307,19 +306,19 @@ void PoliceAndFellow(int tableIndex){
 			}
 		}
 	}else if(Guest_Sprite[id].guestId == 6){
-		bool drunkManOn = false;
+		bool fellowOn = false;
 		for(int i=0;i<MAX_SEAT;i++){
 			if(Table[i].exist && Table[i].empty == false){
 				// When police arrive, reactions only happen if some questionable guest is seated.
 				// That guest shows FEAR and the others show POLICE.
 				if(Guest_Sprite[Table[i].guestObjectIndex].makeQuestion) {
-					drunkManOn = true;
+					fellowOn = true;
 					break;
 				}
 			}
 		}
 		
-		if(drunkManOn){
+		if(fellowOn){
 			for(int i=0;i<MAX_SEAT;i++){
 				if(Table[i].exist && Table[i].empty == false){
 					if(i != tableIndex && Guest_Sprite[Table[i].guestObjectIndex].guestId != 3 && Guest_Sprite[Table[i].guestObjectIndex].guestId != 17 && Guest_Sprite[Table[i].guestObjectIndex].guestId !=6){
@@ -368,13 +367,13 @@ void MakeDirtyTable(int tableIndex){
 /// </summary>
 void OnCompleteGuestMoving(int param){
 	
-	int index = param/100;
+	int tableIndex = param/100;
 	int guestIndex = param%100;
 	
 	Singleton<SoundManager>.Instance.PlaySound(SoundData.ID.kSoundSit, false);
 	
 	// The table takes the guest's colour, which SearchSeatAndGiveTable later matches against.
-	Table[index].color = Guest_Sprite[guestIndex].color;
+	Table[tableIndex].color = Guest_Sprite[guestIndex].color;
 	Guest_Sprite[guestIndex].SetState(CookingTaskForce.CTFGuest.States.THINK_ORDER);
 	Guest_Sprite[guestIndex].AddHealth(ENERGY_UP, false);
 	// Clears the flag set in GiveTableToGuest. With a pair, the first guest to arrive already
@@ -382,7 +381,7 @@ void OnCompleteGuestMoving(int param){
 	iTweenGuestMoving = false;
 	
 	if(Guest_Sprite[guestIndex].make_smell){
-		MakeDirtyTable(index);
+		MakeDirtyTable(tableIndex);
 	}
 	
 	if(Guest_Sprite[guestIndex].makeQuestion || Guest_Sprite[guestIndex].guestId == 6){
@@ -390,7 +389,7 @@ void OnCompleteGuestMoving(int param){
 			showTutorialArrowOnceAndDestroy(_Cell_Type.ALARM, alarmButton.transform.position.x, alarmButton.transform.position.y);
 		}
 		
-		PoliceAndFellow(index);
+		PoliceAndFellow(tableIndex);
 		
 	}else if(Guest_Sprite[guestIndex].guestId != 3){
 		bool fearOn = false;
@@ -399,7 +398,7 @@ void OnCompleteGuestMoving(int param){
 				if(Guest_Sprite[Table[i].guestObjectIndex].makeQuestion){
 					//police 결정이 Location 옆옆옆 자리 같은 다른 조건에 해당하는지 체크 
 					if(Guest_Sprite[Table[i].guestObjectIndex].makeQuestionOnlyTwo == false ||
-						Mathf.Abs(index - i) == 1){
+						Mathf.Abs(tableIndex - i) == 1){
 						fearOn = true;
 						break;
 					}
@@ -409,7 +408,7 @@ void OnCompleteGuestMoving(int param){
 		}
 		
 		if(fearOn)
-			makeEmoticon(index, _Emoti_Type.FEAR);
+			makeEmoticon(tableIndex, _Emoti_Type.FEAR);
 	}
 	
 	
@@ -452,11 +451,10 @@ bool EscapeDirtyTable(int table_index, int guest_index){
 void GiveTableToGuest(int tableIndex, int guestIndex){
 	
 	// The callback decodes this packed value. guestIndex must stay below 100.
-	int index = tableIndex*100 + guestIndex;
+	int tableAndGuest = tableIndex*100 + guestIndex;
 	Vector3 InPos = Vector3.zero;
-	// Table cells start at Cell_Pos[2].
-	InPos.x = Cell_Pos[2+tableIndex].center_x;
-	InPos.y = Cell_Pos[2+tableIndex].center_y;
+	InPos.x = Cell_Pos[(int)_Cell_Type.SEAT_1+tableIndex].center_x;
+	InPos.y = Cell_Pos[(int)_Cell_Type.SEAT_1+tableIndex].center_y;
 	InPos.z = Map_Info.field_sprite_z + InPos.y/100f;		
 	Guest_Sprite[guestIndex].pos = InPos;
 	Guest_Sprite[guestIndex].state = CookingTaskForce.CTFGuest.States.WALK;
@@ -472,7 +470,7 @@ void GiveTableToGuest(int tableIndex, int guestIndex){
 		Destroy(Guest_Sprite[guestIndex].gameObjectSpeechBubble);
 	}
 	iTweenGuestMoving = true;
-	iTween.MoveTo(Guest_Sprite[guestIndex].gameObject, iTween.Hash ("x", InPos.x, "y",	InPos.y, "z", InPos.z, "speed", 40, "easetype", iTween.EaseType.linear, "oncompletetarget", gameObject, "oncomplete", "OnCompleteGuestMoving", "oncompleteparams", index));
+	iTween.MoveTo(Guest_Sprite[guestIndex].gameObject, iTween.Hash ("x", InPos.x, "y",	InPos.y, "z", InPos.z, "speed", 40, "easetype", iTween.EaseType.linear, "oncompletetarget", gameObject, "oncomplete", "OnCompleteGuestMoving", "oncompleteparams", tableAndGuest));
 
 	
 	// A guest with noise never schedules a wave as well, because noise is checked first.
