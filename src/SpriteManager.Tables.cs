@@ -10,13 +10,11 @@ public partial class SpriteManager : MonoBehaviour {
     if (color == CookingTaskForce.ColorType.SMELL){
       Table[index].chair.GetComponent<Anim_Item>().SetClip("chair_smell");
       Table[index].tableColor.GetComponent<Anim_Item>().SetClip("desk_smell");
-      GameObject dirty = Table[index].chair.transform.FindChild("dirty").gameObject;
-      dirty.SetActive(true);
+      Table[index].chair.transform.FindChild("dirty").gameObject.SetActive(true);
     } else {
       Table[index].chair.GetComponent<Anim_Item>().SetClip("chair");
       Table[index].tableColor.GetComponent<Anim_Item>().SetClip("desk");
-      GameObject dirty = Table[index].chair.transform.FindChild("dirty").gameObject;
-      dirty.SetActive(false);
+      Table[index].chair.transform.FindChild("dirty").gameObject.SetActive(false);
     }
   }
 
@@ -55,18 +53,18 @@ public partial class SpriteManager : MonoBehaviour {
 
       Table[i].trashEmpty = true;
 
-      // The table cells begin at Cell_Pos index 8 and the chairs at index 2. The tap box is wider
+      // The table cells begin at TABLE_1 and the chairs at SEAT_1. The tap box is wider
       // than the cell (5 units to the left, 8 units wider in total) so near-misses still count.
-      Table[i].sx = Cell_Pos[8+ i].sx-5;
-      Table[i].sy = Cell_Pos[8+ i].sy-1;
-      Table[i].width = Cell_Pos[8+ i].width+8;
-      Table[i].height = Cell_Pos[8+ i].height+2;
+      Table[i].sx = Cell_Pos[(int)_Cell_Type.TABLE_1+ i].sx-5;
+      Table[i].sy = Cell_Pos[(int)_Cell_Type.TABLE_1+ i].sy-1;
+      Table[i].width = Cell_Pos[(int)_Cell_Type.TABLE_1+ i].width+8;
+      Table[i].height = Cell_Pos[(int)_Cell_Type.TABLE_1+ i].height+2;
 
-      Table[i].center_x = Cell_Pos[8+ i].center_x;
-      Table[i].center_y = Cell_Pos[8+ i].center_y;
+      Table[i].center_x = Cell_Pos[(int)_Cell_Type.TABLE_1+ i].center_x;
+      Table[i].center_y = Cell_Pos[(int)_Cell_Type.TABLE_1+ i].center_y;
 
-      Table[i].serve_x = Cell_Pos[8+ i].center_x+5;
-      Table[i].serve_y = Cell_Pos[8+ i].center_y-3;
+      Table[i].serve_x = Cell_Pos[(int)_Cell_Type.TABLE_1+ i].center_x+5;
+      Table[i].serve_y = Cell_Pos[(int)_Cell_Type.TABLE_1+ i].center_y-3;
 
       // Serve points are kept at or above LOW_SERVE_Y so that the path planner's rows stay
       // reachable.
@@ -103,9 +101,9 @@ public partial class SpriteManager : MonoBehaviour {
       Table[i].check.SetActive(false);
 
       // Chair
-      table_pos.x = Cell_Pos[2+ i].center_x;
-      table_pos.y = Cell_Pos[2+ i].center_y;
-      table_pos.z = Map_Info.field_sprite_z +1 + Cell_Pos[2+ i].center_y/100 +  0.1f;
+      table_pos.x = Cell_Pos[(int)_Cell_Type.SEAT_1+ i].center_x;
+      table_pos.y = Cell_Pos[(int)_Cell_Type.SEAT_1+ i].center_y;
+      table_pos.z = Map_Info.field_sprite_z +1 + Cell_Pos[(int)_Cell_Type.SEAT_1+ i].center_y/100 +  0.1f;
 
       if( Table[i].chair ) {
         // Erase Previous Data
@@ -175,11 +173,11 @@ public partial class SpriteManager : MonoBehaviour {
           // wins if both hands qualify. The check mark below is also taken from the switched
           // index.
           if( Serve_Sprite.food[FIRST_HAND] == _Food_Type.HOTDOG || Serve_Sprite.food[SECOND_HAND] == _Food_Type.HOTDOG ) {
-            i = 44;
+            i = (int)_Cell_Type.RED_SAUCE;
           } else if( Serve_Sprite.food[FIRST_HAND] == _Food_Type.SKEWER || Serve_Sprite.food[SECOND_HAND] == _Food_Type.SKEWER ) {
-            i = 45;
+            i = (int)_Cell_Type.BLUE_SAUCE;
           } else if( Serve_Sprite.food[FIRST_HAND] == _Food_Type.BINGSU || Serve_Sprite.food[SECOND_HAND] == _Food_Type.BINGSU ) {
-            i = 43;
+            i = (int)_Cell_Type.RED_BEANS;
           }
         }
 
@@ -191,8 +189,7 @@ public partial class SpriteManager : MonoBehaviour {
 
         // Touch Object Effect
         if( Touch_Object[i].touchSprite) {
-          Vector3 originScale = new Vector3(1, 1, 1);
-          Touch_Object[i].touchSprite.transform.localScale = originScale;
+          Touch_Object[i].touchSprite.transform.localScale = new Vector3(1, 1, 1);
           iTween.ScaleFrom(Touch_Object[i].touchSprite, new Vector3(1.2f, 1.2f, 1), 0.5f);
         }
         
@@ -433,47 +430,47 @@ public partial class SpriteManager : MonoBehaviour {
   }
 
   private void makeNoiseProcess() {
-    for( int num=0 ; num<MAX_SEAT ; num++ ) {
+    for( int seat=0 ; seat<MAX_SEAT ; seat++ ) {
       // A noisy guest only acts once its noiseStartTime has passed, and each action pushes the
       // next one MAKE_NOISE_INTERVAL later.
-      if( Table[num].exist && !Table[num].empty && 0 < Guest_Sprite[Table[num].guestObjectIndex].make_noise  && Guest_Sprite[Table[num].guestObjectIndex].noiseStartTime < currentTime ) {
-        Guest_Sprite[Table[num].guestObjectIndex].noiseStartTime = currentTime + Game_Info.MAKE_NOISE_INTERVAL;
-        Guest_Sprite[Table[num].guestObjectIndex].PlaySpecialAction();
+      if( Table[seat].exist && !Table[seat].empty && 0 < Guest_Sprite[Table[seat].guestObjectIndex].make_noise  && Guest_Sprite[Table[seat].guestObjectIndex].noiseStartTime < currentTime ) {
+        Guest_Sprite[Table[seat].guestObjectIndex].noiseStartTime = currentTime + Game_Info.MAKE_NOISE_INTERVAL;
+        Guest_Sprite[Table[seat].guestObjectIndex].PlaySpecialAction();
 
-        if( Guest_Sprite[Table[num].guestObjectIndex].guestId == 4 ) {
+        if( Guest_Sprite[Table[seat].guestObjectIndex].guestId == 4 ) {
           Singleton<SoundManager>.Instance.Play(SoundId.HONGDAE);
-        } else if( Guest_Sprite[Table[num].guestObjectIndex].guestId == 14 ) {
+        } else if( Guest_Sprite[Table[seat].guestObjectIndex].guestId == 14 ) {
           Singleton<SoundManager>.Instance.PlaySound(SoundData.ID.kVoiceRichGirlMSpecial);
         }
 
         bool makeVibration = false;
         // Only the seats directly left and right are hurt, and guests with immun_noise are
         // skipped. The damage equals the noisy guest's make_noise value.
-        if( 1 <= num ) {
-          int tempIndex = Table[num-1].guestObjectIndex;
-          if( Table[num-1].exist && !Table[num-1].empty && !Guest_Sprite[tempIndex].immun_noise ) {
-            Guest_Sprite[tempIndex].AddHealth( -Guest_Sprite[Table[num].guestObjectIndex].make_noise, true );
-            makeEmoticon( num-1, _Emoti_Type.ANGRY );
+        if( 1 <= seat ) {
+          int neighbourGuest = Table[seat-1].guestObjectIndex;
+          if( Table[seat-1].exist && !Table[seat-1].empty && !Guest_Sprite[neighbourGuest].immun_noise ) {
+            Guest_Sprite[neighbourGuest].AddHealth( -Guest_Sprite[Table[seat].guestObjectIndex].make_noise, true );
+            makeEmoticon( seat-1, _Emoti_Type.ANGRY );
             makeVibration = true;
 
             // The surprise bounce only plays while the neighbour still has more than 3 health
             // after the hit.
-            if( 3 < Guest_Sprite[tempIndex].health ) {
-              makeSurpriseAction(tempIndex);
+            if( 3 < Guest_Sprite[neighbourGuest].health ) {
+              makeSurpriseAction(neighbourGuest);
             }
           }
         }
 
         // The right neighbour is checked up to the last seat.
-        if( num < MAX_SEAT-1 ) {
-          int tempIndex = Table[num+1].guestObjectIndex;
-          if( Table[num+1].exist && !Table[num+1].empty && !Guest_Sprite[tempIndex].immun_noise ) {
-            Guest_Sprite[tempIndex].AddHealth( -Guest_Sprite[Table[num].guestObjectIndex].make_noise, true );
-            makeEmoticon( num+1, _Emoti_Type.ANGRY );
+        if( seat < MAX_SEAT-1 ) {
+          int neighbourGuest = Table[seat+1].guestObjectIndex;
+          if( Table[seat+1].exist && !Table[seat+1].empty && !Guest_Sprite[neighbourGuest].immun_noise ) {
+            Guest_Sprite[neighbourGuest].AddHealth( -Guest_Sprite[Table[seat].guestObjectIndex].make_noise, true );
+            makeEmoticon( seat+1, _Emoti_Type.ANGRY );
             makeVibration = true;
 
-            if( 3 < Guest_Sprite[tempIndex].health ) {
-              makeSurpriseAction(tempIndex);
+            if( 3 < Guest_Sprite[neighbourGuest].health ) {
+              makeSurpriseAction(neighbourGuest);
             }
           }
         }
@@ -486,38 +483,38 @@ public partial class SpriteManager : MonoBehaviour {
   }
 
   private void makeWaveProcess() {
-    for( int num=0 ; num<MAX_SEAT ; num++ ) {
-      if( Table[num].exist && !Table[num].empty && 0 < Guest_Sprite[Table[num].guestObjectIndex].make_wave && Guest_Sprite[Table[num].guestObjectIndex].waveStartTime < currentTime ) {
-        Guest_Sprite[Table[num].guestObjectIndex].waveStartTime = currentTime + Game_Info.MAKE_WAVE_INTERVAL;
-        Guest_Sprite[Table[num].guestObjectIndex].PlaySpecialAction();
-        if( Guest_Sprite[Table[num].guestObjectIndex].guestId == 15 ) {
+    for( int seat=0 ; seat<MAX_SEAT ; seat++ ) {
+      if( Table[seat].exist && !Table[seat].empty && 0 < Guest_Sprite[Table[seat].guestObjectIndex].make_wave && Guest_Sprite[Table[seat].guestObjectIndex].waveStartTime < currentTime ) {
+        Guest_Sprite[Table[seat].guestObjectIndex].waveStartTime = currentTime + Game_Info.MAKE_WAVE_INTERVAL;
+        Guest_Sprite[Table[seat].guestObjectIndex].PlaySpecialAction();
+        if( Guest_Sprite[Table[seat].guestObjectIndex].guestId == 15 ) {
           Singleton<SoundManager>.Instance.PlaySound(SoundData.ID.kVoiceDrunkenManSpecial);
         }
 
         bool makeVibration = false;
-        if( 1 <= num ) {
-          int tempIndex = Table[num-1].guestObjectIndex;
-          if( Table[num-1].exist && !Table[num-1].empty && !Guest_Sprite[tempIndex].immun_wave ) {
-            Guest_Sprite[tempIndex].AddHealth( -Guest_Sprite[Table[num].guestObjectIndex].make_wave, true );
-            makeEmoticon( num-1, _Emoti_Type.ANGRY );
+        if( 1 <= seat ) {
+          int neighbourGuest = Table[seat-1].guestObjectIndex;
+          if( Table[seat-1].exist && !Table[seat-1].empty && !Guest_Sprite[neighbourGuest].immun_wave ) {
+            Guest_Sprite[neighbourGuest].AddHealth( -Guest_Sprite[Table[seat].guestObjectIndex].make_wave, true );
+            makeEmoticon( seat-1, _Emoti_Type.ANGRY );
             makeVibration = true;
 
-            if( 3 < Guest_Sprite[tempIndex].health ) {
-              makeSurpriseAction(tempIndex);
+            if( 3 < Guest_Sprite[neighbourGuest].health ) {
+              makeSurpriseAction(neighbourGuest);
             }
           }
         }
 
         // This uses the same neighbour range as the noise process.
-        if( num < MAX_SEAT-1 ) {
-          int tempIndex = Table[num+1].guestObjectIndex;
-          if( Table[num+1].exist && !Table[num+1].empty && !Guest_Sprite[tempIndex].immun_wave ) {
-            Guest_Sprite[tempIndex].AddHealth( -Guest_Sprite[Table[num].guestObjectIndex].make_wave, true );
-            makeEmoticon( num+1, _Emoti_Type.ANGRY );
+        if( seat < MAX_SEAT-1 ) {
+          int neighbourGuest = Table[seat+1].guestObjectIndex;
+          if( Table[seat+1].exist && !Table[seat+1].empty && !Guest_Sprite[neighbourGuest].immun_wave ) {
+            Guest_Sprite[neighbourGuest].AddHealth( -Guest_Sprite[Table[seat].guestObjectIndex].make_wave, true );
+            makeEmoticon( seat+1, _Emoti_Type.ANGRY );
             makeVibration = true;
 
-            if( 3 < Guest_Sprite[tempIndex].health ) {
-              makeSurpriseAction(tempIndex);
+            if( 3 < Guest_Sprite[neighbourGuest].health ) {
+              makeSurpriseAction(neighbourGuest);
             }
           }
         }
@@ -529,27 +526,26 @@ public partial class SpriteManager : MonoBehaviour {
   }
 
   private void makeCleanTableProcess() {
-    // The flags are fixed at 6 entries and indexed by seat number, so MAX_SEAT must not be more
-    // than 6.
-    bool[] noCleanEffect = new bool[6];
-    for( int num=0 ; num<MAX_SEAT ; num++ ) {
+    // The flags are indexed by seat number.
+    bool[] noCleanEffect = new bool[MAX_SEAT];
+    for( int seat=0 ; seat<MAX_SEAT ; seat++ ) {
       // A smelly guest blocks cleaning on its own seat and on its neighbours. Every other existing
       // table is reset to colour B, which also clears the smell sprites.
-      if( Table[num].exist && !Table[num].empty && Guest_Sprite[Table[num].guestObjectIndex].make_smell ) {
-        noCleanEffect[num] = true;
-        if( 1 <= num ) {
-          noCleanEffect[num-1] = true;
+      if( Table[seat].exist && !Table[seat].empty && Guest_Sprite[Table[seat].guestObjectIndex].make_smell ) {
+        noCleanEffect[seat] = true;
+        if( 1 <= seat ) {
+          noCleanEffect[seat-1] = true;
         }
-        if( num < MAX_SEAT-1 ) {
-          noCleanEffect[num+1] = true;
+        if( seat < MAX_SEAT-1 ) {
+          noCleanEffect[seat+1] = true;
         }
       }
     }
 
-    for( int num=0 ; num<MAX_SEAT ; num++ ) {
-      if( Table[num].exist ) {
-        if( !noCleanEffect[num] ) {
-          SetTableColor(num, CookingTaskForce.ColorType.B);
+    for( int seat=0 ; seat<MAX_SEAT ; seat++ ) {
+      if( Table[seat].exist ) {
+        if( !noCleanEffect[seat] ) {
+          SetTableColor(seat, CookingTaskForce.ColorType.B);
         }
       }
     }
@@ -611,9 +607,9 @@ public partial class SpriteManager : MonoBehaviour {
         continue;
       }
 
-      // The food id is moved forward by the random index modulo 32. For example, food 30 plus
-      // index 5 gives 3.
-      random_food = (_Food_Type)(((int)random_food + Singleton<GameManager>.Instance.game_random_index)%32);
+      // The food id is moved forward by the random index modulo MAX_EATABLE_FOOD (32). For
+      // example, food 30 plus index 5 gives 3.
+      random_food = (_Food_Type)(((int)random_food + Singleton<GameManager>.Instance.game_random_index)%(int)_Food_Type.MAX_EATABLE_FOOD);
       // The loop only ends on a food that has a sprite, that is different from the input food, and
       // that is on the orderable list. If no such food is ever reached, it never returns.
       if( null != Food_Sprite[(int)random_food].food ) {
@@ -650,13 +646,12 @@ public partial class SpriteManager : MonoBehaviour {
 
         // 빠른 매직빵빵 게이지 차지.
         if( initMagicSauceTime ) {
-          if( Touch_Object[46].foodReady ) {
-            Touch_Object[46].foodReady = false;
+          if( Touch_Object[(int)_Cell_Type.MAGIC_SAUCE].foodReady ) {
+            Touch_Object[(int)_Cell_Type.MAGIC_SAUCE].foodReady = false;
           } else if( addFastMagicSause == 0 && addOneTimeMagicSauce > 0 ) {
             addOneTimeMagicSauce = 0;
 
-            GameObject ready = Touch_Object[46].touchSprite.transform.FindChild("one_time_magic_sauce").gameObject;
-            ready.SetActive(false);
+            Touch_Object[(int)_Cell_Type.MAGIC_SAUCE].touchSprite.transform.FindChild("one_time_magic_sauce").gameObject.SetActive(false);
           }
         }
 
