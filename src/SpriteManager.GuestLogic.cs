@@ -37,8 +37,8 @@ public partial class SpriteManager : MonoBehaviour
     /// </summary>
     void setQuestionOrderProcess()
     {
-        // One flag per seat. It has six entries, so this only holds while MAX_SEAT is at most 6.
-        bool[] near6Guest = new bool[6] { false, false, false, false, false, false };
+        // One flag per seat.
+        bool[] nearQuestionGuest = new bool[MAX_SEAT];
         bool foundGuest = false;
         for (int i=0;i<MAX_SEAT;++i) {
             if (Table[i].exist == false || Table[i].empty) {
@@ -48,13 +48,13 @@ public partial class SpriteManager : MonoBehaviour
                 if (Guest_Sprite[Table[i].guestObjectIndex].makeQuestionOnlyTwo) {
                     // The left neighbour is marked only when it exists, so seat 0 is skipped.
                     if (i >= 1)
-                        near6Guest[i - 1] = true;
+                        nearQuestionGuest[i - 1] = true;
                     // The right neighbour is marked only when it exists, so the last seat is skipped.
                     if (i < MAX_SEAT - 1)
-                        near6Guest[i+1] = true;
+                        nearQuestionGuest[i+1] = true;
                 } else {
                     for (int j = 0; j < MAX_SEAT;++j) {
-                        near6Guest[j] = true;
+                        nearQuestionGuest[j] = true;
                     }
                 }
                 foundGuest = true;
@@ -80,7 +80,7 @@ public partial class SpriteManager : MonoBehaviour
                 // still waiting to order are changed.
                 if (Guest_Sprite[Table[i].guestObjectIndex].makeQuestion == false
                         && Guest_Sprite[Table[i].guestObjectIndex].state == CookingTaskForce.CTFGuest.States.READY_TO_ORDER) {
-                    if (near6Guest[i]) {
+                    if (nearQuestionGuest[i]) {
                         // These guestIds are immune and keep their order bubble even when they sit
                         // next to a question guest.
                         if(Guest_Sprite[Table[i].guestObjectIndex].guestId == 3 ||
@@ -176,8 +176,7 @@ public partial class SpriteManager : MonoBehaviour
 				}
 			}
 			
-            int guestId = targetSprite.guestId;
-			switch (guestId) {
+			switch (targetSprite.guestId) {
 			// While waiting to order, this guest gives up after more than 3 s: it goes back to
 			// THINK_ORDER, its bubbles are destroyed, and its timer starts again at zero.
 			case 20://Mrs.UnFriendly 짜증귀신
@@ -246,8 +245,7 @@ public partial class SpriteManager : MonoBehaviour
         Vector3 newPos = new Vector3(0, 4f, -0.02f);
         newPos += Sprite.gameObject.transform.position;
         GameObject go = Instantiate(life_up, newPos, Quaternion.identity) as GameObject;
-        Anim_Item anim = go.GetComponent<Anim_Item>();
-        anim.SetClipOnceAndDestroy("life_up_once");
+        go.GetComponent<Anim_Item>().SetClipOnceAndDestroy("life_up_once");
         // ScaleFrom starts the effect at 3x size and shrinks it to the prefab's scale over 3 s.
         iTween.ScaleFrom(go, new Vector3(3f, 3f, 1f), 3f);
     }
@@ -256,8 +254,7 @@ public partial class SpriteManager : MonoBehaviour
         Vector3 newPos = new Vector3(0, 0, -0.02f);
         newPos += Sprite.touchSprite.transform.position;
         GameObject go = Instantiate(life_up, newPos, Quaternion.identity) as GameObject;
-        Anim_Item anim = go.GetComponent<Anim_Item>();
-        anim.SetClipOnceAndDestroy("booster_effect");
+        go.GetComponent<Anim_Item>().SetClipOnceAndDestroy("booster_effect");
 
         iTween.ScaleFrom(go, new Vector3(3f, 3f, 1f), 3f);
     }
@@ -321,7 +318,7 @@ public partial class SpriteManager : MonoBehaviour
         if (Singleton<GameManager>.Instance.friend_char_info != null) {
             cooking_speed += Singleton<GameManager>.Instance.friend_char_info.cooking_speed;
         }
-        Serve_Sprite.grandmaHelpMakingTime = (float)cooking_speed * 0.01f;
+        Serve_Sprite.grandmaHelpMakingTime = cooking_speed * 0.01f;
         addMagicSauseHelp = characterInfo.magic_sause_chance;
         addServiceFoodHelp = characterInfo.service_food;
         addGuestEnergyHelp = characterInfo.enery_up_chance;
@@ -454,8 +451,7 @@ public partial class SpriteManager : MonoBehaviour
             DestroyObject(Serve_Sprite.gameObjectGrandma);
         }
         Serve_Sprite.gameObjectGrandma = Instantiate(chef_grandma, setPos, Quaternion.identity) as GameObject;
-        Anim_Item grandmaAnimItem = Serve_Sprite.gameObjectGrandma.GetComponent<Anim_Item>();
-        grandmaAnimItem.SetClip("idle");
+        Serve_Sprite.gameObjectGrandma.GetComponent<Anim_Item>().SetClip("idle");
 
         if (Serve_Sprite.gameObjectGrandmaEffect) {
             DestroyObject(Serve_Sprite.gameObjectGrandmaEffect);
@@ -561,8 +557,7 @@ public partial class SpriteManager : MonoBehaviour
                 helpMakingTime = 0.5f;
                 MakeTouchObject(_Cell_Type.MAGIC_SAUCE, _Food_Type.MAGIC_SAUCE, _Cooking_Type.BENDING_MACHINE, "Food_Data/System/magic_sauce", _Timer_Type.NORMAL_TYPE);
                 if (addOneTimeMagicSauce == 0) {
-                    GameObject grinderObject = Touch_Object[(int)_Cell_Type.MAGIC_SAUCE].touchSprite.transform.FindChild("one_time_magic_sauce").gameObject;
-                    grinderObject.SetActive(false);
+                    Touch_Object[(int)_Cell_Type.MAGIC_SAUCE].touchSprite.transform.FindChild("one_time_magic_sauce").gameObject.SetActive(false);
                 }
 
             }
@@ -572,8 +567,7 @@ public partial class SpriteManager : MonoBehaviour
         MakeTouchObject(_Cell_Type.TRASHBIN, _Food_Type.NONE_FOOD, _Cooking_Type.NONE, "Store_Data/System/trashbin", _Timer_Type.NORMAL_TYPE);
         // The grinder is shown only when the one-time trashbin booster is active.
         if (addOneTimeTrashbin == 0) {
-            GameObject grinderObject = Touch_Object[(int)_Cell_Type.TRASHBIN].touchSprite.transform.FindChild("grinder").gameObject;
-            grinderObject.SetActive(false);
+            Touch_Object[(int)_Cell_Type.TRASHBIN].touchSprite.transform.FindChild("grinder").gameObject.SetActive(false);
         }
 
         MakeTouchObject(_Cell_Type.CENTER_FOOD_READY, _Food_Type.SOONDAE, _Cooking_Type.NOTHING, "Store_Data/System/center_table_ready", _Timer_Type.NORMAL_TYPE);
