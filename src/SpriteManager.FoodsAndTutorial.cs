@@ -27,8 +27,7 @@ public partial class SpriteManager : MonoBehaviour
 
     private void setFoodVar()
     {
-        // The bound of 38 is a fixed count of food type values iterated here.
-        for (int i = 0; i < 38; i++)
+        for (int i = 0; i < MAX_FOOD; i++)
         {
             // The shop filters run before the forced-load step, so a skipped type keeps its old
             // Food_Sprite data. Drinks load only in shop 0. Fruit combos and kimbob load only in
@@ -216,28 +215,27 @@ public partial class SpriteManager : MonoBehaviour
         pos.y = y;
         // z = -5 places the arrow in front of the scene sprites.
         pos.z = -5;
-        GameObject g = Instantiate(arrow_sprite, pos, Quaternion.identity) as GameObject;
-        g.GetComponent<Anim_Item>().SetClipOnceAndDestroy("on_once");
-        g.SetActive(true);
+        GameObject arrow = Instantiate(arrow_sprite, pos, Quaternion.identity) as GameObject;
+        arrow.GetComponent<Anim_Item>().SetClipOnceAndDestroy("on_once");
+        arrow.SetActive(true);
 
         // These cells get a rotated arrow so it points at them from the side. Keep this in step
         // with showTutorialArrow, which repeats the same angle choice.
         if (touchObject == _Cell_Type.SPRITE_MAKER ||
             touchObject == _Cell_Type.COKE_MAKER ||
             touchObject == _Cell_Type.CENTER_FOOD_BINGSU)
-            g.transform.rotation = Quaternion.Euler(0f, 0f, 270f);
+            arrow.transform.rotation = Quaternion.Euler(0f, 0f, 270f);
         else if (touchObject == _Cell_Type.TRASHBIN)
-            g.transform.rotation = Quaternion.Euler(0f, 0f, 90f);
+            arrow.transform.rotation = Quaternion.Euler(0f, 0f, 90f);
         else
-            g.transform.rotation = Quaternion.Euler(0f, 0f, 0f);
+            arrow.transform.rotation = Quaternion.Euler(0f, 0f, 0f);
 
-        Vector3 s = new Vector3(1, 1, 1);
-        g.transform.localScale = s;
+        arrow.transform.localScale = new Vector3(1, 1, 1);
         // Setting localScale to 1 first gives ScaleFrom its end size. The arrow shrinks from 3x
         // down to 1 over one second.
-        iTween.ScaleFrom(g, new Vector3(3f, 3f, 1), 1f);
+        iTween.ScaleFrom(arrow, new Vector3(3f, 3f, 1), 1f);
         // The timestamp is recorded only after an arrow was actually created. Suppressed calls do
-        // not restart the one-second gap.
+        // not restart the one-second wait.
         helpGuideArrowTime = currentTime;
     }
 
@@ -248,10 +246,10 @@ public partial class SpriteManager : MonoBehaviour
     private void showTutorialArrow()
     {
         Vector3 pos;
-        // Cell values up to 13 are treated as plates: they map to a Table index by subtracting
+        // Cell values up to TABLE_6 are treated as plates: they map to a Table index by subtracting
         // TABLE_1, and every other value indexes Touch_Object directly. A plate step built as
         // TABLE_1 + i lands back on Table[i] here.
-        if ((int)tutorialTouchBuffer[tutorialIndex] <= 13)
+        if ((int)tutorialTouchBuffer[tutorialIndex] <= (int)_Cell_Type.TABLE_6)
         {
             pos.x = Table[(int)tutorialTouchBuffer[tutorialIndex] - (int)(_Cell_Type.TABLE_1)].center_x;
             pos.y = Table[(int)tutorialTouchBuffer[tutorialIndex] - (int)(_Cell_Type.TABLE_1)].center_y;
@@ -280,8 +278,7 @@ public partial class SpriteManager : MonoBehaviour
         // destroys itself.
         arrowSprite.GetComponent<Anim_Item>().SetClip("on");
 
-        Vector3 s = new Vector3(1, 1, 1);
-        arrowSprite.transform.localScale = s;
+        arrowSprite.transform.localScale = new Vector3(1, 1, 1);
         iTween.ScaleFrom(arrowSprite, new Vector3(3f, 3f, 1), 1f);
         // Callers read arrowSpriteShow to know whether the guide arrow is up, so it must change
         // together with SetActive.
@@ -646,8 +643,7 @@ public partial class SpriteManager : MonoBehaviour
         // which makes the ScaleFrom pop-in end at native size.
         tText.GetComponent<UISprite>().MakePixelPerfect();
 
-        Vector3 s = new Vector3(1, 1, 1);
-        tText.transform.localScale = s;
+        tText.transform.localScale = new Vector3(1, 1, 1);
         iTween.ScaleFrom(tText, new Vector3(0f, 0f, 1f), 0.4f);
 
         Singleton<SoundManager>.Instance.PlayTutorAudio("VOICE_GAME_T/tuto_" + stageData.tutor_text[0] + "_" +
