@@ -70,7 +70,7 @@ bool NextGuest(int level){
 			}else{
 				// Shifts the chair colour by the table value and wraps it into the five colour
 				// values. For example, colour 3 with a roll of 4 gives (3+4)%5 = 2.
-				Guest_Sprite[newIndex[i]].color = (CookingTaskForce.ColorType)(((int)Guest_Sprite[newIndex[i]].color + randomIndex[Singleton<GameManager>.Instance.game_random_index]) % 5);
+				Guest_Sprite[newIndex[i]].color = (CookingTaskForce.ColorType)(((int)Guest_Sprite[newIndex[i]].color + randomTable[Singleton<GameManager>.Instance.game_random_index]) % 5);
 			}
 			
 			Guest_Sprite[newIndex[i]].readyToStartTime = currentTime;
@@ -87,7 +87,7 @@ bool NextGuest(int level){
 				// group, but only if the partner is unlocked in Food_Sprite. Only the first
 				// matching branch applies, so POTBINGSU always goes to RICE when RICE is unlocked
 				// and reaches the ICECREAM branch only if it is not.
-				if(randomIndex[Singleton<GameManager>.Instance.game_random_index] != 0 && randomMenuOn){
+				if(randomTable[Singleton<GameManager>.Instance.game_random_index] != 0 && randomMenuOn){
 					if(	newFood == _Food_Type.PPOKI && Food_Sprite[(int)_Food_Type.FISH_CAKE].food)
 						newFood = _Food_Type.FISH_CAKE;
 					else if(	newFood == _Food_Type.FISH_CAKE && Food_Sprite[(int)_Food_Type.PPOKI].food)

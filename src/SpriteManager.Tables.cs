@@ -603,7 +603,7 @@ public partial class SpriteManager : MonoBehaviour {
       if( Singleton<GameManager>.Instance.game_random_index >= Game_Info.MAX_GAME_RANDOM_INDEX ) {
         Singleton<GameManager>.Instance.game_random_index = 0;
       }
-      if( randomIndex[Singleton<GameManager>.Instance.game_random_index] == 0 ) {
+      if( randomTable[Singleton<GameManager>.Instance.game_random_index] == 0 ) {
         continue;
       }
 

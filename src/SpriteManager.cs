@@ -161,7 +161,7 @@ public partial class SpriteManager : MonoBehaviour
     GameObject tText = null;
 
     // 0: 일반, 1:치유,미끼, 2: 조리도구
-    int[] randomIndex = new int[] {1,1,0,1,0,
+    int[] randomTable = new int[] {1,1,0,1,0,
             0,2,1,0,1,
             1,2,0,1,0,
             2,0,1,0,1,
