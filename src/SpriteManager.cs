@@ -508,7 +508,7 @@ public partial class SpriteManager : MonoBehaviour
             GetComponent<Tween_Color>().SetTweenColor(hurry_object, color, _Tween_Color_Type.COLOR_SET, 0.01f);
         }
     }
-    void setNotiAlpha(GameObject hurry_object, bool noti)
+    void setNotiAlpha(GameObject noti_object, bool noti)
     {
         Color color = Color.white;
 
@@ -516,11 +516,11 @@ public partial class SpriteManager : MonoBehaviour
         {
 			color.a = 0.1f;
 			
-            GetComponent<Tween_Color>().SetTweenColor(hurry_object, color, _Tween_Color_Type.COLOR_PINGPONG, 0.1f);
+            GetComponent<Tween_Color>().SetTweenColor(noti_object, color, _Tween_Color_Type.COLOR_PINGPONG, 0.1f);
         }
         else
         {
-            GetComponent<Tween_Color>().SetTweenColor(hurry_object, color, _Tween_Color_Type.COLOR_SET, 0.1f);
+            GetComponent<Tween_Color>().SetTweenColor(noti_object, color, _Tween_Color_Type.COLOR_SET, 0.1f);
         }
     }
     
