@@ -3,7 +3,7 @@ using UnityEngine;
 
 public partial class SpriteManager : MonoBehaviour
 {
-	private void OnCompleteBendingMachine()
+	private void UpdateCookingTimers()
 	{
 		for (int i = 0; i < SpriteManager.MAX_TOUCH_OBJECT; i++)
 		{
@@ -150,9 +150,9 @@ public partial class SpriteManager : MonoBehaviour
 					Vector3 position = this.Touch_Object[i].touchSprite.transform.position;
 					// Moving slightly toward the camera draws the effect in front of the pot.
 					position.z += -0.001f;
-					GameObject gameObject = UnityEngine.Object.Instantiate(this.food_effect, position, Quaternion.identity) as GameObject;
-					gameObject.GetComponent<Anim_Item>().SetClipOnceAndDestroy("food_done_effect");
-					iTween.ScaleFrom(gameObject, new Vector3(3f, 3f, 1f), 1f);
+					GameObject doneEffect = UnityEngine.Object.Instantiate(this.food_effect, position, Quaternion.identity) as GameObject;
+					doneEffect.GetComponent<Anim_Item>().SetClipOnceAndDestroy("food_done_effect");
+					iTween.ScaleFrom(doneEffect, new Vector3(3f, 3f, 1f), 1f);
 					Singleton<SoundManager>.Instance.PlaySound(SoundData.ID.kSoundRangeBeep, false);
 				}
 				else if (this.Touch_Object[i].cookingType == _Cooking_Type.BENDING_MACHINE || this.Touch_Object[i].cookingType == _Cooking_Type.MIXING)
@@ -185,13 +185,11 @@ public partial class SpriteManager : MonoBehaviour
 							saucePosition.z += -0.001f;
 							GameObject sauceEffect = UnityEngine.Object.Instantiate(this.food_effect, saucePosition, Quaternion.identity) as GameObject;
 							sauceEffect.GetComponent<Anim_Item>().SetClipOnceAndDestroy("magic_sauce_appear_effect");
-							// Slots 46 and 38 are the fixed touch objects where the arrow is shown
-							// for these cells.
-							this.showTutorialArrowOnceAndDestroy(_Cell_Type.MAGIC_SAUCE, this.Touch_Object[46].center_x, this.Touch_Object[46].center_y);
+							this.showTutorialArrowOnceAndDestroy(_Cell_Type.MAGIC_SAUCE, this.Touch_Object[(int)_Cell_Type.MAGIC_SAUCE].center_x, this.Touch_Object[(int)_Cell_Type.MAGIC_SAUCE].center_y);
 						}
 						else if (this.Touch_Object[i].makeFood == _Food_Type.SERVICE_FOOD && this.Serve_Sprite.hurryTimeIndex == 1)
 						{
-							this.showTutorialArrowOnceAndDestroy(_Cell_Type.SERVICE_FOOD_MAKER, this.Touch_Object[38].center_x, this.Touch_Object[38].center_y);
+							this.showTutorialArrowOnceAndDestroy(_Cell_Type.SERVICE_FOOD_MAKER, this.Touch_Object[(int)_Cell_Type.SERVICE_FOOD_MAKER].center_x, this.Touch_Object[(int)_Cell_Type.SERVICE_FOOD_MAKER].center_y);
 						}
 						Singleton<SoundManager>.Instance.PlaySound(SoundData.ID.kSoundMagicFull, false);
 					}
@@ -232,7 +230,7 @@ public partial class SpriteManager : MonoBehaviour
 			if (this.Serve_Sprite.grandmaFood[0] != _Food_Type.NONE_FOOD)
 			{
 				this.Serve_Sprite.grandmaStartMakingTime = this.currentTime;
-				this.Serve_Sprite.grandmaMakingTime = (float)this.Food_Sprite[(int)this.Serve_Sprite.grandmaFood[0]].makingTime;
+				this.Serve_Sprite.grandmaMakingTime = this.Food_Sprite[(int)this.Serve_Sprite.grandmaFood[0]].makingTime;
 				// grandmaHelpMakingTime is a fraction taken off the time; 0.25 turns 8 s into 6 s.
 				if (this.Serve_Sprite.grandmaHelpMakingTime > 0f)
 				{
@@ -288,8 +286,8 @@ public partial class SpriteManager : MonoBehaviour
 				this.tutorialTouchBufferStatus[this.tutorialIndex] = _Tutor_Buffer_Status.NONE;
 				this.showTutorialArrow();
 			}
-			// Table store cells are numbered from 20, one per put-table index.
-			Vector3 storePos = this.GetStorePos((_Cell_Type)(20 + this.Serve_Sprite.grandmaPutTableIndex));
+			// Table store cells are numbered from CENTER_FOOD_READY, one per put-table index.
+			Vector3 storePos = this.GetStorePos((_Cell_Type)((int)_Cell_Type.CENTER_FOOD_READY + this.Serve_Sprite.grandmaPutTableIndex));
 			storePos.z -= 0.001f;
 			// The put index wraps so a full table is overwritten in turn.
 			this.Serve_Sprite.grandmaPutTableIndex++;
@@ -303,10 +301,10 @@ public partial class SpriteManager : MonoBehaviour
 			}
 			this.SetFoodSpriteToObject(ref this.Touch_Object[tableObjectIndex].food, this.Serve_Sprite.grandmaFood[0], storePos);
 			storePos.z += -0.001f;
-			GameObject gameObject = UnityEngine.Object.Instantiate(this.food_effect, storePos, Quaternion.identity) as GameObject;
-			gameObject.GetComponent<Anim_Item>().SetClipOnceAndDestroy("food_done_effect");
-			gameObject.transform.parent = this.Touch_Object[tableObjectIndex].food.transform;
-			iTween.ScaleFrom(gameObject, new Vector3(3f, 3f, 1f), 1f);
+			GameObject doneEffect = UnityEngine.Object.Instantiate(this.food_effect, storePos, Quaternion.identity) as GameObject;
+			doneEffect.GetComponent<Anim_Item>().SetClipOnceAndDestroy("food_done_effect");
+			doneEffect.transform.parent = this.Touch_Object[tableObjectIndex].food.transform;
+			iTween.ScaleFrom(doneEffect, new Vector3(3f, 3f, 1f), 1f);
 			Singleton<SoundManager>.Instance.Play(SoundId.FINISH_COOK);
 			// Shift the queue left by one and empty the last entry, so grandmaFood[0] is always
 			// the next dish.

@@ -409,8 +409,8 @@ public partial class SpriteManager : MonoBehaviour
 			}
 		}
 		
-		// bending machine
-		OnCompleteBendingMachine();
+		// cooking timers
+		UpdateCookingTimers();
 		
 		// grandma
 		GrandMa();
