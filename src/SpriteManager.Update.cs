@@ -261,9 +261,9 @@ public partial class SpriteManager : MonoBehaviour
 							    || Guest_Sprite[i].tutor == TutorType.TUTOR_M_ALL) {
 								// Start time is set one full makingTime in the past, so the
 								// tutorial dish is ready at once.
-								Touch_Object[46].startMakingTime = currentTime - Touch_Object[46].makingTime;
+								Touch_Object[(int)_Cell_Type.MAGIC_SAUCE].startMakingTime = currentTime - Touch_Object[(int)_Cell_Type.MAGIC_SAUCE].makingTime;
 							} else if (Guest_Sprite[i].tutor == TutorType.TUTOR_S) {
-								Touch_Object[38].startMakingTime = currentTime - Touch_Object[38].makingTime;
+								Touch_Object[(int)_Cell_Type.SERVICE_FOOD_MAKER].startMakingTime = currentTime - Touch_Object[(int)_Cell_Type.SERVICE_FOOD_MAKER].makingTime;
 								AddTutorialFood(_Food_Type.SERVICE_FOOD, Guest_Sprite[i].tutor, i);
 								// Adding 10 minus the current health sets health to exactly 10.
 								// For example, 37 plus (10 - 37) gives 10.
@@ -288,7 +288,7 @@ public partial class SpriteManager : MonoBehaviour
 					if (Guest_Sprite[i].eatingStartTime+Guest_Sprite[i].eatingTime <= currentTime) {
 						// When eating ends, the guest either thinks of the next queued course or
 						// moves on to pay.
-						Vector3 v;
+						Vector3 tablePos;
 						// go thinking to order
 						if (Guest_Sprite[i].health > 0 && Guest_Sprite[i].orderFoodIndex < CTFStage.kMaxGuestFood
 							&& Guest_Sprite[i].orderFoodArray[Guest_Sprite[i].orderFoodIndex] != _Food_Type.NONE_FOOD) {
@@ -303,12 +303,12 @@ public partial class SpriteManager : MonoBehaviour
 							}
 							for (int j = 0; j < MAX_TABLE; ++j) {
 								if (!Table[j].empty && Table[j].guestObjectIndex == i) {
-									v.x = Table[j].center_x;
-									v.y = Table[j].center_y;
+									tablePos.x = Table[j].center_x;
+									tablePos.y = Table[j].center_y;
 									// Subtracting 0.0001 puts the payment icon just in front of
 									// the table's own depth of center_y/100.
-									v.z = Map_Info.field_sprite_z + Table[j].center_y/100.0f - 0.0001f;
-									SetFoodSpriteToObject(ref Guest_Sprite[i].gameObjectOrderFood, _Food_Type.PAY_MONEY, v);
+									tablePos.z = Map_Info.field_sprite_z + Table[j].center_y/100.0f - 0.0001f;
+									SetFoodSpriteToObject(ref Guest_Sprite[i].gameObjectOrderFood, _Food_Type.PAY_MONEY, tablePos);
 									// view treasure effect
 									if (treasureGuestArray[treasureGuestIndex] > 0) {
 										treasureGuestArray[treasureGuestIndex]--;
@@ -342,12 +342,12 @@ public partial class SpriteManager : MonoBehaviour
 										Guest_Sprite[i].gameObjectOrderFood.GetComponent<Anim_Item>().SetClip("money");
 									}
 									iTween.MoveTo(Guest_Sprite[i].gameObjectOrderFood, 
-										iTween.Hash(	"y", v.y+0.2f, "time", 0.2f,
+										iTween.Hash(	"y", tablePos.y+0.2f, "time", 0.2f,
 														"easetype", iTween.EaseType.linear,	"loopType", "pingPong" ,"delay", 0.0f));
 									// serve if food have dish
 									if (Food_Sprite[(int)Guest_Sprite[Table[j].guestObjectIndex].orderFood].haveDish && !Guest_Sprite[i].take_out) {
-										v.z = Map_Info.field_sprite_z + Table[j].center_y/100.0f;
-										SetFoodSpriteToObject(ref Table[j].trashSprite, Guest_Sprite[i].orderFood, v);
+										tablePos.z = Map_Info.field_sprite_z + Table[j].center_y/100.0f;
+										SetFoodSpriteToObject(ref Table[j].trashSprite, Guest_Sprite[i].orderFood, tablePos);
 										Table[j].trashSprite.GetComponent<Anim_Item>().SetClip("end");
 										Table[j].orderFood = Guest_Sprite[i].orderFood;
 										Table[j].trashEmpty = false;
@@ -356,9 +356,9 @@ public partial class SpriteManager : MonoBehaviour
 															"easetype", iTween.EaseType.easeOutElastic,	"loopType", "pingPong" ,"delay", 2.0f));
 									}
 									
-									// The tutorial touch buffer encodes table j as 8+j.
+									// The tutorial touch buffer encodes table j as TABLE_1+j.
 									if (tutorialOn && tutorialTouchBufferStatus[tutorialIndex] == _Tutor_Buffer_Status.AFTER_EATING
-											&& (int)tutorialTouchBuffer[tutorialIndex] == 8+j) {
+											&& (int)tutorialTouchBuffer[tutorialIndex] == (int)_Cell_Type.TABLE_1+j) {
 										tutorialTouchBufferStatus[tutorialIndex] = _Tutor_Buffer_Status.NONE; // not use
 										showTutorialArrow();
 									}
@@ -472,10 +472,10 @@ public partial class SpriteManager : MonoBehaviour
 			detailMoveBufferFollowerIndex = 0;
 			iTweenMoving = false;
 			if (addMovingSpeed > 0) {
-				Vector3 vec = Serve_Sprite.gameObject.transform.position;
-				vec.y += 0.01f;
-				GameObject obj = Instantiate(food_effect, vec, Quaternion.identity) as GameObject;
-				obj.GetComponent<Anim_Item>().SetClipOnceAndDestroy("fast_moving_effect");
+				Vector3 effectPos = Serve_Sprite.gameObject.transform.position;
+				effectPos.y += 0.01f;
+				GameObject effect = Instantiate(food_effect, effectPos, Quaternion.identity) as GameObject;
+				effect.GetComponent<Anim_Item>().SetClipOnceAndDestroy("fast_moving_effect");
 			}
 		}
 		
@@ -498,8 +498,8 @@ public partial class SpriteManager : MonoBehaviour
 					Serve_Sprite.dir = _Dir.LEFT;
 				}
 				
-				targetVec.x += (float)(detailMoveBuffer[detailMoveBufferFollowerIndex, 1]);
-				Serve_Sprite.pos.x +=   (float)(detailMoveBuffer[detailMoveBufferFollowerIndex, 1]);
+				targetVec.x += detailMoveBuffer[detailMoveBufferFollowerIndex, 1];
+				Serve_Sprite.pos.x +=   detailMoveBuffer[detailMoveBufferFollowerIndex, 1];
 				Serve_Sprite.gameObject.GetComponent<Anim_Item>().SetFlip((int)Serve_Sprite.dir);
 				// Flipping the sprite mirrors the carried dishes: their local x is negated so they
 				// stay in the waiter's hands.
@@ -551,12 +551,12 @@ public partial class SpriteManager : MonoBehaviour
 					}
 				}
 				
-				targetVec.y += (float)(detailMoveBuffer[detailMoveBufferFollowerIndex, 1]);
+				targetVec.y += detailMoveBuffer[detailMoveBufferFollowerIndex, 1];
 				// z moves with y at 1/100 scale, the same depth rule used for tables, so the
 				// waiter sorts correctly against scenery.
-				targetVec.z += (float)(detailMoveBuffer[detailMoveBufferFollowerIndex, 1])/100.0f;
-				Serve_Sprite.pos.y += (float)(detailMoveBuffer[detailMoveBufferFollowerIndex, 1]);
-				Serve_Sprite.pos.z +=  (float)(detailMoveBuffer[detailMoveBufferFollowerIndex, 1])/100.0f;
+				targetVec.z += detailMoveBuffer[detailMoveBufferFollowerIndex, 1]/100.0f;
+				Serve_Sprite.pos.y += detailMoveBuffer[detailMoveBufferFollowerIndex, 1];
+				Serve_Sprite.pos.z +=  detailMoveBuffer[detailMoveBufferFollowerIndex, 1]/100.0f;
 			}
 			iTweenMoving = true;
 			
@@ -593,9 +593,9 @@ public partial class SpriteManager : MonoBehaviour
 						} else {
 							Singleton<SoundManager>.Instance.PlayChefSound(SoundId.SHE_HURRY_2, true);
 						}
-						if (Touch_Object[38].exist && Touch_Object[38].foodReady) {
+						if (Touch_Object[(int)_Cell_Type.SERVICE_FOOD_MAKER].exist && Touch_Object[(int)_Cell_Type.SERVICE_FOOD_MAKER].foodReady) {
 							showTutorialArrowOnceAndDestroy(_Cell_Type.SERVICE_FOOD_MAKER,
-								Touch_Object[38].center_x, Touch_Object[38].center_y);
+								Touch_Object[(int)_Cell_Type.SERVICE_FOOD_MAKER].center_x, Touch_Object[(int)_Cell_Type.SERVICE_FOOD_MAKER].center_y);
 						}
 					}
 					// guest speech bubble color ==> red
@@ -614,10 +614,10 @@ public partial class SpriteManager : MonoBehaviour
 				// play changed food anim
 				if (Guest_Sprite[i].questionChangeOn) {
 					Guest_Sprite[i].questionChangeOn = false;
-					Vector3 vec = Guest_Sprite[i].gameObjectQuestion.transform.position;
-					vec.z += -0.001f;
-					GameObject obj = Instantiate(food_effect, vec, Quaternion.identity) as GameObject;
-					obj.GetComponent<Anim_Item>().SetClipOnceAndDestroy("change_food");
+					Vector3 effectPos = Guest_Sprite[i].gameObjectQuestion.transform.position;
+					effectPos.z += -0.001f;
+					GameObject effect = Instantiate(food_effect, effectPos, Quaternion.identity) as GameObject;
+					effect.GetComponent<Anim_Item>().SetClipOnceAndDestroy("change_food");
 				}
 				
 				// vioce add rule, if angry and play animation
@@ -749,7 +749,7 @@ public partial class SpriteManager : MonoBehaviour
 		}		
 		
 		// serve food edge case, if first_hand empty then move second_hand to first_hand
-		if( ((int)Serve_Sprite.food[FIRST_HAND] == 0) && (int)Serve_Sprite.food[SECOND_HAND] != 0) {
+		if( (Serve_Sprite.food[FIRST_HAND] == _Food_Type.NONE_FOOD) && Serve_Sprite.food[SECOND_HAND] != _Food_Type.NONE_FOOD) {
 			if (Serve_Sprite.gameObjectFood[FIRST_HAND]) {
 				DestroyObject(Serve_Sprite.gameObjectFood[FIRST_HAND]);
 			}
