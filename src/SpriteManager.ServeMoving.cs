@@ -197,7 +197,7 @@ public partial class SpriteManager : MonoBehaviour
                                 }
                             }
                             // 주문 음식 검사 - 도우미 할머니
-                            int golden = UnityEngine.Random.Range(0, 100);
+                            int helperRoll = UnityEngine.Random.Range(0, 100);
                             // Each helper has a 10-serve cooldown after it triggers. One roll in
                             // 0..99 is shared by both helpers. A helper triggers when the roll is
                             // below its chance, so a chance of 100 always triggers once the
@@ -206,7 +206,7 @@ public partial class SpriteManager : MonoBehaviour
                             {
                                 addGuestEnergyHelpIndex--;
                             }
-                            else if (golden < addGuestEnergyHelp)
+                            else if (helperRoll < addGuestEnergyHelp)
                             {
                                 GuestEnergyHelp(ENERGY_UP + addServiceFoodHelp * 0.5F, false);
                                 addGuestEnergyHelpIndex = 10;
@@ -215,7 +215,7 @@ public partial class SpriteManager : MonoBehaviour
                             {
                                 addGuestEnergyFreezeHelpIndex--;
                             }
-                            else if (golden < addGuestEnergyFreezeHelp)
+                            else if (helperRoll < addGuestEnergyFreezeHelp)
                             {
                                 PlayFreezeEffect();
                                 addGuestEnergyFreezeHelpIndex = 10;
@@ -263,7 +263,7 @@ public partial class SpriteManager : MonoBehaviour
                             // using integer math, and later pays the base price. For example,
                             // price 250 gives 500, 300 or 250. The awesome test comes first, so
                             // AWESOME_TIME should be the shorter window.
-                            int foodPapaPoint = Food_Sprite[(int)Guest_Sprite[guestIndex].orderFood].price;
+                            int foodPrice = Food_Sprite[(int)Guest_Sprite[guestIndex].orderFood].price;
                             targetPos.x = Table[target_index].center_x;
                             targetPos.y = Table[target_index].center_y;
                             // A fixed z of -2 draws the rating popup above the field sprites
@@ -274,19 +274,19 @@ public partial class SpriteManager : MonoBehaviour
                             if (Guest_Sprite[guestIndex].orderStartTime + Game_Info.AWESOME_TIME >= currentTime)
                             {
                                 food_effect_object.GetComponent<Anim_Item>().SetClipOnceAndDestroy("awesome");
-                                AddScore(foodPapaPoint * 2);
+                                AddScore(foodPrice * 2);
                                 Singleton<SoundManager>.Instance.Play(SoundId.AWESOME);
                             }
                             else if (Guest_Sprite[guestIndex].orderStartTime + Game_Info.GREAT_TIME >= currentTime)
                             {
                                 food_effect_object.GetComponent<Anim_Item>().SetClipOnceAndDestroy("great");
-                                AddScore(foodPapaPoint * 12 / 10);
+                                AddScore(foodPrice * 12 / 10);
                                 Singleton<SoundManager>.Instance.Play(SoundId.GREAT);
                             }
                             else
                             {
                                 food_effect_object.GetComponent<Anim_Item>().SetClipOnceAndDestroy("good");
-                                AddScore(foodPapaPoint);
+                                AddScore(foodPrice);
                             }
                             Singleton<SoundManager>.Instance.Play(SoundId.GUEST_FOOD);
 
@@ -448,9 +448,9 @@ public partial class SpriteManager : MonoBehaviour
                                 Vector3 target;
                                 target = Touch_Object[target_index].touchSprite.transform.position;
                                 target.z = target.z - 0.001F;
-                                GameObject obj;
-                                obj = (GameObject)Instantiate(food_effect, target, Quaternion.identity);
-                                obj.GetComponent<Anim_Item>().SetClipOnceAndDestroy("magic_sauce_use_effect");
+                                GameObject effect;
+                                effect = (GameObject)Instantiate(food_effect, target, Quaternion.identity);
+                                effect.GetComponent<Anim_Item>().SetClipOnceAndDestroy("magic_sauce_use_effect");
                                 Singleton<SoundManager>.Instance.PlayChefSound(SoundId.SHE_MAGIC, true);
                             }
                             touchHandled = true;
@@ -517,9 +517,9 @@ public partial class SpriteManager : MonoBehaviour
                         Touch_Object[target_index].touchSprite.gameObject.GetComponent<Anim_Item>().SetClip("trash_" + Serve_Sprite.trashbinIndex);
                         Vector3 target;
                         target = Touch_Object[target_index].touchSprite.transform.FindChild("tap_water").transform.position;
-                        GameObject obj;
-                        obj = (GameObject)Instantiate(food_effect, target, Quaternion.identity);
-                        obj.GetComponent<Anim_Item>().SetClipOnceAndDestroy("water_down");
+                        GameObject effect;
+                        effect = (GameObject)Instantiate(food_effect, target, Quaternion.identity);
+                        effect.GetComponent<Anim_Item>().SetClipOnceAndDestroy("water_down");
                         Singleton<SoundManager>.Instance.Play(SoundId.SINK_IN);
                     }
                     if (sound == true)
@@ -528,12 +528,10 @@ public partial class SpriteManager : MonoBehaviour
                         {
                             addOneTimeTrashbin = 0;
                             // A stocked one-time grinder charge absorbs a single drop with no
-                            // penalty, then is used up. Touch_Object[52] is assumed to be the
-                            // station that carries the grinder child.
-                            Transform gridder = Touch_Object[52].touchSprite.transform.FindChild("grinder");
-                            GameObject obj;
-                            obj = gridder.gameObject;
-                            obj.GetComponent<Anim_Item>().SetClipOnceAndDestroy("grinder");
+                            // penalty, then is used up. The trashbin station carries the grinder
+                            // child.
+                            Transform grinder = Touch_Object[(int)_Cell_Type.TRASHBIN].touchSprite.transform.FindChild("grinder");
+                            grinder.gameObject.GetComponent<Anim_Item>().SetClipOnceAndDestroy("grinder");
                             Singleton<SoundManager>.Instance.Play(SoundId.GRINDER);
                         }
                         else
