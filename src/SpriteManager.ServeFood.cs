@@ -337,9 +337,9 @@ public partial class SpriteManager : MonoBehaviour
 				if(Serve_Sprite.gameObjectFood[FIRST_HAND + i])
 					DestroyObject(Serve_Sprite.gameObjectFood[FIRST_HAND + i]);
 				
-				// A food of 0 just empties the hand: it resets state and destroys the sprite
+				// NONE_FOOD just empties the hand: it resets state and destroys the sprite
 				// without making a new one.
-				if(food != 0)
+				if(food != _Food_Type.NONE_FOOD)
 				{
 					Vector3 pos;
 					// The first hand sits on the side the server faces, and the second hand sits
@@ -387,9 +387,9 @@ public partial class SpriteManager : MonoBehaviour
 						addMagicSauseHelpIndex = 10;
 					}
 						
-					if (Touch_Object[46].exist && Touch_Object[46].foodReady == true)
+					if (Touch_Object[(int)_Cell_Type.MAGIC_SAUCE].exist && Touch_Object[(int)_Cell_Type.MAGIC_SAUCE].foodReady == true)
 					{
-						showTutorialArrowOnceAndDestroy(_Cell_Type.MAGIC_SAUCE, Touch_Object[46].center_x,Touch_Object[46].center_y);				
+						showTutorialArrowOnceAndDestroy(_Cell_Type.MAGIC_SAUCE, Touch_Object[(int)_Cell_Type.MAGIC_SAUCE].center_x,Touch_Object[(int)_Cell_Type.MAGIC_SAUCE].center_y);				
 					}	
 				}	
 				break;
@@ -411,7 +411,7 @@ public partial class SpriteManager : MonoBehaviour
 				if(Serve_Sprite.gameObjectFood[FIRST_HAND + i])
 					DestroyObject(Serve_Sprite.gameObjectFood[FIRST_HAND + i]);
 				
-				if(food != 0)
+				if(food != _Food_Type.NONE_FOOD)
 				{
 					Vector3 pos;
 					if(i == FIRST_HAND)
@@ -502,28 +502,28 @@ public partial class SpriteManager : MonoBehaviour
 	// ============================================================================
 	private int GetHelpTime(_Food_Type food)
 	{
-		int h = 0;
+		int helpTime = 0;
 		CharInfo ci = Singleton<UserManager>.Instance.characters[serveIndex];
 		// Each of the five skill slots holds a food id. Every slot that matches adds its foodHelp
 		// value, so two matching slots both count.
-		for(int i = 0; i < 5; i++)
+		for(int i = 0; i < Constants.kMaxSkill; i++)
 		{
 			if(ci.GetSkillInfo(i) == (int)food)
-				h += Serve_Sprite.foodHelp[i];
+				helpTime += Serve_Sprite.foodHelp[i];
 		}
 		
 		if(Singleton<GameManager>.Instance.friend_char_info != null)
 		{
-			h += Singleton<GameManager>.Instance.friend_char_info.GetSkillLevel(food);
+			helpTime += Singleton<GameManager>.Instance.friend_char_info.GetSkillLevel(food);
 		}
 		
 		// 찌개집 장식 효과
 		if(Singleton<UserManager>.Instance.decorations[3])
 		{
 			if(food == _Food_Type.SOONDAE || food == _Food_Type.KIMBOB)
-				h += 5;
+				helpTime += 5;
 		}
 		
-		return h;
+		return helpTime;
 	}
 }
