@@ -19,8 +19,8 @@ public partial class SpriteManager : MonoBehaviour
 		public bool[]			magicSauce		= new bool[MAX_HANDS];
 		public _Food_Type		trashFood;
 		public float			movingSpeed		= 0.0f;
-		public int[]			foodHelp		= new int[5];
-		public int[]			friendsFoodHelp	= new int[5];
+		public int[]			foodHelp		= new int[Constants.kMaxSkill];
+		public int[]			friendsFoodHelp	= new int[Constants.kMaxSkill];
 		public int				trashbinIndex	= 0;
 		
 		public int				boilSoundIndex;
@@ -127,8 +127,8 @@ public partial class SpriteManager : MonoBehaviour
 		// A negative delta pops its amount at the server position.
 		if(score < 0)
 		{
-			GameObject go = Instantiate(text_message) as GameObject;
-			go.GetComponent<HP_Text_control>().printf(combo_bonus, Serve_Sprite.pos.x, Serve_Sprite.pos.y, -1, score.ToString());
+			GameObject scoreText = Instantiate(text_message) as GameObject;
+			scoreText.GetComponent<HP_Text_control>().printf(combo_bonus, Serve_Sprite.pos.x, Serve_Sprite.pos.y, -1, score.ToString());
 		}
 	}
 
@@ -140,17 +140,17 @@ public partial class SpriteManager : MonoBehaviour
 		}
 		
 		// Whole seconds left on the countdown, measured from the time MakeMissionTimer started it.
-		// The same value times ten gives tenths; for example 83.47 s left gives nom 83 and sec
-		// 834, which becomes 4 after the modulo below.
-		int nom = (int)((missionSecond + startMissionTime) - currentTime);
-		int sec = (int)(((missionSecond + startMissionTime) - currentTime) * 10.0f);
-		sec %= 10;
+		// The same value times ten gives tenths; for example 83.47 s left gives 83 seconds and
+		// 834 tenths, which becomes 4 after the modulo below.
+		int secondsLeft = (int)((missionSecond + startMissionTime) - currentTime);
+		int tenths = (int)(((missionSecond + startMissionTime) - currentTime) * 10.0f);
+		tenths %= 10;
 		// Once the countdown passes zero the display stays clamped at 0. The time-over sound, flag
 		// and pulse fire only on the first frame, because timeOverFlag stays set until
 		// SetExtraGuestBoost clears it.
-		if(nom < 0)
+		if(secondsLeft < 0)
 		{
-			nom = 0;
+			secondsLeft = 0;
 			if(!timeOverFlag)
 			{
 				Singleton<GameManager>.Instance.mission_failed_type = _Mission_Failed_Type.TIME_OVER;
@@ -162,15 +162,15 @@ public partial class SpriteManager : MonoBehaviour
 			}
 		}
 		
-		GameObject go0 = missionTimer.transform.FindChild("time_0").gameObject;
-		GameObject go1 = missionTimer.transform.FindChild("time_1").gameObject;
-		GameObject go2 = missionTimer.transform.FindChild("time_2").gameObject;
-		GameObject go3 = missionTimer.transform.FindChild("time_3").gameObject;
-		GameObject goc = missionTimer.transform.FindChild("time_:").gameObject;
+		GameObject minuteTens = missionTimer.transform.FindChild("time_0").gameObject;
+		GameObject minuteOnes = missionTimer.transform.FindChild("time_1").gameObject;
+		GameObject secondTens = missionTimer.transform.FindChild("time_2").gameObject;
+		GameObject secondOnes = missionTimer.transform.FindChild("time_3").gameObject;
+		GameObject colon = missionTimer.transform.FindChild("time_:").gameObject;
 
 		// At ten seconds or more the normal digit clips are used, and any hurry colouring is
 		// removed. This covers the case where a continue has added time back.
-		if(nom >= 10)
+		if(secondsLeft >= 10)
 		{
 			if(missionHurryTime == 1)
 			{
@@ -178,15 +178,15 @@ public partial class SpriteManager : MonoBehaviour
 				missionHurryTime = 0;
 			}
 			
-			// Four digits read as M M : S S. For example nom 754 (12:34) gives 754/600 = 1,
+			// Four digits read as M M : S S. For example 754 seconds (12:34) gives 754/600 = 1,
 			// 754/60%10 = 2, 754%60/10 = 3 and 754%10 = 4. Above 99:59 the leading digit goes past
 			// 9.
-			go0.GetComponent<Anim_Item>().SetClip("" + (int)(nom / 600));
-			go1.GetComponent<Anim_Item>().SetClip("" + (int)(nom / 60) % 10);
-			go2.GetComponent<Anim_Item>().SetClip("" + (int)(nom % 60 / 10));
-			go3.GetComponent<Anim_Item>().SetClip("" + (int)(nom % 10));
+			minuteTens.GetComponent<Anim_Item>().SetClip("" + secondsLeft / 600);
+			minuteOnes.GetComponent<Anim_Item>().SetClip("" + secondsLeft / 60 % 10);
+			secondTens.GetComponent<Anim_Item>().SetClip("" + secondsLeft % 60 / 10);
+			secondOnes.GetComponent<Anim_Item>().SetClip("" + secondsLeft % 10);
 
-			goc.GetComponent<Anim_Item>().SetClip(":");
+			colon.GetComponent<Anim_Item>().SetClip(":");
 		}
 		else
 		{
@@ -199,22 +199,22 @@ public partial class SpriteManager : MonoBehaviour
 				Singleton<SoundManager>.Instance.Play(SoundId.TIME);
 			}
 			
-			go0.GetComponent<Anim_Item>().SetClip("f" + (int)(nom / 600));
-			go1.GetComponent<Anim_Item>().SetClip("f" + (int)(nom / 60) % 10);
-			go2.GetComponent<Anim_Item>().SetClip("f" + (int)(nom % 60 / 10));
-			go3.GetComponent<Anim_Item>().SetClip("f" + (int)(nom % 10));
+			minuteTens.GetComponent<Anim_Item>().SetClip("f" + secondsLeft / 600);
+			minuteOnes.GetComponent<Anim_Item>().SetClip("f" + secondsLeft / 60 % 10);
+			secondTens.GetComponent<Anim_Item>().SetClip("f" + secondsLeft % 60 / 10);
+			secondOnes.GetComponent<Anim_Item>().SetClip("f" + secondsLeft % 10);
 			
-			goc.GetComponent<Anim_Item>().SetClip("f:");
+			colon.GetComponent<Anim_Item>().SetClip("f:");
 		}
 		
 		// The colon blinks and is hidden in the upper half of each second, from tenths 6 to 9.
-		if(sec > 5)
+		if(tenths > 5)
 		{
-			goc.SetActive(false);
+			colon.SetActive(false);
 		}
 		else
 		{
-			goc.SetActive(true);
+			colon.SetActive(true);
 		}
 	}
 	
@@ -861,11 +861,11 @@ public partial class SpriteManager : MonoBehaviour
 	private void PlayEffectAdditionalTime()
 	{
 		GetComponent<Tween_Color>().SetTweenColor(missionTimer, Color.yellow, _Tween_Color_Type.COLOR_PINGPONG, 0.1f);
-		GameObject go = missionTimer.transform.FindChild("addtional").gameObject;
-		go.SetActive(true);
-		iTween.ScaleFrom(go, new Vector3(0.7f, 0.7f, 1.0f), 0.5f);
+		GameObject additional = missionTimer.transform.FindChild("addtional").gameObject;
+		additional.SetActive(true);
+		iTween.ScaleFrom(additional, new Vector3(0.7f, 0.7f, 1.0f), 0.5f);
 		StartCoroutine(SetDelayColor(missionTimer, Color.white, 3.0f));
-		StartCoroutine(DelayActiveObject(go, false, 2.0f));
+		StartCoroutine(DelayActiveObject(additional, false, 2.0f));
 	}
 
 	IEnumerator SetDelayColor(GameObject go, Color c, float time)
