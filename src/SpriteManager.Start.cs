@@ -50,9 +50,9 @@ public partial class SpriteManager : MonoBehaviour {
         tGirl = UnityEngine.Object.Instantiate(t_girl) as GameObject;
         tGirl.gameObject.GetComponent<Anim_Item>().SetClip("girl");
         GameObject arrow = tGirl.transform.FindChild("down_arrow").gameObject;
-        Vector3 tempPos = Vector3.zero;
-        tempPos = arrow.transform.position;
-        iTween.MoveTo(arrow, iTween.Hash("y", tempPos.y + 0.2f, "time", 0.2f, "easetype", iTween.EaseType.linear, "loopType", "pingPong", "delay", 0));
+        Vector3 arrowPos = Vector3.zero;
+        arrowPos = arrow.transform.position;
+        iTween.MoveTo(arrow, iTween.Hash("y", arrowPos.y + 0.2f, "time", 0.2f, "easetype", iTween.EaseType.linear, "loopType", "pingPong", "delay", 0));
         tGirl.SetActive(false);
         if (t_text) {
             GameObject Ui = transform.FindChild("Ui").gameObject;
@@ -237,7 +237,7 @@ public partial class SpriteManager : MonoBehaviour {
                 SetRandomFood(ref stageData.guests[i].guest2, gameLevel);
             }
             // Every food type is flagged for loading, since random orders may ask for any of them.
-            for (int i = 0; i < 38; i++) {
+            for (int i = 0; i < MAX_FOOD; i++) {
                 loadFoodType[i] = true;
             }
             treasureGuestIndex = 0;
@@ -326,57 +326,56 @@ public partial class SpriteManager : MonoBehaviour {
         }
 
         store_pos = (GameObject)Resources.Load("Store_Pos/store_pos");
-        GameObject store = (GameObject)Resources.Load("Store_Data/Store_0/back_0");
-        GameObject store_1 = (GameObject)Resources.Load("Store_Data/Store_0/back_down");
-        GameObject store_2 = (GameObject)Resources.Load("Store_Data/Store_0/back_mid");
-        GameObject store_3 = (GameObject)Resources.Load("Store_Data/Store_0/center_table");
+        GameObject back = (GameObject)Resources.Load("Store_Data/Store_0/back_0");
+        GameObject backDown = (GameObject)Resources.Load("Store_Data/Store_0/back_down");
+        GameObject backMid = (GameObject)Resources.Load("Store_Data/Store_0/back_mid");
+        GameObject centerTable = (GameObject)Resources.Load("Store_Data/Store_0/center_table");
         chair = (GameObject)Resources.Load("Store_Data/Store_0/chair");
         table_color = (GameObject)Resources.Load("Store_Data/Store_0/table_color");
 
         // Store 0 hides the juice table and later stores hide the kimbob lid, so each layout shows
         // only its own station.
-        UnityEngine.Object inst = Instantiate(store, GetStorePos(_Cell_Type.BACK), Quaternion.identity);
-        GameObject inst_object = inst as GameObject;
+        GameObject backObject = Instantiate(back, GetStorePos(_Cell_Type.BACK), Quaternion.identity) as GameObject;
         if (storeNum == 0) {
-            GameObject juice_table = inst_object.transform.FindChild("juice_table").gameObject;
+            GameObject juice_table = backObject.transform.FindChild("juice_table").gameObject;
             juice_table.SetActive(false);
         } else {
-            GameObject kimbob_lid = inst_object.transform.FindChild("kimbob_lid").gameObject;
+            GameObject kimbob_lid = backObject.transform.FindChild("kimbob_lid").gameObject;
             kimbob_lid.SetActive(false);
         }
-        Instantiate(store_1, GetStorePos(_Cell_Type.BACK_DOWN), Quaternion.identity);
-        Instantiate(store_2, GetStorePos(_Cell_Type.BACK_MID), Quaternion.identity);
-        Instantiate(store_3, GetStorePos(_Cell_Type.CENTER_TABLE), Quaternion.identity);
+        Instantiate(backDown, GetStorePos(_Cell_Type.BACK_DOWN), Quaternion.identity);
+        Instantiate(backMid, GetStorePos(_Cell_Type.BACK_MID), Quaternion.identity);
+        Instantiate(centerTable, GetStorePos(_Cell_Type.CENTER_TABLE), Quaternion.identity);
         if (Singleton<UserManager>.Instance.decorations[3]) {
             Instantiate((GameObject)Resources.Load("Store_Data/Store_0/sign_board"), GetStorePos(_Cell_Type.SIGN_BOARD), Quaternion.identity);
         }
-        Vector3 tempData = Vector3.zero;
+        Vector3 markerPos = Vector3.zero;
 
         // Serving-area bounds and the start points for chairs and tables are read from marker
         // children in the store_pos prefab; setCellVar and setFoodVar follow and may depend on
         // these values.
-        tempData = store_pos.transform.FindChild("serve_high_x_low_y").transform.position;
-        HIGH_SERVE_X = tempData.x;
-        LOW_SERVE_Y = tempData.y;
+        markerPos = store_pos.transform.FindChild("serve_high_x_low_y").transform.position;
+        HIGH_SERVE_X = markerPos.x;
+        LOW_SERVE_Y = markerPos.y;
 
-        tempData = store_pos.transform.FindChild("serve_low_x_high_y").transform.position;
-        LOW_SERVE_X = tempData.x;
-        HIGH_SERVE_Y = tempData.y;
+        markerPos = store_pos.transform.FindChild("serve_low_x_high_y").transform.position;
+        LOW_SERVE_X = markerPos.x;
+        HIGH_SERVE_Y = markerPos.y;
 
-        tempData = store_pos.transform.FindChild("serve_center_x_center_y").transform.position;
-        CENTER_SERVE_X = tempData.x;
-        CENTER_SERVE_Y = tempData.y;
+        markerPos = store_pos.transform.FindChild("serve_center_x_center_y").transform.position;
+        CENTER_SERVE_X = markerPos.x;
+        CENTER_SERVE_Y = markerPos.y;
 
-        tempData = store_pos.transform.FindChild("chair_start_pos").transform.position;
-        CHAIR_START_X = tempData.x;
-        CHAIR_START_Y = tempData.y;
+        markerPos = store_pos.transform.FindChild("chair_start_pos").transform.position;
+        CHAIR_START_X = markerPos.x;
+        CHAIR_START_Y = markerPos.y;
 
-        tempData = store_pos.transform.FindChild("table_start_pos").transform.position;
-        TABLE_START_X = tempData.x;
-        TABLE_START_Y = tempData.y;
+        markerPos = store_pos.transform.FindChild("table_start_pos").transform.position;
+        TABLE_START_X = markerPos.x;
+        TABLE_START_Y = markerPos.y;
 
-        tempData = store_pos.transform.FindChild("serve_highest_y").transform.position;
-        HIGHEST_SERVE_Y = tempData.y;
+        markerPos = store_pos.transform.FindChild("serve_highest_y").transform.position;
+        HIGHEST_SERVE_Y = markerPos.y;
         setCellVar();
         setFoodVar();
         // Each button is destroyed and rebuilt so running Start again never leaves a duplicate
@@ -426,11 +425,11 @@ public partial class SpriteManager : MonoBehaviour {
             var pictureObj = (GameObject)Resources.Load("Store_Data/Store_0/Picture");
             tk2dSpriteFromTexture tk2d = pictureObj.GetComponent<tk2dSpriteFromTexture>();
             tk2d.texture = ScaleTexture(texture, 65, 65);
-            GameObject o = UnityEngine.Object.Instantiate(pictureObj) as GameObject;
-            tk2d = o.GetComponent<tk2dSpriteFromTexture>();
+            GameObject picture = UnityEngine.Object.Instantiate(pictureObj) as GameObject;
+            tk2d = picture.GetComponent<tk2dSpriteFromTexture>();
             tk2d.spriteCollectionSize.pixelsPerMeter = 20;
-            o.transform.position = new Vector3(18.36f, 15.6f, 0.0f);
-            iTween.MoveTo(o, iTween.Hash("y", o.transform.position.y + 0.07f, "time", 0.5f, "easetype", iTween.EaseType.linear, "loopType", "pingPong", "delay", 0));
+            picture.transform.position = new Vector3(18.36f, 15.6f, 0.0f);
+            iTween.MoveTo(picture, iTween.Hash("y", picture.transform.position.y + 0.07f, "time", 0.5f, "easetype", iTween.EaseType.linear, "loopType", "pingPong", "delay", 0));
         }
         InitVariable();
         // Stage mode waits for the mission notice before play begins; other modes start right away
@@ -468,8 +467,8 @@ public partial class SpriteManager : MonoBehaviour {
             int stage = Singleton<GameManager>.Instance.game_stage;
             // Star goals are indexed directly by stage number, so kStageIndex needs an entry for
             // every playable stage.
-            CookingTaskForce.CTFStage.StageIndex tempIndex = CookingTaskForce.CTFStage.kStageIndex[stage];
-            gameUI.SetScoreGoal(tempIndex.star1, tempIndex.star2, tempIndex.star3);
+            CookingTaskForce.CTFStage.StageIndex stageIndex = CookingTaskForce.CTFStage.kStageIndex[stage];
+            gameUI.SetScoreGoal(stageIndex.star1, stageIndex.star2, stageIndex.star3);
         }
         UpdateGuestNumber(false);
     }
@@ -485,7 +484,7 @@ public partial class SpriteManager : MonoBehaviour {
         float incX = 1f / targetWidth;
         float incY = 1f / targetHeight;
         for (int px = 0; px < rpixels.Length; px++) {
-            rpixels[px] = source.GetPixelBilinear(incX * ((float)px % targetWidth), incY * ((float)Mathf.Floor(px / targetWidth)));
+            rpixels[px] = source.GetPixelBilinear(incX * ((float)px % targetWidth), incY * (Mathf.Floor(px / targetWidth)));
         }
         result.SetPixels(rpixels, 0);
         result.Apply();
@@ -511,11 +510,11 @@ public partial class SpriteManager : MonoBehaviour {
     /// units.
     /// </summary>
     private void MakeTimer(int objectNum) {
-        Vector3 os = Touch_Object[objectNum].touchSprite.transform.FindChild("timer").transform.position;
-        os.z = Touch_Object[objectNum].touchSprite.transform.position.z - 0.001f;
-        Touch_Object[objectNum].cookTimer = UnityEngine.Object.Instantiate(cook_timer, os, Quaternion.identity) as GameObject;
+        Vector3 timerPos = Touch_Object[objectNum].touchSprite.transform.FindChild("timer").transform.position;
+        timerPos.z = Touch_Object[objectNum].touchSprite.transform.position.z - 0.001f;
+        Touch_Object[objectNum].cookTimer = UnityEngine.Object.Instantiate(cook_timer, timerPos, Quaternion.identity) as GameObject;
         Touch_Object[objectNum].timerOn = true;
-        iTween.MoveTo(Touch_Object[objectNum].cookTimer, iTween.Hash("y", os.y + 0.25f, "time", 0.5f, "easetype", iTween.EaseType.linear, "loopType", "pingPong", "delay", 0));
+        iTween.MoveTo(Touch_Object[objectNum].cookTimer, iTween.Hash("y", timerPos.y + 0.25f, "time", 0.5f, "easetype", iTween.EaseType.linear, "loopType", "pingPong", "delay", 0));
     }
 
     /// <summary>
@@ -523,10 +522,10 @@ public partial class SpriteManager : MonoBehaviour {
     /// s and 0.25 to 0.5 units.
     /// </summary>
     private void FastTimer(int objectNum) {
-        Vector3 os = Touch_Object[objectNum].touchSprite.transform.FindChild("timer").transform.position;
-        os.z = Touch_Object[objectNum].touchSprite.transform.position.z - 0.001f;
-        Touch_Object[objectNum].cookTimer.transform.position = os;
-        iTween.MoveTo(Touch_Object[objectNum].cookTimer, iTween.Hash("y", os.y + 0.5f, "time", 0.25f, "easetype", iTween.EaseType.linear, "loopType", "pingPong", "delay", 0));
+        Vector3 timerPos = Touch_Object[objectNum].touchSprite.transform.FindChild("timer").transform.position;
+        timerPos.z = Touch_Object[objectNum].touchSprite.transform.position.z - 0.001f;
+        Touch_Object[objectNum].cookTimer.transform.position = timerPos;
+        iTween.MoveTo(Touch_Object[objectNum].cookTimer, iTween.Hash("y", timerPos.y + 0.5f, "time", 0.25f, "easetype", iTween.EaseType.linear, "loopType", "pingPong", "delay", 0));
     }
 
     /// <summary>
