@@ -222,7 +222,7 @@ public partial class SpriteManager : MonoBehaviour
                             }
                             // 1 means normal eating time. Magic sauce on the served dish cuts it
                             // to 0.1, so the meal takes a tenth as long.
-                            float useMagicPoint = 1;
+                            float magicSauceFactor = 1;
 
                             // 주문 음식 검사 - 처리 시작
                             if (Guest_Sprite[Table[target_index].guestObjectIndex].orderFood == Serve_Sprite.food[FIRST_HAND])
@@ -232,7 +232,7 @@ public partial class SpriteManager : MonoBehaviour
                                 if (Serve_Sprite.magicSauce[FIRST_HAND] == true)
                                 {
                                     Serve_Sprite.magicSauce[FIRST_HAND] = false;
-                                    useMagicPoint = 0.1F;
+                                    magicSauceFactor = 0.1F;
                                 }
                                 SetServeFood(FIRST_HAND, _Food_Type.NONE_FOOD);
                                 SetLastAction(_Serve_State.SERVE);
@@ -246,7 +246,7 @@ public partial class SpriteManager : MonoBehaviour
                                 if (Serve_Sprite.magicSauce[SECOND_HAND] == true)
                                 {
                                     Serve_Sprite.magicSauce[SECOND_HAND] = false;
-                                    useMagicPoint = 0.1F;
+                                    magicSauceFactor = 0.1F;
                                 }
                                 SetServeFood(SECOND_HAND, _Food_Type.NONE_FOOD);
                                 SetLastAction(_Serve_State.SERVE);
@@ -310,11 +310,11 @@ public partial class SpriteManager : MonoBehaviour
                             {
                                 applyTime = 0.01F;
                             }
-                            Guest_Sprite[Table[target_index].guestObjectIndex].eatingTime = applyTime * useMagicPoint * Guest_Sprite[Table[target_index].guestObjectIndex].eating_time * Food_Sprite[(int)Guest_Sprite[Table[target_index].guestObjectIndex].orderFood].eatingTime;
+                            Guest_Sprite[Table[target_index].guestObjectIndex].eatingTime = applyTime * magicSauceFactor * Guest_Sprite[Table[target_index].guestObjectIndex].eating_time * Food_Sprite[(int)Guest_Sprite[Table[target_index].guestObjectIndex].orderFood].eatingTime;
                             // With no magic sauce, applyTime never falls below 0.2 until level 27
                             // or higher. Magic sauce (0.1) always lands under 0.2, so sauced meals
                             // always show the fast eating state.
-                            if ((applyTime * useMagicPoint) < 0.2F)
+                            if ((applyTime * magicSauceFactor) < 0.2F)
                             {
                                 Guest_Sprite[Table[target_index].guestObjectIndex].state = CTFGuest.States.FAST_EATING_MEAL;
                             }

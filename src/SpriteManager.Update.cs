@@ -566,7 +566,7 @@ public partial class SpriteManager : MonoBehaviour
 		}
 		
 		// GameOver Check
-		int lastRoutineCheck = 0;
+		int guestInHurry = 0;
 		bool allFastEat = true;
 		for (int i = 0; i < MAX_GUEST; ++i) {
 			if (Guest_Sprite[i].exist) {
@@ -583,7 +583,7 @@ public partial class SpriteManager : MonoBehaviour
 				// Any guest with health under 10 keeps the hurry music running this frame.
 				// hurryTimeIndex makes the music and chef voice start only once.
 				if (Guest_Sprite[i].health < 10) { // if a guest ready to go stop, then change bgm to hurry mode
-					lastRoutineCheck = 1;
+					guestInHurry = 1;
 					if (Serve_Sprite.hurryTimeIndex == 0) {
 						Serve_Sprite.hurryTimeIndex = 1;
 						Singleton<SoundManager>.Instance.Play(SoundId.TIME);
@@ -743,7 +743,7 @@ public partial class SpriteManager : MonoBehaviour
 		}
 		
 		// set hurry sound off
-		if(lastRoutineCheck == 0 && Serve_Sprite.hurryTimeIndex == 1 && missionHurryTime == 0) {
+		if(guestInHurry == 0 && Serve_Sprite.hurryTimeIndex == 1 && missionHurryTime == 0) {
 			Singleton<SoundManager>.Instance.Stop(SoundId.TIME);
 			Serve_Sprite.hurryTimeIndex = 0;
 		}		
