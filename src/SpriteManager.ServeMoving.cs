@@ -197,7 +197,7 @@ public partial class SpriteManager : MonoBehaviour
                                 }
                             }
                             // 주문 음식 검사 - 도우미 할머니
-                            int golden = UnityEngine.Random.Range(0, 100);
+                            int helperRoll = UnityEngine.Random.Range(0, 100);
                             // Each helper has a 10-serve cooldown after it triggers. One roll in
                             // 0..99 is shared by both helpers. A helper triggers when the roll is
                             // below its chance, so a chance of 100 always triggers once the
@@ -206,7 +206,7 @@ public partial class SpriteManager : MonoBehaviour
                             {
                                 addGuestEnergyHelpIndex--;
                             }
-                            else if (golden < addGuestEnergyHelp)
+                            else if (helperRoll < addGuestEnergyHelp)
                             {
                                 GuestEnergyHelp(ENERGY_UP + addServiceFoodHelp * 0.5F, false);
                                 addGuestEnergyHelpIndex = 10;
@@ -215,14 +215,14 @@ public partial class SpriteManager : MonoBehaviour
                             {
                                 addGuestEnergyFreezeHelpIndex--;
                             }
-                            else if (golden < addGuestEnergyFreezeHelp)
+                            else if (helperRoll < addGuestEnergyFreezeHelp)
                             {
                                 PlayFreezeEffect();
                                 addGuestEnergyFreezeHelpIndex = 10;
                             }
                             // 1 means normal eating time. Magic sauce on the served dish cuts it
                             // to 0.1, so the meal takes a tenth as long.
-                            float useMagicPoint = 1;
+                            float magicSauceFactor = 1;
 
                             // 주문 음식 검사 - 처리 시작
                             if (Guest_Sprite[Table[target_index].guestObjectIndex].orderFood == Serve_Sprite.food[FIRST_HAND])
@@ -232,7 +232,7 @@ public partial class SpriteManager : MonoBehaviour
                                 if (Serve_Sprite.magicSauce[FIRST_HAND] == true)
                                 {
                                     Serve_Sprite.magicSauce[FIRST_HAND] = false;
-                                    useMagicPoint = 0.1F;
+                                    magicSauceFactor = 0.1F;
                                 }
                                 SetServeFood(FIRST_HAND, _Food_Type.NONE_FOOD);
                                 SetLastAction(_Serve_State.SERVE);
@@ -246,7 +246,7 @@ public partial class SpriteManager : MonoBehaviour
                                 if (Serve_Sprite.magicSauce[SECOND_HAND] == true)
                                 {
                                     Serve_Sprite.magicSauce[SECOND_HAND] = false;
-                                    useMagicPoint = 0.1F;
+                                    magicSauceFactor = 0.1F;
                                 }
                                 SetServeFood(SECOND_HAND, _Food_Type.NONE_FOOD);
                                 SetLastAction(_Serve_State.SERVE);
@@ -263,7 +263,7 @@ public partial class SpriteManager : MonoBehaviour
                             // using integer math, and later pays the base price. For example,
                             // price 250 gives 500, 300 or 250. The awesome test comes first, so
                             // AWESOME_TIME should be the shorter window.
-                            int foodPapaPoint = Food_Sprite[(int)Guest_Sprite[guestIndex].orderFood].price;
+                            int foodPrice = Food_Sprite[(int)Guest_Sprite[guestIndex].orderFood].price;
                             targetPos.x = Table[target_index].center_x;
                             targetPos.y = Table[target_index].center_y;
                             // A fixed z of -2 draws the rating popup above the field sprites
@@ -274,19 +274,19 @@ public partial class SpriteManager : MonoBehaviour
                             if (Guest_Sprite[guestIndex].orderStartTime + Game_Info.AWESOME_TIME >= currentTime)
                             {
                                 food_effect_object.GetComponent<Anim_Item>().SetClipOnceAndDestroy("awesome");
-                                AddScore(foodPapaPoint * 2);
+                                AddScore(foodPrice * 2);
                                 Singleton<SoundManager>.Instance.Play(SoundId.AWESOME);
                             }
                             else if (Guest_Sprite[guestIndex].orderStartTime + Game_Info.GREAT_TIME >= currentTime)
                             {
                                 food_effect_object.GetComponent<Anim_Item>().SetClipOnceAndDestroy("great");
-                                AddScore(foodPapaPoint * 12 / 10);
+                                AddScore(foodPrice * 12 / 10);
                                 Singleton<SoundManager>.Instance.Play(SoundId.GREAT);
                             }
                             else
                             {
                                 food_effect_object.GetComponent<Anim_Item>().SetClipOnceAndDestroy("good");
-                                AddScore(foodPapaPoint);
+                                AddScore(foodPrice);
                             }
                             Singleton<SoundManager>.Instance.Play(SoundId.GUEST_FOOD);
 
@@ -310,11 +310,11 @@ public partial class SpriteManager : MonoBehaviour
                             {
                                 applyTime = 0.01F;
                             }
-                            Guest_Sprite[Table[target_index].guestObjectIndex].eatingTime = applyTime * useMagicPoint * Guest_Sprite[Table[target_index].guestObjectIndex].eating_time * Food_Sprite[(int)Guest_Sprite[Table[target_index].guestObjectIndex].orderFood].eatingTime;
+                            Guest_Sprite[Table[target_index].guestObjectIndex].eatingTime = applyTime * magicSauceFactor * Guest_Sprite[Table[target_index].guestObjectIndex].eating_time * Food_Sprite[(int)Guest_Sprite[Table[target_index].guestObjectIndex].orderFood].eatingTime;
                             // With no magic sauce, applyTime never falls below 0.2 until level 27
                             // or higher. Magic sauce (0.1) always lands under 0.2, so sauced meals
                             // always show the fast eating state.
-                            if ((applyTime * useMagicPoint) < 0.2F)
+                            if ((applyTime * magicSauceFactor) < 0.2F)
                             {
                                 Guest_Sprite[Table[target_index].guestObjectIndex].state = CTFGuest.States.FAST_EATING_MEAL;
                             }
@@ -448,9 +448,9 @@ public partial class SpriteManager : MonoBehaviour
                                 Vector3 target;
                                 target = Touch_Object[target_index].touchSprite.transform.position;
                                 target.z = target.z - 0.001F;
-                                GameObject obj;
-                                obj = (GameObject)Instantiate(food_effect, target, Quaternion.identity);
-                                obj.GetComponent<Anim_Item>().SetClipOnceAndDestroy("magic_sauce_use_effect");
+                                GameObject effect;
+                                effect = (GameObject)Instantiate(food_effect, target, Quaternion.identity);
+                                effect.GetComponent<Anim_Item>().SetClipOnceAndDestroy("magic_sauce_use_effect");
                                 Singleton<SoundManager>.Instance.PlayChefSound(SoundId.SHE_MAGIC, true);
                             }
                             touchHandled = true;
@@ -517,9 +517,9 @@ public partial class SpriteManager : MonoBehaviour
                         Touch_Object[target_index].touchSprite.gameObject.GetComponent<Anim_Item>().SetClip("trash_" + Serve_Sprite.trashbinIndex);
                         Vector3 target;
                         target = Touch_Object[target_index].touchSprite.transform.FindChild("tap_water").transform.position;
-                        GameObject obj;
-                        obj = (GameObject)Instantiate(food_effect, target, Quaternion.identity);
-                        obj.GetComponent<Anim_Item>().SetClipOnceAndDestroy("water_down");
+                        GameObject effect;
+                        effect = (GameObject)Instantiate(food_effect, target, Quaternion.identity);
+                        effect.GetComponent<Anim_Item>().SetClipOnceAndDestroy("water_down");
                         Singleton<SoundManager>.Instance.Play(SoundId.SINK_IN);
                     }
                     if (sound == true)
@@ -528,12 +528,10 @@ public partial class SpriteManager : MonoBehaviour
                         {
                             addOneTimeTrashbin = 0;
                             // A stocked one-time grinder charge absorbs a single drop with no
-                            // penalty, then is used up. Touch_Object[52] is assumed to be the
-                            // station that carries the grinder child.
-                            Transform gridder = Touch_Object[52].touchSprite.transform.FindChild("grinder");
-                            GameObject obj;
-                            obj = gridder.gameObject;
-                            obj.GetComponent<Anim_Item>().SetClipOnceAndDestroy("grinder");
+                            // penalty, then is used up. The trashbin station carries the grinder
+                            // child.
+                            Transform grinder = Touch_Object[(int)_Cell_Type.TRASHBIN].touchSprite.transform.FindChild("grinder");
+                            grinder.gameObject.GetComponent<Anim_Item>().SetClipOnceAndDestroy("grinder");
                             Singleton<SoundManager>.Instance.Play(SoundId.GRINDER);
                         }
                         else
