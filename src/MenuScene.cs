@@ -444,12 +444,12 @@ public class MenuScene : MonoBehaviour
         // The pop-in scale runs first. When it finishes, the label drifts down and fades out
         // together after a 0.3 s delay, then resets to its start pose, ready for the next gain.
         tween_scale.SetOnFinished(delegate () {
-            TweenPosition tween1 = TweenPosition.Begin(label.gameObject, 0.2f, new Vector3(75.0f, -35.0f, 0.0f));
-            tween1.from = new Vector3(75.0f, -15.0f, 0.0f);
-            tween1.delay = delay;
-            TweenAlpha tween2 = TweenAlpha.Begin(label.gameObject, 0.5f, 0.0f);
-            tween2.delay = delay;
-            tween2.SetOnFinished(delegate () {
+            TweenPosition tween_move = TweenPosition.Begin(label.gameObject, 0.2f, new Vector3(75.0f, -35.0f, 0.0f));
+            tween_move.from = new Vector3(75.0f, -15.0f, 0.0f);
+            tween_move.delay = delay;
+            TweenAlpha tween_fade = TweenAlpha.Begin(label.gameObject, 0.5f, 0.0f);
+            tween_fade.delay = delay;
+            tween_fade.SetOnFinished(delegate () {
                 label.gameObject.transform.localPosition = new Vector3(75.0f, -15.0f, 0.0f);
                 label.transform.localScale = new Vector3(0.7f, 0.7f, 1.0f);
             });
@@ -621,7 +621,7 @@ public class MenuScene : MonoBehaviour
 
             // Five is the cap here. A value of 0 or less for the regen start means no refill is
             // pending.
-            if (UserManager.Instance.heart >= 5 || UserManager.Instance.heart_regen_starts_at <= 0)
+            if (UserManager.Instance.heart >= Constants.kMaxHeart || UserManager.Instance.heart_regen_starts_at <= 0)
             {
                 label_heart_timer.text = "MAX";
             }
@@ -641,7 +641,7 @@ public class MenuScene : MonoBehaviour
                     // Reaching 5 hearts clears the regen start to 0, which the check at the top of
                     // the loop treats as "MAX". Below 5, the next regen time moves forward by
                     // exactly one interval.
-                    if (UserManager.Instance.heart >= 5)
+                    if (UserManager.Instance.heart >= Constants.kMaxHeart)
                     {
                         UserManager.Instance.heart_regen_starts_at = 0;
                     }
@@ -897,10 +897,10 @@ public class MenuScene : MonoBehaviour
 
 		// The insufficient-currency offer is chosen by comparing the displayed text with the
 		// localized strings, so it depends on the message being set through those same string IDs.
-		var stringOk = message_box.transform.FindChild("Message").GetComponent<UILabel>().text;
-		if(stringOk == GameManager.GetString(StringData.ID.kStringNotEnoughGold) 
-		   || stringOk == GameManager.GetString(StringData.ID.kStringNotEnoughPoint) 
-		   || stringOk == GameManager.GetString(StringData.ID.kStringNotEnoughDiamond))
+		var message = message_box.transform.FindChild("Message").GetComponent<UILabel>().text;
+		if(message == GameManager.GetString(StringData.ID.kStringNotEnoughGold) 
+		   || message == GameManager.GetString(StringData.ID.kStringNotEnoughPoint) 
+		   || message == GameManager.GetString(StringData.ID.kStringNotEnoughDiamond))
 		{
 			IronAdManager.Instance.ShowInsufficientCurrency();
 		}
