@@ -81,21 +81,21 @@ public class InfiniteListPopulator : MonoBehaviour {
 	public void StartDemo2() {
 		ArrayList dataList = new ArrayList();
 		
-		List<KakaoGameFriends.KakaotalkFriend> ff = new List<KakaoGameFriends.KakaotalkFriend>();
-		ff.Clear();
+		List<KakaoGameFriends.KakaotalkFriend> friends = new List<KakaoGameFriends.KakaotalkFriend>();
+		friends.Clear();
 		
-		foreach(KeyValuePair<string, KakaoGameFriends.KakaotalkFriend> pp in KakaoGameFriends.Instance.kakaotalkFriends)
+		foreach(KeyValuePair<string, KakaoGameFriends.KakaotalkFriend> pair in KakaoGameFriends.Instance.kakaotalkFriends)
 		{
-			if(pp.Value != null)
+			if(pair.Value != null)
 			{
 				
-				ff.Add(pp.Value);
+				friends.Add(pair.Value);
 			}
 		}
 
 		// Friends with blocked messages go last, then friends on supported devices come first,
 		// then nickname order.
-		ff.Sort(( friend1, friend2) => {
+		friends.Sort(( friend1, friend2) => {
 			if(friend1.messageBlocked && !friend2.messageBlocked)
 				return 1;
 			else if(!friend1.messageBlocked && friend2.messageBlocked)
@@ -107,8 +107,8 @@ public class InfiniteListPopulator : MonoBehaviour {
 			else return friend1.nickname.CompareTo(friend2.nickname);
 		});
 		
-		for(int i = 0; i < ff.Count; i++) {
-			dataList.Add(ff[i]);
+		for(int i = 0; i < friends.Count; i++) {
+			dataList.Add(friends[i]);
 		}
 		
 		Debug.Log(KakaoGameFriends.Instance.kakaotalkFriends.Count);
