@@ -39,7 +39,7 @@ public class KakaoManager : Singleton<KakaoManager> {
 		foreach (KeyValuePair<string, KakaoLeaderboards.Leaderboard.Score> pair in scoreDic)
 		{
 			// Sorting
-			bool trigger = false;
+			bool inserted = false;
 			int score = 0;
 			// Each entry is ranked by exactly one of the two season fields, so mixing seasons in
 			// one list is never possible.
@@ -52,17 +52,17 @@ public class KakaoManager : Singleton<KakaoManager> {
 			// give 9, 5, 5 with the first 5 ahead. The cost is O(n²) comparisons.
 			for(int i = 0; i < rankArray.Count; ++i)
 			{
-				LeaderboardScoreData value = rankArray[i];
+				LeaderboardScoreData entry = rankArray[i];
 				// 큰 값 인 경우
-				if (score > value.score)
+				if (score > entry.score)
 				{
 					rankArray.Insert(i, new LeaderboardScoreData(score, pair.Key));
-					trigger = true;
+					inserted = true;
 					break;
 				}
 			}
 			// 끝까지 돌아도 갱신 안될 경우 뒤에서 추가
-			if(trigger == false)
+			if(inserted == false)
 			{
 				rankArray.Add(new LeaderboardScoreData(score, pair.Key));
 			}
