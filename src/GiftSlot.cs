@@ -60,9 +60,9 @@ public class GiftSlot : MonoBehaviour
         }
         else
         {
-            DateTime t;
-            DateTime.TryParse(gift.expire, out t);
-            TimeSpan timeSpan = t - Singleton<GameManager>.Instance.Now();
+            DateTime expireTime;
+            DateTime.TryParse(gift.expire, out expireTime);
+            TimeSpan timeSpan = expireTime - Singleton<GameManager>.Instance.Now();
             // A time left of 2 days 5 hours 30 minutes shows "2 D 5 H". A time left of 3 hours 7
             // minutes shows "3 H 07 M". Zero or negative days use the hours format.
             if (timeSpan.Days > 0)
@@ -92,8 +92,8 @@ public class GiftSlot : MonoBehaviour
         if (this.gift_.is_coupon)
         {
             this.menu_scene_.StartPopup(MenuScene.PopupIndex.kPopupTteokbokkiCoupon);
-            TteokbokkiCouponPopup component = this.menu_scene_.GetPopupGameObject(MenuScene.PopupIndex.kPopupTteokbokkiCoupon).transform.GetComponent<TteokbokkiCouponPopup>();
-            component.SetCouponCode(this.gift_.message, this.gift_.expire);
+            TteokbokkiCouponPopup couponPopup = this.menu_scene_.GetPopupGameObject(MenuScene.PopupIndex.kPopupTteokbokkiCoupon).transform.GetComponent<TteokbokkiCouponPopup>();
+            couponPopup.SetCouponCode(this.gift_.message, this.gift_.expire);
         }
         else
         {
@@ -117,8 +117,7 @@ public class GiftSlot : MonoBehaviour
         base.transform.FindChild("Status").GetComponent<UISprite>().alpha = 1f;
         base.transform.FindChild("Status").GetComponent<UISprite>().spriteName = "gift_open_blue";
         base.transform.FindChild("Status").GetComponent<UISprite>().MakePixelPerfect();
-        UISprite component = base.transform.FindChild("Background").GetComponent<UISprite>();
-        component.spriteName = "gift_slot_bg_gray";
+        base.transform.FindChild("Background").GetComponent<UISprite>().spriteName = "gift_slot_bg_gray";
     }
 
     private void OnGetGiftComplete(WWW www)
