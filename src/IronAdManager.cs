@@ -10,7 +10,7 @@ public class IronAdManager : Singleton<IronAdManager> {
     public int userCredits;
     bool offerWallReq;
     DateTime updateNow;
-    DateTime utcNow = GameManager.Instance.UtcNow(); 
+    DateTime lastOfferwallTime = GameManager.Instance.UtcNow(); 
 
     protected IronAdManager() { }
 
@@ -77,11 +77,11 @@ public class IronAdManager : Singleton<IronAdManager> {
     }
 
     //Invoked when the video ad was rewarded
-    void RewardedVideoAdRewardedEvent(IronSourcePlacement ssp){
+    void RewardedVideoAdRewardedEvent(IronSourcePlacement placement){
 
         if (userCredits != -1) {
-            Debug.Log("I got RewardedVideoAdRewardedEvent, amount = " + ssp.getRewardAmount() + " name = " + ssp.getRewardName());
-            Singleton<ServerManager>.Instance.FreeRewardRequest(ssp.getRewardAmount(), OnFreeRewardRequestComeplete, OnFreeRewardRequestError);
+            Debug.Log("I got RewardedVideoAdRewardedEvent, amount = " + placement.getRewardAmount() + " name = " + placement.getRewardName());
+            Singleton<ServerManager>.Instance.FreeRewardRequest(placement.getRewardAmount(), OnFreeRewardRequestComeplete, OnFreeRewardRequestError);
         } else {
             userCredits = 0;
         }
@@ -116,7 +116,7 @@ public class IronAdManager : Singleton<IronAdManager> {
 
         if (IronSource.Agent.isOfferwallAvailable ()) {
             IronSource.Agent.showOfferwall ();
-            utcNow = GameManager.Instance.UtcNow();
+            lastOfferwallTime = GameManager.Instance.UtcNow();
         } else {
             Debug.Log ("IronSource.Agent.isOfferwallAvailable - False");
         }
@@ -162,7 +162,7 @@ public class IronAdManager : Singleton<IronAdManager> {
 
     public void ShowInsufficientCurrency() {
         updateNow = GameManager.Instance.UtcNow();
-        if ((updateNow - utcNow).TotalMinutes >= 1) {
+        if ((updateNow - lastOfferwallTime).TotalMinutes >= 1) {
             ShowOfferwallButtonClicked();
         }
     }
