@@ -110,9 +110,9 @@ public class RankingBoardPopup : BasePopup {
 				// floored to thousands. For example, 123457 gives serve 7, score 12345, shown as
 				// 12000.
 				int serve = GameManager.Instance.FBFriends[i].score % 10;
-				int getScore = GameManager.Instance.FBFriends[i].score / 10;
-				int newScore = getScore - (getScore%1000);
-				var data = new RankingFriendSlot.RankingData(i+1, newScore, GameManager.Instance.FBFriends[i].userId, 
+				int score = GameManager.Instance.FBFriends[i].score / 10;
+				int flooredScore = score - (score%1000);
+				var data = new RankingFriendSlot.RankingData(i+1, flooredScore, GameManager.Instance.FBFriends[i].userId, 
 				                                             GameManager.Instance.FBFriends[i].nickName, serve);
 				datas.Add(data);
 				// The rank is the friend's position in FBFriends, so that list must already be in
@@ -131,13 +131,13 @@ public class RankingBoardPopup : BasePopup {
 			
 			int serve = UserManager.Instance.GetEquipCharacter(1).charId + 1;
 
-			int getScore = Singleton<UserManager>.Instance.GetStageScore(1000);
-			int newScore = getScore - (getScore%1000);
+			int score = Singleton<UserManager>.Instance.GetStageScore(1000);
+			int flooredScore = score - (score%1000);
 
 			Debug.Log("SERVE " + serve);
 
 			var data = new RankingFriendSlot.RankingData(1, 
-			                                             newScore, 
+			                                             flooredScore, 
 			                                             UserManager.Instance.userId, 
 			                                             UserManager.Instance.userName, 
 			                                             serve);
