@@ -119,9 +119,8 @@ public class PopUpPauseScript : MonoBehaviour
 		spriteManager_.enabled = true;
 		CookingTaskForce.StageType type = Singleton<GameManager>.Instance.stageType;
 		if (type == CookingTaskForce.StageType.kNormal) {
-			int index = Singleton<GameManager>.Instance.game_stage;
 			CookingTaskForce.CTFStage.StageIndex stage_index
-				= CookingTaskForce.CTFStage.kStageIndex[index];
+				= CookingTaskForce.CTFStage.kStageIndex[Singleton<GameManager>.Instance.game_stage];
 			if (star == 3) {
 				Singleton<GameManager>.Instance.score = stage_index.star3;
 			} else if (star == 2) {
