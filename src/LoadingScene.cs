@@ -80,7 +80,7 @@ public class LoadingScene : MonoBehaviour {
 		}
 
 
-		List<int> list = new List<int> (LoadingTipData.Count);
+		List<int> candidates = new List<int> (LoadingTipData.Count);
 
 		for (int i = 0; i < LoadingTipData.Count; ++i) {
 			if (stage == LoadingTipData.data[i].pin_stage) {
@@ -88,18 +88,16 @@ public class LoadingScene : MonoBehaviour {
 			}
 			if (stage >= LoadingTipData.data[i].min_stage && 
 			    stage <= LoadingTipData.data[i].max_stage) {
-				list.Add(i);
+				candidates.Add(i);
 			}
 		}
 
-		int random = 0;
-		if (list.Count > 0) {
-			int create = CTF.Random(list.Count);
-
-			random = list[create];
+		int tip_index = 0;
+		if (candidates.Count > 0) {
+			tip_index = candidates[CTF.Random(candidates.Count)];
 		}
 
-		return LoadingTipData.data [random];
+		return LoadingTipData.data [tip_index];
 	}
 
 	public IEnumerator Loading_()
