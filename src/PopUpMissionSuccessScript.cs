@@ -88,19 +88,19 @@ public class PopUpMissionSuccessScript : MonoBehaviour {
     CookingTaskForce.CTFStage stage = Singleton<GameManager>.Instance.stageData;
     
     int gameStage = Singleton<GameManager>.Instance.game_stage;
-    CookingTaskForce.CTFStage.StageIndex stage_ = CookingTaskForce.CTFStage.kStageIndex[gameStage];
+    CookingTaskForce.CTFStage.StageIndex stage_index = CookingTaskForce.CTFStage.kStageIndex[gameStage];
     // The star thresholds are expected to rise, with star1 ≤ star2 ≤ star3, so the checks run from
     // the highest down.
-    transform.FindChild("Score1").GetComponent<UILabel>().text = CTF.ToCommaString(stage_.star1);
-    transform.FindChild("Score2").GetComponent<UILabel>().text = CTF.ToCommaString(stage_.star2);
-    transform.FindChild("Score3").GetComponent<UILabel>().text = CTF.ToCommaString(stage_.star3);
+    transform.FindChild("Score1").GetComponent<UILabel>().text = CTF.ToCommaString(stage_index.star1);
+    transform.FindChild("Score2").GetComponent<UILabel>().text = CTF.ToCommaString(stage_index.star2);
+    transform.FindChild("Score3").GetComponent<UILabel>().text = CTF.ToCommaString(stage_index.star3);
     
     GameObject star1 = transform.FindChild("Star1").gameObject;
-    if (score >= stage_.star3) {
+    if (score >= stage_index.star3) {
       starNum = 3;
-    } else if (score >= stage_.star2) {
+    } else if (score >= stage_index.star2) {
       starNum = 2;
-    } else if (score >= stage_.star1) {
+    } else if (score >= stage_index.star1) {
       starNum = 1;
     } else {
       // With no stars, no star animation runs, so the record or experience step is called here
