@@ -53,10 +53,10 @@ public class CharactersPopup : BasePopup
         {
             Transform TF = go.transform;
             
-            spriteSkillEdge = new GameObject[5];
-            spriteSkillUpgrade = new GameObject[5];
+            spriteSkillEdge = new GameObject[Constants.kMaxSkill];
+            spriteSkillUpgrade = new GameObject[Constants.kMaxSkill];
 
-            for (int i = 0; i < 5; ++i)
+            for (int i = 0; i < Constants.kMaxSkill; ++i)
             {
                 spriteSkillEdge[i] = TF.Find("Skill/Edge" + i).gameObject;
                 spriteSkillUpgrade[i] = TF.Find("Skill/Upgrade" + i).gameObject;
@@ -98,29 +98,29 @@ public class CharactersPopup : BasePopup
             // A fresh CharInfo for the same id, raised to max_level. It drives the background bar,
             // which shows how far this character can grow, while the front bar shows its current
             // value.
-            CharInfo char_max_ = new CharInfo(char_info.charId);
-            char_max_.level = char_max_.max_level;
+            CharInfo max_char_info = new CharInfo(char_info.charId);
+            max_char_info.level = max_char_info.max_level;
 
 
             label_moving_speed_.text = CTF.ToCommaString(char_info.moving_speed);
             // Fill is (value - min) / var and falls in 0..1 only while value lies inside the range
             // computed in Awake.
             moving_speed_bar_bg_.fillAmount =
-                (float)(char_max_.moving_speed - moving_speed_min) / (float)moving_speed_var;
+                (float)(max_char_info.moving_speed - moving_speed_min) / (float)moving_speed_var;
             moving_speed_bar_.fillAmount =
                 (float)(char_info.moving_speed - moving_speed_min) / (float)moving_speed_var;
 
 
             label_service_food_.text = CTF.ToCommaString(char_info.service_food);
             service_food_bar_bg_.fillAmount =
-                (float)(char_max_.service_food - service_food_min) / (float)service_food_var;
+                (float)(max_char_info.service_food - service_food_min) / (float)service_food_var;
             service_food_bar_.fillAmount =
                 (float)(char_info.service_food - service_food_min) / (float)service_food_var;
 
 
             label_cooking_speed_.text = CTF.ToCommaString(char_info.cooking_speed);
             cooking_speed_bar_bg_.fillAmount =
-                (float)(char_max_.cooking_speed - cooking_speed_min) / (float)cooking_speed_var;
+                (float)(max_char_info.cooking_speed - cooking_speed_min) / (float)cooking_speed_var;
             cooking_speed_bar_.fillAmount =
                 (float)(char_info.cooking_speed - cooking_speed_min) / (float)cooking_speed_var;
 
@@ -193,30 +193,30 @@ public class CharactersPopup : BasePopup
             sprite_skill_.spriteName = string.Format("char{0:00}_skill", char_info.charId);
             sprite_skill_.MakePixelPerfect();
 
-            for (int i = 0; i < 5; ++i)
+            for (int i = 0; i < Constants.kMaxSkill; ++i)
             {
-                UILabel skill_level = sprite_skill_.transform.FindChild(i.ToString()).GetComponent<UILabel>();
+                UILabel label_skill_level = sprite_skill_.transform.FindChild(i.ToString()).GetComponent<UILabel>();
                 // A GetSkillInfo value of 0 leaves that slot empty, with no highlight and no level
                 // text.
                 if (char_info.GetSkillInfo(i) == 0)
                 {
                     spriteSkillEdge[i].SetActive(false);
                     spriteSkillUpgrade[i].SetActive(false);
-                    skill_level.text = string.Empty;
+                    label_skill_level.text = string.Empty;
                 }
                 else
                 {
-                    int skill_level_ = (int)char_info.skill_levels[i];
+                    int skill_level = (int)char_info.skill_levels[i];
                     // The upgrade highlight appears only for owned characters whose skill is below
                     // max_skill_level.
-                    if (char_info.status == CharInfo.Status.kBuy && skill_level_ < char_info.max_skill_level)
+                    if (char_info.status == CharInfo.Status.kBuy && skill_level < char_info.max_skill_level)
                     {
-                        int next_level = skill_level_ + 1;
+                        int next_level = skill_level + 1;
 
                         // The cost is indexed by the current skill level. The capsule requirement
                         // equals the target level, so going from level 2 to 3 needs at least 3
                         // capsules and kSkillUpgradeCosts[2] gold.
-                        int next_costs = Constants.kSkillUpgradeCosts[skill_level_];
+                        int next_costs = Constants.kSkillUpgradeCosts[skill_level];
 
                         if (Singleton<UserManager>.Instance.magic_capsule < next_level
                             || Singleton<UserManager>.Instance.gold < next_costs)
@@ -237,13 +237,13 @@ public class CharactersPopup : BasePopup
                     }
 
                     // Level 0 shows no text. Higher levels show as "+N".
-                    if (skill_level_ > 0)
+                    if (skill_level > 0)
                     {
-                        skill_level.text = "+" + skill_level_;
+                        label_skill_level.text = "+" + skill_level;
                     }
                     else
                     {
-                        skill_level.text = string.Empty;
+                        label_skill_level.text = string.Empty;
                     }
                 }
             }
@@ -341,7 +341,7 @@ public class CharactersPopup : BasePopup
             {
 
                 // The minimum is taken at each character's starting level and the maximum after
-                // line 335 raises it to max_level, so each range spans from the weakest base stat
+                // levelling to max_level, so each range spans from the weakest base stat
                 // to the strongest fully levelled stat across all characters.
                 charInfos[i] = new CharInfo(i);
 
@@ -459,13 +459,13 @@ public class CharactersPopup : BasePopup
 
         if (!Singleton<UserManager>.Instance.tutorial_skill)
         {
-            Tutorial t = menuScene_.tutorial_panel.transform.GetComponent<Tutorial>();
-            t.StartTutorial(Tutorial.States.TUTOR_14_1);
+            Tutorial tutorial = menuScene_.tutorial_panel.transform.GetComponent<Tutorial>();
+            tutorial.StartTutorial(Tutorial.States.TUTOR_14_1);
         }
 
 
-        StopCoroutine(UpdateMyCharacters_());
-        StartCoroutine(UpdateMyCharacters_());
+        StopCoroutine(UpdateMyCharactersLoop());
+        StartCoroutine(UpdateMyCharactersLoop());
     }
 
     /// <summary>
@@ -523,13 +523,13 @@ public class CharactersPopup : BasePopup
     }
 
     // Character Icon Button
-    public void ButtonCharacter(GameObject obj)
+    public void ButtonCharacter(GameObject icon)
     {
         if (!IsTouchable()) return;
 
         for (int i = 0; i < CharacterData.Count; ++i)
         {
-            if (obj.name.Contains(i.ToString()))
+            if (icon.name.Contains(i.ToString()))
             {
                 ViewCharInfo(i);
                 return;
@@ -890,7 +890,7 @@ public class CharactersPopup : BasePopup
         characterAnimators[char_id].GetComponent<tk2dSpriteAnimator>().Play("idle");
         #region skill buttons
         GameObject skill_buttons = panel_.transform.FindChild("SkillButtons").gameObject;
-        for (int i = 0; i < 5; ++i)
+        for (int i = 0; i < Constants.kMaxSkill; ++i)
         {
 
             GameObject skill_btn = skill_buttons.transform.FindChild(i.ToString()).gameObject;
@@ -967,7 +967,7 @@ public class CharactersPopup : BasePopup
     /// Refreshes the icons and rental timers every 0.5 seconds for as long as the popup runs the
     /// coroutine.
     /// </summary>
-    IEnumerator UpdateMyCharacters_()
+    IEnumerator UpdateMyCharactersLoop()
     {
         while (true)
         {
@@ -1022,8 +1022,7 @@ public class CharactersPopup : BasePopup
     void OnChargeRequestComplete(WWW www)
     {
         //Parsing user data
-        SimpleJSON.JSONNode obj = SimpleJSON.JSONNode.Parse(www.text);
-        Singleton<UserManager>.Instance.ParsingUserData(obj);
+        Singleton<UserManager>.Instance.ParsingUserData(SimpleJSON.JSONNode.Parse(www.text));
 
         ReloadCharacters();
         ViewCharInfo(current_char_id);
@@ -1054,8 +1053,7 @@ public class CharactersPopup : BasePopup
     void OnBuyRequestComeplete(WWW www)
     {
         //Parsing user data
-        SimpleJSON.JSONNode obj = SimpleJSON.JSONNode.Parse(www.text);
-        Singleton<UserManager>.Instance.ParsingUserData(obj);
+        Singleton<UserManager>.Instance.ParsingUserData(SimpleJSON.JSONNode.Parse(www.text));
 
         ReloadCharacters();
         ViewCharInfo(current_char_id);
@@ -1078,8 +1076,7 @@ public class CharactersPopup : BasePopup
     void OnUpgradeRequestComplete(WWW www)
     {
         //Parsing user data
-        SimpleJSON.JSONNode obj = SimpleJSON.JSONNode.Parse(www.text);
-        Singleton<UserManager>.Instance.ParsingUserData(obj);
+        Singleton<UserManager>.Instance.ParsingUserData(SimpleJSON.JSONNode.Parse(www.text));
 
         ViewCharInfo(current_char_id);
 
@@ -1136,9 +1133,9 @@ public class CharactersPopup : BasePopup
         Singleton<SoundManager>.Instance.PlaySound(SoundData.ID.kSoundButton);
 
         CharInfo char_info = Singleton<UserManager>.Instance.characters[current_char_id];
-        CharInfo equip1_char = Singleton<UserManager>.Instance.GetEquipCharacter(2);
+        CharInfo equip2_char = Singleton<UserManager>.Instance.GetEquipCharacter(2);
         // Refuses to move the only equipped character out of slot 1 into an empty slot 2.
-        if ((char_info.equip == 1) && (equip1_char == null))
+        if ((char_info.equip == 1) && (equip2_char == null))
             return;
 
         if (char_info.equip != 2)
@@ -1212,8 +1209,7 @@ public class CharactersPopup : BasePopup
     /// </summary>
     void OnEquipRequestComplete(WWW www)
     {
-        SimpleJSON.JSONNode obj = SimpleJSON.JSONNode.Parse(www.text);
-        Singleton<UserManager>.Instance.ParsingUserData(obj);
+        Singleton<UserManager>.Instance.ParsingUserData(SimpleJSON.JSONNode.Parse(www.text));
 
         ReloadCharacters();
         ViewCharInfo(current_char_id);
