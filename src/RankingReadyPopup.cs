@@ -19,7 +19,7 @@ public class RankingReadyPopup : BasePopup {
 	private Dictionary<int, GameObject> itemList_ = new Dictionary<int, GameObject>();
 
 	private int frame;
-	private int randomItem = 300;
+	private int randomItemFrames = 300;
 	private int finalSlot = -1;
 	private int nextSlotFrame = 5;
 
@@ -139,7 +139,7 @@ public class RankingReadyPopup : BasePopup {
 		frame = 0;
 		nextSlotFrame = 5;
 		finalSlot = -1;
-		randomItem = 0;
+		randomItemFrames = 0;
 		showRandomItem = false;
 
 		UserManager.Instance.adFreeItem = -1;
@@ -172,7 +172,7 @@ public class RankingReadyPopup : BasePopup {
 			// 무료로만 나타나게
 			IronAdManager.Instance.userCredits = -1;
 			IronAdManager.Instance.OnShowDirectPlayTapped();
-			randomItem = UnityEngine.Random.Range(120, 350);
+			randomItemFrames = UnityEngine.Random.Range(120, 350);
 			showRandomItem = true;
 			return;
 		}
@@ -228,8 +228,7 @@ public class RankingReadyPopup : BasePopup {
 	}
 
 	private void OnBuyItemComplete(int itemId, WWW www) {
-		JSONNode item = JSON.Parse(www.text);
-		Singleton<UserManager>.Instance.ParsingUserData(item);
+		Singleton<UserManager>.Instance.ParsingUserData(JSON.Parse(www.text));
 		SetItem(itemList_[itemId], itemId, false, false);
 
 		menuScene_.MessageBox(StringData.ID.kStringPurchaseDiamond);
@@ -431,9 +430,9 @@ public class RankingReadyPopup : BasePopup {
 	/// </summary>
 	void Update() {
 		base.Update();
-		if(showRandomItem == true && randomItem > 0) {
+		if(showRandomItem == true && randomItemFrames > 0) {
 			frame += 1;
-			if(randomItem > 150) {
+			if(randomItemFrames > 150) {
 				nextSlotFrame = 5;
 			}
 			if(frame >= nextSlotFrame) {
@@ -460,8 +459,8 @@ public class RankingReadyPopup : BasePopup {
 				i += 1;
 			}
 		
-			randomItem -= 1;
-			if(randomItem <= 0 )
+			randomItemFrames -= 1;
+			if(randomItemFrames <= 0 )
 			{
 				Singleton<SoundManager>.Instance.PlaySound(SoundData.ID.kSoundTreasure2);
 				// Slots 5 and above get the louder voice.
