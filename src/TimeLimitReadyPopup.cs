@@ -37,7 +37,7 @@ public class TimeLimitReadyPopup : BasePopup {
 			bool favorite = UserManager.Instance.IsFavoriteItem(item_id);
 			if (item_id == (int)ItemData.ID.kItem10) {
 				CharInfo sub = UserManager.Instance.GetEquipCharacter(2);
-				if (sub == null || sub.status == 0) {
+				if (sub == null || sub.status == CharInfo.Status.kExpired) {
 					favorite = false;
 					kv.Value.transform.GetComponent<UISprite>().spriteName = "item10_disabled";
 					kv.Value.transform.GetComponent<BoxCollider>().enabled = false;
@@ -168,8 +168,7 @@ public class TimeLimitReadyPopup : BasePopup {
 	}
 	
 	private void OnBuyItemComplete(int itemId, WWW www) {
-		JSONNode root = JSONNode.Parse(www.text);
-		UserManager.Instance.ParsingUserData(root);
+		UserManager.Instance.ParsingUserData(JSONNode.Parse(www.text));
 		SetItem(itemList_[itemId], itemId, false, false);
 		menuScene_.MessageBox(StringData.ID.kStringPurchaseDiamond);
 	}
@@ -194,7 +193,7 @@ public class TimeLimitReadyPopup : BasePopup {
 			OnClose();
 			menuScene_.StartPopup(MenuScene.PopupIndex.kPopupHeart);
 		}
-		else if (equip.status == 0) {
+		else if (equip.status == CharInfo.Status.kExpired) {
 			OnClose();
 			menuScene_.MessageBox(StringData.ID.kStringCharacterExpired);
 			menuScene_.StartPopup(MenuScene.PopupIndex.kPopupCharacters);
@@ -211,14 +210,14 @@ public class TimeLimitReadyPopup : BasePopup {
 	}
 	
 	private void OnUseHeartComplete() {
-		List<int> list = new List<int>();
+		List<int> use_items = new List<int>();
 		foreach (KeyValuePair<int, GameObject> kv in itemList_) {
 			if (kv.Value.transform.FindChild("Mark").gameObject.activeSelf) {
-				list.Add(kv.Key);
+				use_items.Add(kv.Key);
 			}
 		}
 		
-		ServerManager.Instance.StartGameRequest(list.ToArray(), GameManager.Instance.game_stage, OnStartGameRequestComplete, OnStartGameRequestError);
+		ServerManager.Instance.StartGameRequest(use_items.ToArray(), GameManager.Instance.game_stage, OnStartGameRequestComplete, OnStartGameRequestError);
 	}
 	
 	private void OnStartGameRequestComplete(WWW www) {
