@@ -194,7 +194,7 @@ public class Tutorial : MonoBehaviour
 		Singleton<SoundManager>.Instance.PlayTutorAudio("VOICE_GAME_T/" + text_.spriteName);
 	}
 
-	public void StartTutorial(Tutorial.States s)
+	public void StartTutorial(Tutorial.States state)
 	{
 		gameObject.SetActive(true);
 		arrow_.gameObject.SetActive(false);
@@ -202,7 +202,7 @@ public class Tutorial : MonoBehaviour
 
 		Show();
 
-		state_ = s;
+		state_ = state;
 		SetText();
 	}
 
