@@ -22,19 +22,17 @@ public class HP_Text_control : MonoBehaviour {
 	/// </summary>
 	public void setHealDamage(float number)
 	{
-		Vector3 s;
-	    s.x = 1;
-	    s.y = 1;
-        s.z = 1;
+		Vector3 unit_scale;
+	    unit_scale.x = 1;
+	    unit_scale.y = 1;
+        unit_scale.z = 1;
 		
-		gameObject.transform.localScale = s;
+		gameObject.transform.localScale = unit_scale;
 		
 		textMesh.text = ((int)number).ToString();
 		textMesh.Commit();
 		
-		Vector3 dsc = new Vector3( 1.0f,1.0f,1f );
-					
-		gameObject.transform.localScale = dsc;	
+		gameObject.transform.localScale = new Vector3( 1.0f,1.0f,1f );	
 		iTween.ScaleFrom(gameObject, new Vector3( 1.2f,1.2f,1 ), 0.5f);
 	}
 	
@@ -55,9 +53,7 @@ public class HP_Text_control : MonoBehaviour {
 		
 		textMesh.Commit();
 		
-		Vector3 dsc = new Vector3( 1.0f,1.0f,1f );
-		
-		gameObject.transform.localScale = dsc;
+		gameObject.transform.localScale = new Vector3( 1.0f,1.0f,1f );
 		iTween.ScaleFrom(gameObject, new Vector3( 1.2f,1.2f,1 ), 0.5f);
 		
 		lastTime = Time.time;
@@ -81,12 +77,12 @@ public class HP_Text_control : MonoBehaviour {
 		
 		textMesh.text = text;
 		
-		Vector3 dsc;
-		dsc.x = 1.0f;
-		dsc.y = 1.0f;
-		dsc.z = 1.0f;
+		Vector3 unit_scale;
+		unit_scale.x = 1.0f;
+		unit_scale.y = 1.0f;
+		unit_scale.z = 1.0f;
 		
-		gameObject.transform.localScale = dsc;
+		gameObject.transform.localScale = unit_scale;
 		
 		textMesh.Commit();
 		
@@ -156,9 +152,7 @@ public class HP_Text_control : MonoBehaviour {
 		textMesh.text = text;
 		textMesh.Commit();
 		
-		Vector3 dsc = new Vector3( 1.0f,1.0f,1f );
-		
-		gameObject.transform.localScale = dsc;
+		gameObject.transform.localScale = new Vector3( 1.0f,1.0f,1f );
 		iTween.ScaleFrom(gameObject, new Vector3( 1.2f,1.2f,1 ), 0.5f);
 		
 		lastTime = Time.time;
