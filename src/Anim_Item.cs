@@ -61,13 +61,13 @@ public class Anim_Item : MonoBehaviour {
 	/// </summary>
 	public void SetFlip( int dir )
 	{		
-		tk2dSprite spirte = GetComponent<tk2dSprite>();
+		tk2dSprite sprite = GetComponent<tk2dSprite>();
 		
 		if(dir == 0) {
-		  spirte.scale = new Vector3(Mathf.Abs(spirte.scale.x), spirte.scale.y, spirte.scale.z);	
+		  sprite.scale = new Vector3(Mathf.Abs(sprite.scale.x), sprite.scale.y, sprite.scale.z);	
 		}
 		else {
-		  spirte.scale = new Vector3(-Mathf.Abs(spirte.scale.x), spirte.scale.y, spirte.scale.z);	
+		  sprite.scale = new Vector3(-Mathf.Abs(sprite.scale.x), sprite.scale.y, sprite.scale.z);	
 		}
 	}
 	
