@@ -25,25 +25,25 @@ public class AttendancePopup : BasePopup
         for (int i = 0; i < childCount; i++)
         {
             GiftItem giftItem = Singleton<GameConfigManager>.Instance.attendanceRewards[i];
-            Transform transform = this.grid_.transform.GetChild(i);
-            UISprite component = transform.FindChild("Icon").GetComponent<UISprite>();
-            component.spriteName = giftItem.GetSpriteIconName();
-            GameManager.SetLabel(transform.FindChild("Label").gameObject, giftItem.ToLabelString());
+            Transform cell = this.grid_.transform.GetChild(i);
+            UISprite icon = cell.FindChild("Icon").GetComponent<UISprite>();
+            icon.spriteName = giftItem.GetSpriteIconName();
+            GameManager.SetLabel(cell.FindChild("Label").gameObject, giftItem.ToLabelString());
             // Days before the latest one are stamped right away. With 3 attendances, cells 0 and 1
             // are stamped and cell 2 is stamped by the animation.
-            transform.FindChild("Stamp").gameObject.SetActive(i < Singleton<UserManager>.Instance.attendances.Count - 1);
+            cell.FindChild("Stamp").gameObject.SetActive(i < Singleton<UserManager>.Instance.attendances.Count - 1);
         }
         // With no attendances there is no highlighted reward and no stamp animation.
         if (Singleton<UserManager>.Instance.attendances.Count > 0)
         {
-            int num = Singleton<UserManager>.Instance.attendances.Count - 1;
-            GiftItem giftItem2 = Singleton<GameConfigManager>.Instance.attendanceRewards[num];
-            UISprite component2 = this.panel_.transform.FindChild("Item").GetComponent<UISprite>();
-            component2.spriteName = giftItem2.GetSpriteIconName();
-            UILabel component3 = this.panel_.transform.FindChild("ItemName").GetComponent<UILabel>();
-            component3.text = giftItem2.ToLabelString();
-            Transform transform2 = this.grid_.transform.GetChild(num);
-            GameObject stamp = transform2.FindChild("Stamp").gameObject;
+            int latest = Singleton<UserManager>.Instance.attendances.Count - 1;
+            GiftItem latestItem = Singleton<GameConfigManager>.Instance.attendanceRewards[latest];
+            UISprite itemIcon = this.panel_.transform.FindChild("Item").GetComponent<UISprite>();
+            itemIcon.spriteName = latestItem.GetSpriteIconName();
+            UILabel itemNameLabel = this.panel_.transform.FindChild("ItemName").GetComponent<UILabel>();
+            itemNameLabel.text = latestItem.ToLabelString();
+            Transform latestCell = this.grid_.transform.GetChild(latest);
+            GameObject stamp = latestCell.FindChild("Stamp").gameObject;
             base.StartCoroutine(this.Stamp_(stamp));
         }
     }
