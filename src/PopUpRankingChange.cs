@@ -36,8 +36,7 @@ public class PopUpRankingChange : MonoBehaviour {
 				= app_friend.url;
 			friendPanel.transform.FindChild("Nickname").GetComponent<UILabel>().text
 				= app_friend.nickName;
-			int rank_score = (app_friend.score - app_friend.score % 10000) / 10;
-			score = CTF.ToCommaString(rank_score);
+			score = CTF.ToCommaString((app_friend.score - app_friend.score % 10000) / 10);
 			friendPanel.transform.FindChild("Score").GetComponent<UILabel>().text
 				= score;
 		} else if (Singleton<GameManager>.Instance.stageType == CookingTaskForce.StageType.kTimeLimit) {
@@ -57,8 +56,7 @@ public class PopUpRankingChange : MonoBehaviour {
 				= app_friend.url;
 			friendPanel.transform.FindChild("Nickname").GetComponent<UILabel>().text
 				= app_friend.nickName;
-			int rank_score = (app_friend.score - app_friend.score % 10000) / 10;
-			score = CTF.ToCommaString(rank_score);
+			score = CTF.ToCommaString((app_friend.score - app_friend.score % 10000) / 10);
 			friendPanel.transform.FindChild("Score").GetComponent<UILabel>().text
 				= score;
 		}
@@ -74,12 +72,12 @@ public class PopUpRankingChange : MonoBehaviour {
 
 	void SetData () {
 		// Positions are read before either tween starts, so the two panels swap places exactly.
-		Vector3 pos1 = transform.FindChild ("HighPanel").transform.position;
-		Vector3 pos2 = transform.FindChild ("LowPanel").transform.position;
+		Vector3 highPos = transform.FindChild ("HighPanel").transform.position;
+		Vector3 lowPos = transform.FindChild ("LowPanel").transform.position;
 		iTween.MoveTo (transform.FindChild ("HighPanel").transform.gameObject, iTween.Hash (
-			"x", pos2.x, "y", pos2.y, "z", pos2.z, "time", 0.7f, "easetype", iTween.EaseType.easeOutBounce, "delay", 0.7f));
+			"x", lowPos.x, "y", lowPos.y, "z", lowPos.z, "time", 0.7f, "easetype", iTween.EaseType.easeOutBounce, "delay", 0.7f));
 		iTween.MoveTo (transform.FindChild ("LowPanel").transform.gameObject, iTween.Hash (
-			"x", pos1.x, "y", pos1.y, "z", pos1.z, "time", 0.7f, "easetype", iTween.EaseType.easeOutBounce, "delay", 0.7f));
+			"x", highPos.x, "y", highPos.y, "z", highPos.z, "time", 0.7f, "easetype", iTween.EaseType.easeOutBounce, "delay", 0.7f));
 	}
 
 	public void CompleteMove () {
@@ -99,12 +97,12 @@ public class PopUpRankingChange : MonoBehaviour {
 		this.gameObject.SetActive( false );
 
 		// Rounds the score down to a multiple of 1000, e.g. 45678 becomes 45000.
-		int score_first = ((Singleton<GameManager>.Instance.score - (Singleton<GameManager>.Instance.score % 1000)));
+		int rounded_score = ((Singleton<GameManager>.Instance.score - (Singleton<GameManager>.Instance.score % 1000)));
 		FacebookDelegate callback = this.FeedCallback;
 
 		// Parameter order follows FB.Feed; the unused ones are passed as empty strings.
 		FB.Feed(Singleton<UserManager>.Instance.userId, "https://itunes.apple.com/kr/app/idYOUR_APP_STORE_ID?mt=8",
-		        "Chef Curry : " + score_first.ToString(),
+		        "Chef Curry : " + rounded_score.ToString(),
 		        "Chef Curry  " + Singleton<GameManager>.Instance.new_rank.ToString(),
 		        "Chef Curry", string.Empty, 
 		        string.Empty, string.Empty, string.Empty, string.Empty, null, callback);
