@@ -29,7 +29,7 @@ public class CashShopSlot : MonoBehaviour
 		this.index_ = index;
 		// The total includes every bonus. For example, quantity 100, bonus 20 and event_bonus 10
 		// give 130.
-		int num = shop_item.quantity + shop_item.bonus + shop_item.event_bonus;
+		int total = shop_item.quantity + shop_item.bonus + shop_item.event_bonus;
 		this.icon.spriteName = "product" + shop_item.productId;
 		this.icon.MakePixelPerfect ();
 		this.limited.gameObject.SetActive (shop_item.limited);
@@ -53,11 +53,11 @@ public class CashShopSlot : MonoBehaviour
 			}
 		}
 		// The total label is hidden when the sum is 0.
-		this.labelTotal.gameObject.SetActive (num > 0);
+		this.labelTotal.gameObject.SetActive (total > 0);
 		if (this.shoppingType_ == CashShopSlot.ShoppingType.ShoppingCash) {
-			this.labelTotal.text = CTF.ToCommaString (num) + string.Empty;
+			this.labelTotal.text = CTF.ToCommaString (total) + string.Empty;
 		} else if (this.shoppingType_ == CashShopSlot.ShoppingType.ShoppingGold) {
-			this.labelTotal.text = CTF.ToCommaString (num) + "Gold";
+			this.labelTotal.text = CTF.ToCommaString (total) + "Gold";
 		} else {
 			this.labelTotal.gameObject.SetActive (false);
 		}
