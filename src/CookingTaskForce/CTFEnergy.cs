@@ -95,8 +95,8 @@ namespace CookingTaskForce {
 				/// </summary>
 				public virtual bool Update () {
 						if (value < max_value) {
-								DateTime last = new DateTime(ticks).AddSeconds(regen_interval);
-								if (DateTime.UtcNow >= last) {
+								DateTime due = new DateTime(ticks).AddSeconds(regen_interval);
+								if (DateTime.UtcNow >= due) {
 										value++;
 										if (value >= max_value) {
 												ticks = 0;
@@ -106,7 +106,7 @@ namespace CookingTaskForce {
 												// point per Update call. For example, with a 300 s
 												// interval, 900 s away gives three points over three
 												// calls.
-												ticks = last.Ticks;
+												ticks = due.Ticks;
 										}
 										Save ();
 										return true;
