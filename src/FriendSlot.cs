@@ -72,9 +72,9 @@ public class FriendSlot : InfiniteItemBehavior
         Singleton<KakaoManager>.Instance.SendLinkMessage("1771", this.friend_.userid, null, string.Empty, custom_message_data, new KakaoResponseHandler.CompleteDelegate(this.onSendMessageComplete), new KakaoResponseHandler.ErrorDelegate(this.menu_scene_.OnKakaoError));
     }
 
-    private void SetButtonState(FriendSlot.ButtonStates s)
+    private void SetButtonState(FriendSlot.ButtonStates state)
     {
-        switch (s)
+        switch (state)
         {
             case FriendSlot.ButtonStates.MESSAGE_BLOCKED:
             // An unsupported device gets the same look and disabled collider as a blocked one.
@@ -95,8 +95,7 @@ public class FriendSlot : InfiniteItemBehavior
 
     private void OnSendInvitationRequestComplete(WWW www)
     {
-        JSONNode json = JSONNode.Parse(www.text);
-        Singleton<UserManager>.Instance.ParsingUserData(json);
+        Singleton<UserManager>.Instance.ParsingUserData(JSONNode.Parse(www.text));
         // friend_popup is an optional public field. When it is null, the count refresh is skipped.
         if (this.friend_popup != null)
         {
