@@ -73,8 +73,8 @@ public class SupportPopup : BasePopup {
 
     private void LoadWebView(string url)
     {
-        GameObject obj = (GameObject)Instantiate(uniWebViewPrefab);
-        UniWebView view = obj.GetComponent<UniWebView>();
+        GameObject webViewObject = (GameObject)Instantiate(uniWebViewPrefab);
+        UniWebView view = webViewObject.GetComponent<UniWebView>();
         view.url = url;
         view.loadOnStart = false;
         view.autoShowWhenLoadComplete = false;
