@@ -63,5 +63,5 @@ public class InfiniteItemBehavior : MonoBehaviour {
 	/// Override to fill the row from its data object. It is called again every time the row is
 	/// rebound to other data.
 	/// </summary>
-	public virtual void Init(System.Object obj) {}
+	public virtual void Init(System.Object data) {}
 }
