@@ -28,8 +28,7 @@ public class UnlockStageOpenPopup : BasePopup {
 	}
 	
 	private void OnUnlockStageRequestComplete(WWW www) {
-		JSONNode root = JSONNode.Parse(www.text);
-		UserManager.Instance.ParsingUserData(root);
+		UserManager.Instance.ParsingUserData(JSONNode.Parse(www.text));
 		AnalyticsManager.Instance.TrackEvent("Economy", "Cash", "Spend", "UnlockStage", -GameConfigManager.Instance.unlockStageCost);
 		AnalyticsManager.Instance.TrackEvent("Game", "Unlock Stage", "Cash", UserManager.Instance.stage_lock.ToString());
 		SoundManager.Instance.PlaySound(SoundData.ID.kRouletteGift);

@@ -113,9 +113,7 @@ public class UnlockStageSocialPopup : BasePopup {
 	}
 	
 	private void OnUnlockStageRequestComplete(WWW www){
-		JSONNode root = JSONNode.Parse(www.text);
-		
-		Singleton<UserManager>.Instance.ParsingUserData(root);
+		Singleton<UserManager>.Instance.ParsingUserData(JSONNode.Parse(www.text));
 		
 		Singleton<AnalyticsManager>.Instance.TrackEvent("Economy", "Cash", "Spend", "UnlockStage", -Singleton<GameConfigManager>.Instance.unlockStageCost);
 		Singleton<AnalyticsManager>.Instance.TrackEvent("Game", "Unlock Stage", "Cash", Singleton<UserManager>.Instance.stage_lock.ToString(), 0);

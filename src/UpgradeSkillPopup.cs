@@ -144,8 +144,7 @@ public class UpgradeSkillPopup : BasePopup {
 		int cost_gold = Constants.kSkillUpgradeCosts[level];
 		int cost_magic_capsule = level + 1;
 		
-		JSONNode root = JSONNode.Parse(www.text);
-		Singleton<UserManager>.Instance.ParsingUserData(root);
+		Singleton<UserManager>.Instance.ParsingUserData(JSONNode.Parse(www.text));
 		
 		menuScene_.MessageBox(StringData.ID.kStringUpgradeSkill);
 		SetLables();
