@@ -268,20 +268,20 @@ public class SoundManager : Singleton<SoundManager> {
         }
     }
 
-    public void PlaySound(SoundData.ID id, float loop)
+    public void PlaySound(SoundData.ID id, float duration)
     {  // 정해진 시간동안 루프. 0이면 한번만재생.
         if (Singleton<UserManager>.Instance.optionSound)
         {
             if (!audio_sounds_.ContainsKey(id))
                 LoadSound(id);
 
-            if(loop > 0f)
+            if(duration > 0f)
             {
                 audio_sounds_[id].loop = true;
                 audio_sounds_[id].Play();
                 // The timed stop is not cancelled if the sound is restarted, so an earlier timer
                 // can cut off a later play.
-                StartCoroutine(StopSoundDelay_(id, loop));
+                StartCoroutine(StopSoundDelay_(id, duration));
             }
             else
             {
