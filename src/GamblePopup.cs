@@ -280,16 +280,16 @@ public class GamblePopup : BasePopup
 		args["easetype"] = iTween.EaseType.linear;
 		iTween.MoveBy(pin_, args);
 
-		float quantity = 0.125f;
+		float slot_turn = 0.125f;
 		int rotate = Random.Range(5, 10);
 		// Random offset stays below one slot width so the board stops within the chosen slot.
-		float random = Random.Range(0.001f, quantity);
+		float random = Random.Range(0.001f, slot_turn);
 		float rotation = board_.transform.localEulerAngles.z / 360.0f;
-		float value = (float)rotate + quantity * slot + random - rotation;
+		float turns = (float)rotate + slot_turn * slot + random - rotation;
 
 		Hashtable board_args = new Hashtable();
 		board_args["position"] = Vector3.zero;
-		board_args["z"] = value;
+		board_args["z"] = turns;
 		board_args["time"] = 3.0f;
 		board_args["islocal"] = true;
 		board_args["easetype"] = iTween.EaseType.easeInOutQuad;
