@@ -25,7 +25,7 @@ public class ChefSlot : InfiniteItemBehavior
     private UILabel label_nickname_;
     private UILabel label_cooking_speed_;
     private GameObject send_button_;
-    private UISprite[] skills = new UISprite[5];
+    private UISprite[] skills = new UISprite[Constants.kMaxSkill];
 
     private void Awake()
     {
@@ -33,7 +33,7 @@ public class ChefSlot : InfiniteItemBehavior
         this.profileImage_ = base.transform.FindChild("ProfileImage").GetComponent<ProfileImageScript>();
         this.char_icon_ = base.transform.FindChild("CharacterIcon").GetComponent<UISprite>();
         this.char_level_ = base.transform.FindChild("CharacterLevel").GetComponent<UILabel>();
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < Constants.kMaxSkill; i++)
         {
             this.skills[i] = base.transform.FindChild("Skill" + i).GetComponent<UISprite>();
         }
@@ -79,16 +79,16 @@ public class ChefSlot : InfiniteItemBehavior
         this.app_friend_ = null;
         // For an NPC, the id is the table index as a string: 7 becomes "7".
         this.friend_id_ = npc_id.ToString();
-        stNPCData nPCData = NPCData.data[npc_id];
+        stNPCData npc_data = NPCData.data[npc_id];
         // Builds a new CharInfo from the NPC table row and copies each skill level into it.
-        this.char_info_ = new CharInfo(nPCData.char_id);
-        this.char_info_.level = nPCData.level;
-        this.char_info_.skill_levels[0] = nPCData.skill0;
-        this.char_info_.skill_levels[1] = nPCData.skill1;
-        this.char_info_.skill_levels[2] = nPCData.skill2;
-        this.char_info_.skill_levels[3] = nPCData.skill3;
-        this.char_info_.skill_levels[4] = nPCData.skill4;
-        this.label_nickname_.text = nPCData.name;
+        this.char_info_ = new CharInfo(npc_data.char_id);
+        this.char_info_.level = npc_data.level;
+        this.char_info_.skill_levels[0] = npc_data.skill0;
+        this.char_info_.skill_levels[1] = npc_data.skill1;
+        this.char_info_.skill_levels[2] = npc_data.skill2;
+        this.char_info_.skill_levels[3] = npc_data.skill3;
+        this.char_info_.skill_levels[4] = npc_data.skill4;
+        this.label_nickname_.text = npc_data.name;
         this.label_cooking_speed_.text = this.char_info_.cooking_speed.ToString();
         this.SetCookingSpeedColor(this.char_info_.cooking_speed);
         this.char_icon_.spriteName = this.char_info_.icon_sprite_name;
@@ -115,8 +115,8 @@ public class ChefSlot : InfiniteItemBehavior
     {
         // The click does something only when the slot sits inside a ChefPopup. Otherwise it is
         // ignored.
-        ChefPopup x = NGUITools.FindInParents<ChefPopup>(base.gameObject);
-        if (x != null)
+        ChefPopup chef_popup = NGUITools.FindInParents<ChefPopup>(base.gameObject);
+        if (chef_popup != null)
         {
             if (this.app_friend_ != null)
             {
@@ -130,14 +130,14 @@ public class ChefSlot : InfiniteItemBehavior
             // when it runs.
             Singleton<GameManager>.Instance.friend_id = this.friend_id_;
             Singleton<GameManager>.Instance.friend_char_info = this.char_info_;
-            x.ButtonSelect();
+            chef_popup.ButtonSelect();
         }
     }
 
     public void ButtonSend()
     {
         // Uses the same 100-entry cap as the leaderboard row.
-        if (Singleton<UserManager>.Instance.send_point_friends.Count >= 100)
+        if (Singleton<UserManager>.Instance.send_point_friends.Count >= Constants.kGiftLimit)
         {
             this.menu_scene_.MessageBox(StringData.ID.kStringGiftLimit);
         }
@@ -157,7 +157,7 @@ public class ChefSlot : InfiniteItemBehavior
 
     private void InitCharacterSkills(CharInfo char_info)
     {
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < Constants.kMaxSkill; i++)
         {
             int skillInfo = char_info.GetSkillInfo(i);
             if (skillInfo == 0)
