@@ -25,7 +25,7 @@ public class AppFriendSlot : InfiniteItemBehavior
     private UILabel label_nickname_;
     private UILabel label_level_;
     private GameObject send_button_;
-    private UISprite[] skills = new UISprite[5];
+    private UISprite[] skills = new UISprite[Constants.kMaxSkill];
 
     private void Awake()
     {
@@ -37,7 +37,7 @@ public class AppFriendSlot : InfiniteItemBehavior
         this.label_level_ = base.transform.FindChild("LabelLevel").GetComponent<UILabel>();
         // Looks up children named Skill0 to Skill4. If any of them is missing, GetComponent fails
         // here.
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < Constants.kMaxSkill; i++)
         {
             this.skills[i] = base.transform.FindChild("Skill" + i).GetComponent<UISprite>();
         }
@@ -56,7 +56,7 @@ public class AppFriendSlot : InfiniteItemBehavior
         // 31 gives 3. The stage is exp + 1.
         GameManager.SetLabel(base.transform.FindChild("LabelSector").gameObject, this.app_friend_.exp / 15 + 1);
         GameManager.SetLabel(base.transform.FindChild("LabelStage").gameObject, this.app_friend_.exp + 1);
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < Constants.kMaxSkill; i++)
         {
             if (this.app_friend_.char_info.skill_levels[i] > 0)
             {
@@ -90,7 +90,7 @@ public class AppFriendSlot : InfiniteItemBehavior
 
     private void InitCharacterSkills(CharInfo char_info)
     {
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < Constants.kMaxSkill; i++)
         {
             int skillInfo = char_info.GetSkillInfo(i);
             if (skillInfo == 0)
@@ -122,7 +122,7 @@ public class AppFriendSlot : InfiniteItemBehavior
     public void ButtonSend()
     {
         Singleton<SoundManager>.Instance.PlaySound(SoundData.ID.kSoundButton, false);
-        if (Singleton<UserManager>.Instance.send_point_friends.Count >= 100)
+        if (Singleton<UserManager>.Instance.send_point_friends.Count >= Constants.kGiftLimit)
         {
             this.menu_scene_.MessageBox(StringData.ID.kStringGiftLimit);
             return;
