@@ -36,9 +36,8 @@ public class ShopSlot : MonoBehaviour
 		for (int i = 0; i < shop_item.items.Count; i++)
 		{
 			GiftItem giftItem = shop_item.items[i];
-			UILabel label = this.labelText;
 			// Each gift line is prefixed with a newline, so the text starts with an empty line.
-			label.text = label.text + "\n" + giftItem.ToLabelString();
+			this.labelText.text = this.labelText.text + "\n" + giftItem.ToLabelString();
 			// The value of a decoration gift indexes the user's decorations. One owned decoration
 			// blocks the whole bundle.
 			if (giftItem.type == "decoration" && Singleton<UserManager>.Instance.decorations[giftItem.value])
