@@ -81,15 +81,15 @@ public class UserInterface : MonoBehaviour
 			
 			charTimer.gameObject.SetActive(true);
 			
-			System.TimeSpan sec = char1.expire - now;
+			System.TimeSpan left = char1.expire - now;
 			// Only minutes and seconds are shown, so a span of 1:05:30 displays as 05:30.
-			charTimer.text = string.Format("{0:00}:{1:00}", sec.Minutes, sec.Seconds);
+			charTimer.text = string.Format("{0:00}:{1:00}", left.Minutes, left.Seconds);
 			
 			timeProgress.gameObject.SetActive(true);
 
 			// The bar fills as minutes pass within the hour: 45 minutes left gives (60-45)/60 =
 			// 0.25.
-			timeProgress.fillAmount = (60 - sec.Minutes) / 60.0f;
+			timeProgress.fillAmount = (60 - left.Minutes) / 60.0f;
 			
 		} else {
 			charTimer.gameObject.SetActive(false);
