@@ -91,9 +91,9 @@ public class TimeLimitBoardPopup : BasePopup {
 			ArrayList datas = new ArrayList(GameManager.Instance.FBFriends.Count);
 			for (int i = 0; i < GameManager.Instance.FBFriends.Count; i++) {
 				int serve = GameManager.Instance.FBFriends[i].score % 10;
-				int getScore = GameManager.Instance.FBFriends[i].score / 10;
-				int newScore = getScore - (getScore % 1000);
-				RankingFriendSlot.RankingData data = new RankingFriendSlot.RankingData(i + 1, newScore, GameManager.Instance.FBFriends[i].userId, GameManager.Instance.FBFriends[i].nickName, serve);
+				int score = GameManager.Instance.FBFriends[i].score / 10;
+				int roundedScore = score - (score % 1000);
+				RankingFriendSlot.RankingData data = new RankingFriendSlot.RankingData(i + 1, roundedScore, GameManager.Instance.FBFriends[i].userId, GameManager.Instance.FBFriends[i].nickName, serve);
 				datas.Add(data);
 				if (GameManager.Instance.FBFriends[i].userId == UserManager.Instance.userId) {
 					GameManager.Instance.old_rank = i + 1;
@@ -104,11 +104,11 @@ public class TimeLimitBoardPopup : BasePopup {
 		else {
 			ArrayList datas = new ArrayList(1);
 			int serve = UserManager.Instance.GetEquipCharacter(1).charId + 1;
-		int getScore = UserManager.Instance.GetStageScore(1000);
-		int newScore = getScore - (getScore % 1000);
+		int score = UserManager.Instance.GetStageScore(1000);
+		int roundedScore = score - (score % 1000);
 
 			Debug.Log("SERVE " + serve);
-			RankingFriendSlot.RankingData data = new RankingFriendSlot.RankingData(1, newScore, UserManager.Instance.userId, UserManager.Instance.userName, serve);
+			RankingFriendSlot.RankingData data = new RankingFriendSlot.RankingData(1, roundedScore, UserManager.Instance.userId, UserManager.Instance.userName, serve);
 			datas.Add(data);
 			panel_.transform.FindChild("ScrollView").GetComponent<InfiniteListPopulator>().InitTableView(datas);
 		}
