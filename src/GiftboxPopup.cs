@@ -122,12 +122,12 @@ public class GiftboxPopup : BasePopup
 	{
 		ClearGifts();
 
-		SimpleJSON.JSONNode n = SimpleJSON.JSONNode.Parse(www.text);
+		SimpleJSON.JSONNode root = SimpleJSON.JSONNode.Parse(www.text);
 
-		for (int i = 0; i < n.Count; ++i)
+		for (int i = 0; i < root.Count; ++i)
 		{
 			Gift giftData = new Gift();
-			if (!giftData.Parse(n[i]))
+			if (!giftData.Parse(root[i]))
 				continue;
 
 			if (!giftData.is_coupon)
@@ -149,9 +149,9 @@ public class GiftboxPopup : BasePopup
 
 	void OnGetAllGiftsComplete(WWW www)
 	{
-		SimpleJSON.JSONNode n = SimpleJSON.JSONNode.Parse(www.text);
+		SimpleJSON.JSONNode root = SimpleJSON.JSONNode.Parse(www.text);
 
-		Singleton<UserManager>.Instance.ParsingUserData(n);
+		Singleton<UserManager>.Instance.ParsingUserData(root);
 
 		// Coupons stay in the list since claim-all does not take them.
 		for (int i = gifts_container_.transform.childCount - 1; i >= 0; --i)
