@@ -47,8 +47,7 @@ public class UnlockStageFriendsPopup : BasePopup {
 			yield return null;
 		}
 		grid_.GetComponent<UIGrid>().Reposition();
-		UIScrollView scroll_view = panel_.transform.FindChild("ScrollView").GetComponent<UIScrollView>();
-		scroll_view.ResetPosition();
+		panel_.transform.FindChild("ScrollView").GetComponent<UIScrollView>().ResetPosition();
 		yield return null;
 		MenuScene.loading.SetActive(false);
 	}
