@@ -126,7 +126,7 @@ public class StageReadyPopup : BasePopup
 
 		stage_id_ = Singleton<GameManager>.Instance.game_stage;
 		int score = Singleton<UserManager>.Instance.stage_scores[stage_id_];
-		CTFStage.StageIndex ci = CTFStage.kStageIndex[stage_id_];
+		CTFStage.StageIndex stageInfo = CTFStage.kStageIndex[stage_id_];
 		item_description_.text = string.Empty;
 		
 		GameManager.SetStageString(panel_.transform.FindChild("Stage").gameObject, stage_id_, true, true);
@@ -145,14 +145,14 @@ public class StageReadyPopup : BasePopup
 			panel_.transform.FindChild("Score").gameObject.SetActive(false);
 		}
 		
-		star1_.SetActive(score >= ci.star1);
-		star2_.SetActive(score >= ci.star2);
-		star3_.SetActive(score >= ci.star3);
-		star_score1_.text = CTF.ToCommaString(ci.star1);
-		star_score2_.text = CTF.ToCommaString(ci.star2);
-		star_score3_.text = CTF.ToCommaString(ci.star3);
+		star1_.SetActive(score >= stageInfo.star1);
+		star2_.SetActive(score >= stageInfo.star2);
+		star3_.SetActive(score >= stageInfo.star3);
+		star_score1_.text = CTF.ToCommaString(stageInfo.star1);
+		star_score2_.text = CTF.ToCommaString(stageInfo.star2);
+		star_score3_.text = CTF.ToCommaString(stageInfo.star3);
         
-		panel_.transform.FindChild("Girl").gameObject.SetActive(ci.tutorial);
+		panel_.transform.FindChild("Girl").gameObject.SetActive(stageInfo.tutorial);
 		
 		Singleton<UserManager>.Instance.ui_gold = 0;
 		Singleton<UserManager>.Instance.ui_cash = 0;
@@ -166,13 +166,13 @@ public class StageReadyPopup : BasePopup
 			bool mark = Singleton<UserManager>.Instance.IsFavoriteItem(itemId);
 			slotBoxOn[count] = true;
 
-			if(ci.tutorial)
+			if(stageInfo.tutorial)
 			{
 				mark = false;
 			}
 			else if(itemId == 2)
 			{
-				if(ci.mission != MissionType.MISSION_DONOT_DROP)
+				if(stageInfo.mission != MissionType.MISSION_DONOT_DROP)
 				{
 					item.Value.transform.GetComponent<UISprite>().spriteName = "item02_disabled";
 					slotBoxOn[count] = false;
@@ -223,8 +223,8 @@ public class StageReadyPopup : BasePopup
 			SetItem(item.Value, itemId, mark, false);
 			count ++;
 
-			if((itemId == 2 && ci.mission == MissionType.MISSION_DONOT_DROP) ||
-				(ci.help_items[0] == itemId || ci.help_items[1] == itemId || ci.help_items[2] == itemId || ci.help_items[3] == itemId || ci.help_items[4] == itemId))
+			if((itemId == 2 && stageInfo.mission == MissionType.MISSION_DONOT_DROP) ||
+				(stageInfo.help_items[0] == itemId || stageInfo.help_items[1] == itemId || stageInfo.help_items[2] == itemId || stageInfo.help_items[3] == itemId || stageInfo.help_items[4] == itemId))
 			{
 				item.Value.transform.FindChild ("Help").gameObject.SetActive (true);
 			}
@@ -249,8 +249,8 @@ public class StageReadyPopup : BasePopup
 
 	public void ButtonItem(GameObject go)
 	{
-		CTFStage.StageIndex ci = CTFStage.kStageIndex[stage_id_];
-        if (ci.tutorial)
+		CTFStage.StageIndex stageInfo = CTFStage.kStageIndex[stage_id_];
+        if (stageInfo.tutorial)
             return;
 		if(!IsTouchable())
 			return;
@@ -298,7 +298,7 @@ public class StageReadyPopup : BasePopup
 		}
 		else if(itemId == 2)
 		{
-			if(ci.mission != MissionType.MISSION_DONOT_DROP)
+			if(stageInfo.mission != MissionType.MISSION_DONOT_DROP)
 			   	return;	
 		}
 		
