@@ -228,10 +228,10 @@ public class UserManager : Singleton<UserManager> {
 		// PlayerPrefs에는 스트링값을 이용해서 체크, 해당 스트링값을 이용하여 아이템의 종류를 선별한다.
 		
 		// favorite_item_00 : 0번 아이템
-		string kPrefix = string.Format("favorite_item_{0:00}", item_id);
+		string key = string.Format("favorite_item_{0:00}", item_id);
 
 		// PlayerPrefs통해서 데이터를 가져옴
-		if (PlayerPrefs.GetInt(kPrefix, 0) > 0)		
+		if (PlayerPrefs.GetInt(key, 0) > 0)		
 		{
 			return true;
 		}
@@ -250,34 +250,34 @@ public class UserManager : Singleton<UserManager> {
     {
         // Keys are zero-padded to two digits, for example stage 7 gives "stage_scores_07"; ids of
         // 100 and up give three digits.
-        string kPrefix = string.Format("stage_scores_{0:00}", stage);
-        PlayerPrefs.SetInt(kPrefix, value);
+        string key = string.Format("stage_scores_{0:00}", stage);
+        PlayerPrefs.SetInt(key, value);
     }
 
     public int GetStageScore(int stage)
     {
-        string kPrefix = string.Format("stage_scores_{0:00}", stage);        
-        return PlayerPrefs.GetInt(kPrefix, 0);
+        string key = string.Format("stage_scores_{0:00}", stage);        
+        return PlayerPrefs.GetInt(key, 0);
     }
 
     public int GetTryCount(int stage)
     {
         // These keys are not padded, for example "try_stage_7", unlike the score keys.
-        string kPrefix = "try_stage_" + stage.ToString();
-        return PlayerPrefs.GetInt(kPrefix, 0);
+        string key = "try_stage_" + stage.ToString();
+        return PlayerPrefs.GetInt(key, 0);
     }
 
     public void IncreaseTryCount(int stage)
     {
-        string kPrefix = "try_stage_" + stage.ToString();
-        int count = PlayerPrefs.GetInt(kPrefix, 0);
-        PlayerPrefs.SetInt(kPrefix, count + 1);
+        string key = "try_stage_" + stage.ToString();
+        int count = PlayerPrefs.GetInt(key, 0);
+        PlayerPrefs.SetInt(key, count + 1);
     }
 
     public void ClearTryCount(int stage)
     {
-        string kPrefix = "try_stage_" + stage.ToString();
-        PlayerPrefs.DeleteKey(kPrefix);
+        string key = "try_stage_" + stage.ToString();
+        PlayerPrefs.DeleteKey(key);
     }
 
     void Awake()
@@ -626,7 +626,7 @@ public class UserManager : Singleton<UserManager> {
             {
                 root ["C"].AsInt = i;
                 root ["L"].AsInt = (int)characters[i].level;
-                for(var s = 0; s < 5; ++s) {
+                for(var s = 0; s < Constants.kMaxSkill; ++s) {
                     root ["S"].Add(characters[i].skill_levels[s].ToString());
                 }
                 break;
@@ -701,9 +701,9 @@ public class UserManager : Singleton<UserManager> {
 			return 100;
 		}		
 		
-		float persent = ((float)nowExp / (float)nextLevelExp) * 100.0f;
+		float percent = ((float)nowExp / (float)nextLevelExp) * 100.0f;
 		
-		return (int)persent;		
+		return (int)percent;		
 	}
 	
 	public CharInfo GetEquipCharacter(int equip)
@@ -774,9 +774,9 @@ public class UserManager : Singleton<UserManager> {
         newScore += Singleton<GameManager>.Instance.main_serve;
 
 		faceBookScore = newScore;	
-		if((int)scoreType == 0 || scoreType == ScoreIds.kRanking)
+		if(scoreType == ScoreIds.kTimeRanking || scoreType == ScoreIds.kRanking)
         {
-			bool bCheck = false;
+			bool bFound = false;
 			string userIdReserve = string.Empty;
             string UserNameReserve = string.Empty;
 			string urlReserve = string.Empty;
@@ -785,13 +785,13 @@ public class UserManager : Singleton<UserManager> {
 			// with a lower score and shifting each one down a row.
 			for(int i=Singleton<GameManager>.Instance.FBFriends.Count-1;i>=0;--i)
 			{    
-			    if(bCheck == false){
+			    if(bFound == false){
 					if(Singleton<GameManager>.Instance.FBFriends[i].userId == Singleton<UserManager>.Instance.userId){
 						if(i == 0) {
 							Singleton<GameManager>.Instance.FBFriends[i].score = faceBookScore;
 						}
 						else {
-							bCheck = true;
+							bFound = true;
 							userIdReserve = Singleton<GameManager>.Instance.FBFriends[i].userId;
 					        UserNameReserve = Singleton<GameManager>.Instance.FBFriends[i].nickName;
 							urlReserve = Singleton<GameManager>.Instance.FBFriends[i].url;
@@ -850,10 +850,10 @@ public class UserManager : Singleton<UserManager> {
         var personalScores = (List<object>)dict["data"];
         // Only the first entry is read, taken as the player's own score; if there is none or it has
         // no score, a zero stage score is posted.
-        var queueScore = personalScores.Count > 0 ? (Dictionary<string, object>)personalScores[0] : new Dictionary<string, object>();
-        if (queueScore.ContainsKey("score"))
+        var ownScore = personalScores.Count > 0 ? (Dictionary<string, object>)personalScores[0] : new Dictionary<string, object>();
+        if (ownScore.ContainsKey("score"))
         {
-            faceBookScore = int.Parse(string.Empty + queueScore["score"].ToString());
+            faceBookScore = int.Parse(string.Empty + ownScore["score"].ToString());
         }
         else
         {
