@@ -92,11 +92,11 @@ public class GameManager : Singleton<GameManager> {
 
 	public List<ShopItem> shopItems = new List<ShopItem>();
 
-	public GiftItem[] cash_gamble_items = new GiftItem[8];
+	public GiftItem[] cash_gamble_items = new GiftItem[Constants.kGambleItemCount];
 
-	public GiftItem[] point_gamble_items = new GiftItem[8];
+	public GiftItem[] point_gamble_items = new GiftItem[Constants.kGambleItemCount];
 
-	public GiftItem[] stage_gamble_items = new GiftItem[8];
+	public GiftItem[] stage_gamble_items = new GiftItem[Constants.kGambleItemCount];
 
 	public int stage_gamble_result;
 
@@ -316,7 +316,7 @@ public class GameManager : Singleton<GameManager> {
 	{
 		int stage = game_stage + 1;
 
-		for (int i = 0; i < 8; ++i) {
+		for (int i = 0; i < Constants.kGambleItemCount; ++i) {
 			if (stage_gamble_items[i] == null) {
 				stage_gamble_items[i] = new GiftItem();
 			}

@@ -29,7 +29,7 @@ public class ScrollMap : MonoBehaviour
 	/// Layout of one 30-stage strip. GetStagePosition repeats it every 3800 units, which is two
 	/// 1900-wide map backgrounds of 15 stages each.
 	/// </summary>
-	private Vector2[] data = new Vector2[30] {
+	private Vector2[] stage_positions = new Vector2[30] {
 		new Vector2(156, 57),
 		new Vector2(272, -110),
 		new Vector2(411, 54),
@@ -80,7 +80,7 @@ public class ScrollMap : MonoBehaviour
 		// stage lock
 		int stage_lock = Singleton<UserManager>.Instance.stage_lock / kStageButtonCount;
 
-		StageLock.transform.localPosition = Vector3.right * stage_lock * 1900;
+		StageLock.transform.localPosition = Vector3.right * stage_lock * Constants.kMapWidth;
 
 		for (int i = 0; i < kStageButtonCount; i++)
 		{
@@ -169,7 +169,7 @@ public class ScrollMap : MonoBehaviour
 			return;
 
 		// 15 stages span 1900 units. For example, clip x 2000 gives 2000 * 15 / 1900 = 15.
-		int new_center_stage = (int)(panel_.finalClipRegion.x * kStageButtonCount / 1900);
+		int new_center_stage = (int)(panel_.finalClipRegion.x * kStageButtonCount / Constants.kMapWidth);
 
 		// Clamps to [7, Count - 8], so the window stages center - 7 .. center + 7 stay inside 0 ..
 		// Count - 1.
@@ -263,7 +263,7 @@ public class ScrollMap : MonoBehaviour
 			{
 				int index = scrollmap_index + i;
 
-				ScrollMaps[i].transform.localPosition = Vector3.right * index * 1900;
+				ScrollMaps[i].transform.localPosition = Vector3.right * index * Constants.kMapWidth;
 
 				// Segments at or past the lock segment are greyed out and show their Locked child.
 				if (index >= stage_lock)
@@ -326,7 +326,7 @@ public class ScrollMap : MonoBehaviour
 
 		int index = stage % 30;
 
-		return new Vector3(order * 3800 + data[index].x, data[index].y, 0.0f);
+		return new Vector3(order * 3800 + stage_positions[index].x, stage_positions[index].y, 0.0f);
 	}
 
 	IEnumerator SpawnFlighter()
