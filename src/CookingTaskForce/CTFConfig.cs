@@ -354,15 +354,15 @@ namespace CookingTaskForce
 					break;
 				default:
 					// The integer Range excludes its max, so this is 6..9.
-					var wave = Random.Range(6, 10);
-					for (int j = 0; j < wave; j++)
+					var waveCount = Random.Range(6, 10);
+					for (int j = 0; j < waveCount; j++)
 					{
 						// Ids 1..18.
 						var id = Random.Range(1, 19);
 						// One in three waves is a pair of the same guest.
-						var dbl = Random.Range(0, 3) == 0 ? true : false;
+						var isPair = Random.Range(0, 3) == 0 ? true : false;
 
-							 if (dbl == true){AddGuestWave(id, id);}
+							 if (isPair == true){AddGuestWave(id, id);}
 						else 					{AddGuestWave(id, -1);}
 					}
 					break;
@@ -492,8 +492,7 @@ namespace CookingTaskForce
 					fixed_color = int.Parse(cols[clm++]) == 0 ? false : true;
 					if (clm < cols.Length)
 					{
-						string str =  cols[clm++];
-						if (str == "TUTOR_TEXT") {
+						if (cols[clm++] == "TUTOR_TEXT") {
 							for (int i = 0; i < tutor_text.Length; i++) {
 								if (clm >= cols.Length) break;
 								if (!int.TryParse(cols[clm++], out tutor_text[i])) break;
@@ -684,14 +683,14 @@ namespace CookingTaskForce
 			// This writes into the project's Resources folder, and this instance's fields are not
 			// updated.
 			string path = Application.dataPath + "/Resources/version.json";
-			string str = string.Format("{{\"version_name\": \"{0}\", \"version_code\": {1}}}", version_name, version_code);
+			string json = string.Format("{{\"version_name\": \"{0}\", \"version_code\": {1}}}", version_name, version_code);
 
 			/// 汎用データ：テキストファイル書き込み
 			StreamWriter sw = new StreamWriter(path);
-			sw.Write(str);
+			sw.Write(json);
 			sw.Close();
 
-			Debug.Log(str);
+			Debug.Log(json);
 		}
 
 		private void LoadVersionFile()
