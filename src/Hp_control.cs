@@ -32,12 +32,12 @@ public class Hp_control : MonoBehaviour {
 			if(energy_end < energy_start)
 				energy_end = energy_start;
 
-			Vector3 temp = transform.FindChild("hp").transform.localScale;
+			Vector3 scale = transform.FindChild("hp").transform.localScale;
 			// Width is the health fraction, e.g. 30 of 120 gives 0.25.
-			temp.x = energy_end / max_energy * 1;
-			if(temp.x < 0)
-				temp.x = 0;
-			transform.FindChild("hp").transform.localScale = temp;
+			scale.x = energy_end / max_energy * 1;
+			if(scale.x < 0)
+				scale.x = 0;
+			transform.FindChild("hp").transform.localScale = scale;
 		}
 		else if(energy_end < energy_start)
 		{
@@ -46,13 +46,13 @@ public class Hp_control : MonoBehaviour {
 			if(energy_end > energy_start)
 				energy_end = energy_start;
 
-			Vector3 temp = transform.FindChild("hp").transform.localScale;
-			temp.x = energy_end / max_energy * 1;
+			Vector3 scale = transform.FindChild("hp").transform.localScale;
+			scale.x = energy_end / max_energy * 1;
 			
-			if(temp.x < 0)
-				temp.x = 0;
+			if(scale.x < 0)
+				scale.x = 0;
 
-			transform.FindChild("hp").transform.localScale = temp;
+			transform.FindChild("hp").transform.localScale = scale;
 		}
 	}
 }

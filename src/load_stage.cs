@@ -8,17 +8,17 @@ public class load_stage : MonoBehaviour {
 		/// Maps a food name to its _Food_Type index by comparing enum names. An empty string gives
 		/// 0 and an unknown name gives -1.
 		/// </summary>
-		public int GetFoodType( string str ){
+		public int GetFoodType( string name ){
 			for( int i = 0; i < (int)_Food_Type.MAX_FOOD_TYPE; ++i){
-				_Food_Type TempFoodType = (_Food_Type)i;
-				if( str == string.Empty){
+				_Food_Type food_type = (_Food_Type)i;
+				if( name == string.Empty){
 					return 0;
 				}
-				if( str == TempFoodType.ToString()){
+				if( name == food_type.ToString()){
 					return i;
 				}
 			}
-			Debug.Log("food BUG "+ str);
+			Debug.Log("food BUG "+ name);
 			return -1;
 		}
 
@@ -30,35 +30,35 @@ public class load_stage : MonoBehaviour {
 		public void loadSystemFood(){
 
 			//read food data
-			TextAsset txtText = (TextAsset) Resources.Load ("Stages/System_Food" );
-			if( !txtText){
+			TextAsset food_asset = (TextAsset) Resources.Load ("Stages/System_Food" );
+			if( !food_asset){
 
 				Debug.Log( "System_Food.txt file not found");
 				return;
 			}
 			// One food per line as "name,eatingTime,makingTime,price". The empty element after a
 			// trailing newline is dropped.
-			string[] base_str = txtText.text.Split ("\n"[0]);
-			int base_len = base_str.Length;
-			if( base_str[base_str.Length - 1] == string.Empty ) base_len--;
-			for (int i = 0; i < base_len; ++i) {
+			string[] lines = food_asset.text.Split ("\n"[0]);
+			int line_count = lines.Length;
+			if( lines[lines.Length - 1] == string.Empty ) line_count--;
+			for (int i = 0; i < line_count; ++i) {
 				
-				string[] split_str = base_str[i].Split (","[0]);
+				string[] fields = lines[i].Split (","[0]);
 				
-				int temp_int = GetFoodType( split_str[0] );
+				int food_type = GetFoodType( fields[0] );
 				// Unknown names and blank lines are skipped, but an index of MAX_FOOD or more stops
 				// loading the rest of the file.
-				if( temp_int <= 0 ) continue;
-				if( temp_int >= MAX_FOOD){
+				if( food_type <= 0 ) continue;
+				if( food_type >= MAX_FOOD){
 					Debug.Log("MAX_FOOD overflow... check please");
 					return;
 				}
 				
 				// int.Parse throws on a non-numeric field, and a line with fewer than four fields
 				// throws on the index.
-				foodEatingTime[temp_int] = int.Parse( split_str[1] );
-				foodMakingTime[temp_int] = int.Parse( split_str[2] );
-				foodPrice[temp_int] = int.Parse( split_str[3] );
+				foodEatingTime[food_type] = int.Parse( fields[1] );
+				foodMakingTime[food_type] = int.Parse( fields[2] );
+				foodPrice[food_type] = int.Parse( fields[3] );
 
 			}
 		}
