@@ -83,8 +83,7 @@ public class BasePopup : MonoBehaviour
 		hashtable["easetype"] = iTween.EaseType.easeOutExpo;
 		hashtable["oncomplete"] = cb_func;
 		hashtable["oncompletetarget"] = cb_target;
-		Hashtable args = hashtable;
-		iTween.MoveTo(this.panel_, args);
+		iTween.MoveTo(this.panel_, hashtable);
 	}
 
 	protected virtual void OnClose()

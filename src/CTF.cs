@@ -10,11 +10,11 @@ public static class CTF
 
 	public static string uid = null;
 	
-	public static void LoadScene(string s)
+	public static void LoadScene(string sceneName)
 	{
 		// The load is asynchronous, so this returns before the new scene is active.
 		Resources.UnloadUnusedAssets();
-		Application.LoadLevelAsync(s);
+		Application.LoadLevelAsync(sceneName);
 	}
 
 	public static string ToCommaString(this int number)

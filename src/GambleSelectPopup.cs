@@ -85,9 +85,9 @@ public class GambleSelectPopup : BasePopup
 	// cb
 	void OnFetchGiftBoxComplete(GambleType gambleType, WWW www)
 	{
-		SimpleJSON.JSONNode n = SimpleJSON.JSONNode.Parse(www.text);
+		SimpleJSON.JSONNode root = SimpleJSON.JSONNode.Parse(www.text);
 		// The prize list must be stored before the wheel opens, because GamblePopup.Init reads it.
-		Singleton<GameManager>.Instance.ParseGambleList(n, gambleType);
+		Singleton<GameManager>.Instance.ParseGambleList(root, gambleType);
 
 		Hide(0.4f, gameObject, (gambleType == GambleType.kGambleCash) ? "OnGambleCash" : "OnGamblePoint");
 	}

@@ -32,19 +32,19 @@ public class SendBoastPopup : MonoBehaviour {
 	}
 	
 	void onKakaoError(string status, string message) {
-		string message_id = string.Empty;
+		string error_message = string.Empty;
 		// Status codes arrive as strings and are compared literally; anything unmatched shows the
 		// generic error.
 		if (status == "-10") {
-			message_id = GameManager.GetString(StringData.ID.kStringKakaoErrorMessage10);
+			error_message = GameManager.GetString(StringData.ID.kStringKakaoErrorMessage10);
 		} else if (status == "-11") {
-			message_id = GameManager.GetString(StringData.ID.kStringKakaoErrorMessage11);
+			error_message = GameManager.GetString(StringData.ID.kStringKakaoErrorMessage11);
 		} else if (status == "-16" || status == "-17" || status == "-14") {
-			message_id = GameManager.GetString(StringData.ID.kStringKakaoErrorMessage14);
+			error_message = GameManager.GetString(StringData.ID.kStringKakaoErrorMessage14);
 		} else {
-			message_id = GameManager.GetString(StringData.ID.kStringErrorUnknown);
+			error_message = GameManager.GetString(StringData.ID.kStringErrorUnknown);
 		}
-		MessagePopup.GetComponent<MessagePopup>().OnMessage(message_id);
+		MessagePopup.GetComponent<MessagePopup>().OnMessage(error_message);
 		this.gameObject.SetActive(false);
 	}
 

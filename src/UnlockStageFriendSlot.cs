@@ -71,9 +71,9 @@ public class UnlockStageFriendSlot : MonoBehaviour
 		                                  onSendMessageComplete, menu_scene_.OnKakaoError);
 	}
 
-	private void SetButtonState(ButtonStates s)
+	private void SetButtonState(ButtonStates state)
 	{
-		switch(s)
+		switch(state)
 		{
 		case ButtonStates.MESSAGE_BLOCKED:
 			send_button_.transform.GetComponent<UISprite>().spriteName = "message_block";
