@@ -37,7 +37,7 @@ public class TimeLimitReadyPopup : BasePopup {
 			bool favorite = UserManager.Instance.IsFavoriteItem(item_id);
 			if (item_id == (int)ItemData.ID.kItem10) {
 				CharInfo sub = UserManager.Instance.GetEquipCharacter(2);
-				if (sub == null || sub.status == CharInfo.Status.kExpired) {
+				if (sub == null || sub.status == 0) {
 					favorite = false;
 					kv.Value.transform.GetComponent<UISprite>().spriteName = "item10_disabled";
 					kv.Value.transform.GetComponent<BoxCollider>().enabled = false;
@@ -193,7 +193,7 @@ public class TimeLimitReadyPopup : BasePopup {
 			OnClose();
 			menuScene_.StartPopup(MenuScene.PopupIndex.kPopupHeart);
 		}
-		else if (equip.status == CharInfo.Status.kExpired) {
+		else if (equip.status == 0) {
 			OnClose();
 			menuScene_.MessageBox(StringData.ID.kStringCharacterExpired);
 			menuScene_.StartPopup(MenuScene.PopupIndex.kPopupCharacters);
