@@ -464,8 +464,8 @@ public class CharactersPopup : BasePopup
         }
 
 
-        StopCoroutine(UpdateMyCharactersLoop());
-        StartCoroutine(UpdateMyCharactersLoop());
+        StopCoroutine(UpdateMyCharacters_());
+        StartCoroutine(UpdateMyCharacters_());
     }
 
     /// <summary>
@@ -967,7 +967,7 @@ public class CharactersPopup : BasePopup
     /// Refreshes the icons and rental timers every 0.5 seconds for as long as the popup runs the
     /// coroutine.
     /// </summary>
-    IEnumerator UpdateMyCharactersLoop()
+    IEnumerator UpdateMyCharacters_()
     {
         while (true)
         {

@@ -8,17 +8,17 @@ public class load_stage : MonoBehaviour {
 		/// Maps a food name to its _Food_Type index by comparing enum names. An empty string gives
 		/// 0 and an unknown name gives -1.
 		/// </summary>
-		public int GetFoodType( string name ){
+		public int GetFoodType( string food_name ){
 			for( int i = 0; i < (int)_Food_Type.MAX_FOOD_TYPE; ++i){
 				_Food_Type food_type = (_Food_Type)i;
-				if( name == string.Empty){
+				if( food_name == string.Empty){
 					return 0;
 				}
-				if( name == food_type.ToString()){
+				if( food_name == food_type.ToString()){
 					return i;
 				}
 			}
-			Debug.Log("food BUG "+ name);
+			Debug.Log("food BUG "+ food_name);
 			return -1;
 		}
 
