@@ -256,7 +256,7 @@ public class GameManager : Singleton<GameManager> {
 	/// Parse menu scene specific JSON data
 	/// </summary>
 	/// <param name="root">Root.</param>
-	public void Parse2(JSONNode root)
+	public void ParseShopAndEvents(JSONNode root)
 	{
 		// Shop data
 		if (root["shop"] != null)

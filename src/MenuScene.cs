@@ -398,7 +398,7 @@ public class MenuScene : MonoBehaviour
 		if (string.IsNullOrEmpty(www.error))
 		{
 			SimpleJSON.JSONNode root = SimpleJSON.JSONNode.Parse(www.text);
-			GameManager.Instance.Parse2(root);
+			GameManager.Instance.ParseShopAndEvents(root);
 
             // Bonus banners slide in from 400 units to the right. When the cash banner is active,
             // the gold banner stacks 100 units above it.
@@ -1255,7 +1255,7 @@ public class MenuScene : MonoBehaviour
     private void OnFetchShopsComplete(PopupIndex index, WWW www)
     {
         SimpleJSON.JSONNode root = SimpleJSON.JSONNode.Parse(www.text);
-        GameManager.Instance.Parse2(root);
+        GameManager.Instance.ParseShopAndEvents(root);
 
         PopupFade(true);
         Popup(index, true);

@@ -132,7 +132,7 @@ public class PopUpContinueScript : MonoBehaviour {
       JSONNode root = JSONNode.Parse (www.text);
       // Shop data must be parsed before billing starts, since PressContinue and BuyRequest_ index
       // shop_cash.
-      Singleton<GameManager>.Instance.Parse2(root);
+      Singleton<GameManager>.Instance.ParseShopAndEvents(root);
       
       GoogleIAB.init("YOUR_GOOGLE_PLAY_PUBLIC_KEY");
     }

@@ -43,7 +43,7 @@ public class StageReadyPopup : BasePopup
 	int frame;
 	int slot;
 	bool showRandomItem;
-    int randomItem = 300;
+    int randomItemFrames = 300;
 	int finalSlot = -1;
 	int nextSlotFrame = 5;
 	bool[] slotBoxOn = new bool[10];
@@ -51,10 +51,10 @@ public class StageReadyPopup : BasePopup
 	void Update()
 	{
 		base.Update();
-		if(showRandomItem && randomItem > 0)
+		if(showRandomItem && randomItemFrames > 0)
 		{
 			frame++;
-			if(randomItem > 150)
+			if(randomItemFrames > 150)
 				nextSlotFrame = 5;
 			if(frame >= nextSlotFrame)
             {
@@ -86,9 +86,9 @@ public class StageReadyPopup : BasePopup
 				count ++;
 			}
 
-			randomItem --;
+			randomItemFrames --;
 
-			if(randomItem <= 0)
+			if(randomItemFrames <= 0)
 			{
 				Singleton<SoundManager>.Instance.PlaySound(SoundData.ID.kSoundTreasure2);
 				if(slot >= 5)
@@ -242,7 +242,7 @@ public class StageReadyPopup : BasePopup
 		frame = 0;
 		nextSlotFrame = 5;
 		finalSlot = -1;
-		randomItem = 0;
+		randomItemFrames = 0;
 		showRandomItem = false;
 		Singleton<UserManager>.Instance.adFreeItem = -1;
 	}
@@ -277,7 +277,7 @@ public class StageReadyPopup : BasePopup
 			go.SetActive(false);
             Singleton<IronAdManager>.Instance.userCredits = -1;
             Singleton<IronAdManager>.Instance.OnShowDirectPlayTapped();
-			randomItem = UnityEngine.Random.Range(120, 350);
+			randomItemFrames = UnityEngine.Random.Range(120, 350);
         	showRandomItem = true;
             return;
         }
